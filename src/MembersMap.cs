@@ -1,0 +1,318 @@
+/*
+ * Maps rows of evnotra_KC_Members to Members objects: it adds, updates and deletes members, lists
+ * all members or those of one grade, fetches one by mId and searches a chosen column by substring.
+ * Statements are formatted strings built from table_name. Text values are escaped by EscapeSql,
+ * column names are bracketed by QuoteIdentifier, and numbers and dates go in as they format;
+ * SqlExecution runs the result. The two GetMembersNameFromTable overloads turn a result DataSet
+ * into objects for the list reads and the single-row reads. Failures are caught and returned as
+ * -1, false, null or an empty result.
+ */
+using System;
+using System.Data;
+using System.Collections.Generic;
+using CashRegister.Common;
+
+namespace DA
+{
+    public class MembersMap
+    {
+        public string table_name = "evnotra_KC_Members";//会员信息表名
+
+        /// <summary>
+        /// Uses the same quote doubling as MemberGradeMap: it's becomes it''s, and null stays null.
+        /// </summary>
+        private static string EscapeSql(object value)
+        {
+            return value == null ? null : value.ToString().Replace("'", "''");
+        }
+
+        private static string QuoteIdentifier(string name)
+        {
+            return "[" + name.Replace("]", "]]") + "]";
+        }
+
+        /// <summary>
+        /// 新增一行会员信息
+        /// </summary>
+        /// <returns>-1新增失败，1表示插入成功</returns>
+        public int InsertOneline(Members evnotra_KC_Members)
+        {
+            try
+            {
+                // Twelve columns are set. mgId and mPoint go in bare, the two dates are written
+                // inside quotes using the current culture's default DateTime text, and mId comes
+                // from the caller.
+                string sqlTemp = "insert into {0} (mgId,mCardNum, mName, mSex, mLinkphone, mPoint, mBirthday,mStartDate,mState,mRemark,mId,mSpell)  values({1},'{2}','{3}','{4}','{5}',{6},'{7}','{8}','{9}','{10}','{11}','{12}');";
+                string sql = string.Format(sqlTemp, table_name, evnotra_KC_Members.mgId, EscapeSql(evnotra_KC_Members.mCardNum),
+                    EscapeSql(evnotra_KC_Members.mName), EscapeSql(evnotra_KC_Members.mSex), EscapeSql(evnotra_KC_Members.mLinkphone), evnotra_KC_Members.mPoint, evnotra_KC_Members.mBirthday,evnotra_KC_Members.mStartDate,EscapeSql(evnotra_KC_Members.mState),
+                    EscapeSql(evnotra_KC_Members.mRemark),EscapeSql(evnotra_KC_Members.mId),EscapeSql(evnotra_KC_Members.mSpell));
+                bool result = SqlExecution.ExecuteSqlNoReturnedData(sql);
+                if (!result)
+                    return -1;
+                // Success is judged by whether the table has any mId after the insert, not by the
+                // new row: any non-empty maximum gives 1, and the id itself is never returned.
+                string GetMerberId = string.Format("SELECT max(mId) from {0}", table_name);
+                DataSet ds = SqlExecution.ExecuteSqlReturnedData(GetMerberId);
+                string getmId = ds.Tables[0].Rows[0][0].ToString();
+                if (!string.IsNullOrEmpty(getmId))
+                {
+                    return 1;
+                }
+                else
+                {
+                    return -1;
+                }
+            }
+            catch
+            {
+                return -1;
+            }
+
+        }
+
+        /// <summary>
+        /// 删除一行会员信息
+        /// </summary>
+        public bool DeleteOneline(string mId)
+        {
+            try
+            {
+                // mId is text here and is matched as a quoted, escaped literal.
+                string sqlTemp = "delete from {0} where mId = '{1}'";
+                string sql = string.Format(sqlTemp, table_name, EscapeSql(mId));
+                bool result = SqlExecution.ExecuteSqlNoReturnedData(sql);
+                if (result == true)
+                    return true;
+                else
+                    return false;
+            }
+            catch (Exception ex)
+            {
+                string errorStr = ex.ToString();
+                return false;
+            }
+        }
+
+        /// <summary>
+        /// 删除多行会员信息
+        /// </summary>
+        /// <param name="mIds">1,2,3,4</param>
+        public bool DeleteSomeLines(string mIds)
+        {
+            try
+            {
+                // Empty parts are dropped, so '1,,3' becomes '1','3'. An input with no ids leaves
+                // an empty string whose trailing-comma removal throws, and the catch returns
+                // false.
+                string[] tempIds = mIds.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
+                string dealedIds = "";
+                //格式化为'1','2','3' 这样的格式
+                for (int i = 0; i < tempIds.Length; i++)
+                {
+                    dealedIds += "'" + EscapeSql(tempIds[i]) + "'" + ",";
+                }
+                //把最后多出来那个","去掉
+                dealedIds = dealedIds.Remove(dealedIds.Length - 1, 1);
+
+                string sqlTemp = "delete from {0} where mId in({1})";
+                string sql = string.Format(sqlTemp, table_name, dealedIds);
+                bool result = SqlExecution.ExecuteSqlNoReturnedData(sql);
+                if (result == true)
+                    return true;
+                else
+                    return false;
+            }
+            catch (Exception ex)
+            {
+                string errorStr = ex.ToString();
+                return false;
+            }
+        }
+
+        /// <summary>
+        /// 修改一行会员信息
+        /// </summary>
+        public bool UpdateOneline(Members evnotra_KC_Members)
+        {
+            try
+            {
+                // Updates grade, name, sex, phone, points, both dates, state and remark for the
+                // row with this mId; mCardNum, mSpell and mId itself stay unchanged.
+                string sqlTemp = "update {0} set mgId={1},mName='{2}',mSex='{3}',mLinkphone='{4}',mPoint={5},mBirthday='{6}',mStartDate='{7}',mState='{8}',mRemark='{9}' where mId = '{10}'";
+                string sql = string.Format(sqlTemp, table_name, evnotra_KC_Members.mgId, EscapeSql(evnotra_KC_Members.mName), EscapeSql(evnotra_KC_Members.mSex), EscapeSql(evnotra_KC_Members.mLinkphone), evnotra_KC_Members.mPoint,
+                    evnotra_KC_Members.mBirthday,evnotra_KC_Members.mStartDate,EscapeSql(evnotra_KC_Members.mState),EscapeSql(evnotra_KC_Members.mRemark), EscapeSql(evnotra_KC_Members.mId));
+                bool result = SqlExecution.ExecuteSqlNoReturnedData(sql);
+                if (result == true)
+                    return true;
+                else
+                    return false;
+            }
+            catch (Exception ex)
+            {
+                string errorStr = ex.ToString();
+                return false;
+            }
+        }
+
+        /// <summary>
+        /// 获取会员信息对象
+        /// </summary>
+        public List<Members> GetAllColumns()
+        {
+            DataSet ds = new DataSet();
+            List<Members> resultList = new List<Members>();
+            try
+            {
+                // A conversion failure in GetMembersNameFromTable makes this return null, while a
+                // failing select returns the empty list.
+                ds = SqlExecution.SelectAllColumns(table_name);
+                resultList = GetMembersNameFromTable(ds);
+            }
+            catch (Exception ex)
+            {
+                string errorStr = ex.ToString();
+                return resultList;
+            }
+            return resultList;
+        }
+
+        /// <summary>
+        /// 根据会员Id获取会员信息对象
+        /// </summary>
+        public Members GetDataByID(string mId)
+        {
+            DataSet ds = new DataSet();
+            try
+            {
+                // The where clause rides on the table name given to SelectAllColumns. When no
+                // member matches, the single-row reader throws on row 0 and null is returned.
+                ds = SqlExecution.SelectAllColumns(table_name + "  where mId='" + EscapeSql(mId) + "'");
+                Members evnotra_KC_Members = GetMembersNameFromTable(ds, 0);
+                return evnotra_KC_Members;
+            }
+            catch (Exception ex)
+            {
+                string errorStr = ex.ToString();
+                return null;
+            }
+        }
+
+        /// <summary>
+        /// 根据数据集获取会员信息对象
+        /// </summary>
+        public List<Members> GetMembersNameFromTable(DataSet dataSet)
+        {
+            try
+            {
+                List<Members> clsList = new List<Members>();
+                // Fills ten fields per row; mCardNum and mSpell are not read and keep their
+                // defaults. Dates go to text and back through Convert.ToDateTime. A NULL mgId,
+                // mPoint or date in any row throws, which turns the whole result into null.
+                for (int i = 0; i < dataSet.Tables[0].Rows.Count; i++)
+                {
+                    Members evnotra_KC_Members = new Members();
+                    evnotra_KC_Members.mId = dataSet.Tables[0].Rows[i]["mId"].ToString();
+                    evnotra_KC_Members.mgId = Convert.ToInt32(dataSet.Tables[0].Rows[i]["mgId"].ToString());
+                    evnotra_KC_Members.mName = dataSet.Tables[0].Rows[i]["mName"].ToString();
+                    evnotra_KC_Members.mSex = dataSet.Tables[0].Rows[i]["mSex"].ToString();
+                    evnotra_KC_Members.mLinkphone = dataSet.Tables[0].Rows[i]["mLinkphone"].ToString();
+                    evnotra_KC_Members.mPoint = Convert.ToInt32(dataSet.Tables[0].Rows[i]["mPoint"].ToString());
+                    evnotra_KC_Members.mBirthday =Convert.ToDateTime(dataSet.Tables[0].Rows[i]["mBirthday"].ToString());
+                    evnotra_KC_Members.mStartDate =Convert.ToDateTime(dataSet.Tables[0].Rows[i]["mStartDate"].ToString());
+                    evnotra_KC_Members.mState =dataSet.Tables[0].Rows[i]["mState"].ToString();
+                    evnotra_KC_Members.mRemark = dataSet.Tables[0].Rows[i]["mRemark"].ToString();
+                    clsList.Add(evnotra_KC_Members);
+                }
+                return clsList;
+            }
+            catch { return null; }
+        }
+
+        /// <summary>
+        /// 根据数据集及行数获取会员信息对象
+        /// </summary>
+        public Members GetMembersNameFromTable(DataSet dataSet, int lineNo)
+        {
+            try
+            {
+                // Reads only the first row of the first table, with the same conversions as the
+                // list version; any failure returns null.
+                Members evnotra_KC_Members = new Members();
+                evnotra_KC_Members.mId = dataSet.Tables[0].Rows[0]["mId"].ToString();
+                evnotra_KC_Members.mgId = Convert.ToInt32(dataSet.Tables[0].Rows[0]["mgId"].ToString());
+                evnotra_KC_Members.mName = dataSet.Tables[0].Rows[0]["mName"].ToString();
+                evnotra_KC_Members.mSex = dataSet.Tables[0].Rows[0]["mSex"].ToString();
+                evnotra_KC_Members.mLinkphone = dataSet.Tables[0].Rows[0]["mLinkphone"].ToString();
+                evnotra_KC_Members.mPoint = Convert.ToInt32(dataSet.Tables[0].Rows[0]["mPoint"].ToString());
+                evnotra_KC_Members.mBirthday = Convert.ToDateTime(dataSet.Tables[0].Rows[0]["mBirthday"].ToString());
+                evnotra_KC_Members.mStartDate = Convert.ToDateTime(dataSet.Tables[0].Rows[0]["mStartDate"].ToString());
+                evnotra_KC_Members.mState = dataSet.Tables[0].Rows[0]["mState"].ToString();
+                evnotra_KC_Members.mRemark = dataSet.Tables[0].Rows[0]["mRemark"].ToString();
+                return evnotra_KC_Members;
+            }
+            catch { return null; }
+        }
+
+        /// <summary>
+        ///  设置DataSet
+        /// </summary>
+        public DataSet GetDataSet()
+        {
+            // If the select fails, the empty DataSet created above is returned, so an error looks
+            // the same as an empty table.
+            DataSet ds = new DataSet();
+            try
+            {
+                ds = SqlExecution.SelectAllColumns(table_name);
+            }
+            catch (Exception ex)
+            {
+                string errorStr = ex.ToString();
+            }
+            return ds;
+        }
+
+        /// <summary>
+        ///根据会员等级 设置DataSet
+        /// </summary>
+        public DataSet GetDataSet(string mgId)
+        {
+            DataSet ds = new DataSet();
+            try
+            {
+                // mgId is matched as a quoted literal, which gives all members of that grade;
+                // errors leave an empty DataSet.
+                string strsql = "select * from " + table_name + " where mgId='" + EscapeSql(mgId) + "'";
+                ds = SqlExecution.ExecuteSqlReturnedData(strsql);
+            }
+            catch (Exception ex)
+            {
+                string errorStr = ex.ToString();
+            }
+            return ds;
+        }
+
+        public List<Members> SearchByWord(string colunmName, string value)
+        {
+            List<Members> clsList = null;
+            try
+            {
+                // mId<>'-1' keeps a member with id '-1' out of searches. The value matches
+                // anywhere in the bracketed column, so with colunmName mLinkphone, '138' finds
+                // every phone containing it.
+                string t_sql = "SELECT * FROM {0} where mId<>'-1'  AND {1} LIKE '%{2}%'";
+                t_sql = string.Format(t_sql, table_name, QuoteIdentifier(colunmName), EscapeSql(value));
+                DataSet ds = SqlExecution.ExecuteSqlReturnedData(t_sql);
+                clsList = GetMembersNameFromTable(ds);
+            }
+            catch (Exception ex)
+            {
+                string errorStr = ex.ToString();
+                return null;
+            }
+            return clsList;
+        }
+
+    }
+
+}
