@@ -10,8 +10,6 @@
 using System;
 using System.Data;
 using Pub.Common;
-using TKF.Common;
-using TKF.DataAccess;
 using System.Data.SqlClient;
 using CashRegister.Common;
 using System.Collections.Generic;

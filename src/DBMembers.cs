@@ -14,7 +14,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;
 using System.Linq;
-using TKF.Common;
 
 namespace DA
 {

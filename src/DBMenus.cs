@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;
 using Pub.Common;
-using TKF.DataAccess;
+using EVNOTRA.DataAccess;
 
 namespace DA
 {

@@ -1,3 +1,4 @@
+using System.Configuration;
 using System.Data;
 using System.Data.SqlClient;
 using DA.FoodOrderBrilatorService;
@@ -8,8 +9,15 @@ namespace DA
     /// </summary>
     public class SqlDB
     {
-        public static string ConnStrLaoDian = "Data Source=203.0.113.10;Initial Catalog=db_brilator_canyin;User ID=canyin;password=YOUR_PASSWORD";
-        public static string ConnBrilatorCanyin = "server=203.0.113.10;uid=canyin;pwd=YOUR_PASSWORD;database=db_brilator_canyin;";
+        public static string ConnStrLaoDian = Setting("ConnStrLaoDian") ?? "Data Source=203.0.113.10;Initial Catalog=db_brilator_canyin;User ID=canyin;password=YOUR_PASSWORD";
+        public static string ConnBrilatorCanyin = Setting("ConnBrilatorCanyin") ?? "server=203.0.113.10;uid=canyin;pwd=YOUR_PASSWORD;database=db_brilator_canyin;";
+
+        // The connection strings of the configuration, where it gives them.
+        private static string Setting(string name)
+        {
+            ConnectionStringSettings setting = System.Configuration.ConfigurationManager.ConnectionStrings[name];
+            return setting == null ? null : setting.ConnectionString;
+        }
 
         public static SqlConnection con = new SqlConnection(ConnStrLaoDian);
 

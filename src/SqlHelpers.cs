@@ -224,7 +224,7 @@ namespace DA
         /// <summary>
         /// Fills a new DataSet with one table named by tableName.
         /// </summary>
-        public DataSet ExcuteSelect(string sql, string tableName,List<SqlParameter> paras) 
+        public DataSet ExcuteSelect(string sql, string tableName,List<SqlParameter> paras = null) 
         {
             DataSet ds = new DataSet();
 
