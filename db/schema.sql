@@ -13,7 +13,7 @@ create table BomDetail(BomDetailID int identity(1,1) primary key, BomID int, pro
 create table productReceiveOrder(orderID int identity(1,1) primary key, orderNO nvarchar(50), storeID nvarchar(50), createUserID int,
     createDateTime datetime, userName nvarchar(50))
 create table productReceiveOrderDetail(detailID int identity(1,1) primary key, orderID int, productID int, Qty int)
-create table productStock(stockID int identity(1,1) primary key, storeID nvarchar(50), productID int, Qty int)
+create table productStock(stockID int identity(1,1) primary key, storeID nvarchar(50), productID int, Qty decimal(18,2))
 create table Product(ProductID int identity(1,1) primary key, ProductTypeID int, ProductName nvarchar(50), ProductBrand nvarchar(50),
     Vendor nvarchar(50), Unit nvarchar(20), ProductPrice money, RetailPrice money, StoreID nvarchar(50), CreateUserID nvarchar(50),
     CreateDateTime datetime)

@@ -164,7 +164,7 @@ end
             // Loads every bill whose opDeleteFlag is '0', with no date, token or machine filter,
             // into COpenBills objects in the order the reader returns them.
             System.Collections.Generic.List<CashRegister.Common.COpenBills> e = new System.Collections.Generic.List<CashRegister.Common.COpenBills>();
-            sql = "select obId,tName,opMoney,opSavedMoney,opClientPay,opRemark,opAddress,opCardPay,opTableMark from evnotra_KC_OpenBills where opDeleteFlag='0'";
+            sql = "select obId,tName,opMoney,opSaveMoney,opClientPay,opRemark,opAddress,opCardPay,opTableMark from evnotra_KC_OpenBills where opDeleteFlag='0'";
             dr = sqlh.RQuery(sql, null, CommandType.Text);
             while (dr.Read())
             {
@@ -174,7 +174,7 @@ end
                 // Money columns are converted with Convert.ToDecimal straight from the reader, so
                 // a NULL in one of them throws and the exception leaves the method.
                 op.CopMoney1 = Convert.ToDecimal(dr["opMoney"]);
-                op.CopSavedMoney1 = Convert.ToDecimal(dr["opSavedMoney"]);
+                op.CopSavedMoney1 = Convert.ToDecimal(dr["opSaveMoney"]);
                 op.CopClientPay1 = Convert.ToDecimal(dr["opClientPay"]);
                 op.CopRemark1 = dr["opRemark"].ToString();
                 op.CopAddress1 = dr["opAddress"].ToString();

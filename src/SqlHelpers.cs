@@ -59,6 +59,9 @@ namespace DA
                     throw ex;
                 }
             }
+            // Each call brings its own parameters and command type to the shared command.
+            _sqlCom.Parameters.Clear();
+            _sqlCom.CommandType = CommandType.Text;
             return true;
         }
 

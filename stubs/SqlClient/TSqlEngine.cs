@@ -102,7 +102,11 @@ namespace System.Data.SqlClient
             else
             {
                 foreach (var p in parameters.Items)
+                {
+                    if (_vars.ContainsKey(p.ParameterName.StartsWith("@") ? p.ParameterName : "@" + p.ParameterName))
+                        throw new SqlException("The variable name '" + p.ParameterName + "' has already been declared. Variable names must be unique within a query batch or stored procedure.");
                     Declare(p.ParameterName, null, ToDb(p.Value, p.SqlDbType));
+                }
                 try { Run(Parse(text).Batches.SelectMany(b => b.Statements).ToList()); }
                 catch (ReturnSignal) { }
             }
