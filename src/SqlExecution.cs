@@ -94,12 +94,14 @@ namespace DA
                 connection = new SqlConnection(SqlDB.ConnStrLaoDian);
                 connection.Open();
                 cmd = connection.CreateCommand();
+                // The statements run in one transaction: a failure leaves none of them stored.
+                cmd.Transaction = connection.BeginTransaction();
                 foreach (string sqlStr in sqlList)
                 {
                     cmd.CommandText = sqlStr;
-                    //每条SQL之间都会自动取消与前一条SQL语句的关系。
                     cmd.ExecuteNonQuery();
                 }
+                cmd.Transaction.Commit();
                 cmd.Cancel();
                 connection.Close();
                 executeFlag = true;
