@@ -68,7 +68,7 @@ namespace DA
              paramList.Add(new SqlParameter("@uPwd", SqlDbType.VarChar,30));
              paramList[1].Value = u.CuPwd1;
              paramList.Add(new SqlParameter("@rId", SqlDbType.Int));
-             paramList[2].Value = u.CuId1;
+             paramList[2].Value = u.CrId1;
              paramList.Add(new SqlParameter("@TokenId", SqlDbType.Int));
              paramList[3].Value = u.TokenId;
              paramList.Add(new SqlParameter("@MachineId", SqlDbType.Int));
