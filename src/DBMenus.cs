@@ -113,7 +113,7 @@ namespace DA
             sqlp[0].Value = spell;
             //菜单信息<菜单>
             string sql = "select * from tkf_KC_Menus where TokenId=" + tokenid.ToString() + " and MachineId=" + machineid.ToString() +
-                " and spell like '%'+@spell+'%'";
+                " and msSpell like '%'+@spell+'%'";
             dr = sqlh.RQuery(sql, sqlp, CommandType.Text);
             while (dr.Read())
             {

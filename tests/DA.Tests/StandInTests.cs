@@ -24,7 +24,8 @@ namespace DA.Tests
             {
                 int id = menus.DBMenuInsert(new ProductSpu { ProductClassId = 1, ProductSpuTitle = "鱼香肉丝", CmsPrice1 = 28.5m });
                 Assert.Equal(1, id);
-                Assert.Equal(2, menus.DBMenuInsert(new ProductSpu { ProductClassId = 1, ProductSpuTitle = "宫保鸡丁" }));
+                Assert.Equal(2, menus.DBMenuInsert(new ProductSpu { ProductClassId = 1, ProductSpuTitle = "宫保鸡丁", CmsSpell1 = "gbjd" }));
+                Assert.Equal("宫保鸡丁", menus.DBMenusQueryMsSpell("bj")[0].ProductSpuTitle);
             }
             using (DBFront front = new DBFront())
             {
