@@ -26,20 +26,12 @@ create table Employees(eId int identity(1,1) primary key, eName nvarchar(20), eS
     eLinkphone nvarchar(30), eIDCard nvarchar(18), eWorkDate datetime, eImage image, eRemark nvarchar(50), sId int)
 create table FillShops(fsId int identity(1,1) primary key, fsName nvarchar(50), fsSpell nvarchar(50), fsLinkman nvarchar(20),
     fsLinkphone nvarchar(30), fsAddress nvarchar(100), fsRemark nvarchar(50))
-create table evnotra_KC_OpenBills(obId varchar(50), TName nvarchar(20), mId nvarchar(50), opMoney money, opSaveMoney money,
-    opClientPay money, opBackMoney money, opRemark nvarchar(100), opAddress nvarchar(100), opCardPay money, opTableMark nvarchar(100),
-    OpPayType nvarchar(50), evnotra_KC_OpPayType nvarchar(50), opPerson int, opDeleteFlag char(1) default ('0'),
-    deleted bit default (0), CreateTime datetime default (getdate()), TokenId int, MachineId int)
 create table tkf_KC_OpenBills(obId varchar(50), TName nvarchar(20), mId nvarchar(50), opMoney money, opSaveMoney money,
     opClientPay money, opBackMoney money, opRemark nvarchar(100), opAddress nvarchar(100), opCardPay money, opTableMark nvarchar(100),
     OpPayType nvarchar(50), tkf_KC_OpPayType nvarchar(50), opPerson int, opDeleteFlag char(1) default ('0'),
     deleted bit default (0), CreateTime datetime default (getdate()), TokenId int, MachineId int)
-create table evnotra_KC_Front(fId int identity(1,1) primary key, tId varchar(50), msId int, msAmount int, msMoney money,
-    msTime datetime, msTaste nvarchar(20), createtime datetime, TokenId int, MachineId int)
 create table tkf_KC_Front(fId int identity(1,1) primary key, tId varchar(50), msId int, msAmount int, msMoney money,
     msTime datetime, msTaste nvarchar(20), createtime datetime, TokenId int, MachineId int)
-create table evnotra_KC_OpPayType(ptId int identity(1,1) primary key, obID varchar(50), PTPaytype nvarchar(50), PTMoney money,
-    PTTime datetime, obj1 nvarchar(50), obj2 nvarchar(50), obj3 nvarchar(50), TokenId int, MachineId int)
 create table tkf_KC_OpPayType(ptId int identity(1,1) primary key, obID varchar(50), PTPaytype nvarchar(50), PTMoney money,
     PTTime datetime, obj1 nvarchar(50), obj2 nvarchar(50), obj3 nvarchar(50), TokenId int, MachineId int)
 create table tkf_KC_DeleteBillItem(Id int identity(1,1) primary key, obId varchar(50), msId int, Number int, TotalMoney money,
@@ -48,9 +40,6 @@ create table tkf_KC_Members(mId varchar(50) primary key, mgId int, mCardNum nvar
     mPoint int default (0), mBirthday datetime, mLinkphone nvarchar(30), mStartDate datetime, mState nvarchar(10),
     mRemark nvarchar(100), mSpell nvarchar(20), mMoney money default (0), mAddress1 nvarchar(100), mAddress2 nvarchar(100),
     mAddress3 nvarchar(100))
-create table evnotra_KC_Members(mId varchar(50) primary key, mgId int, mCardNum nvarchar(50), mName nvarchar(20), mSex nchar(2),
-    mPoint int default (0), mBirthday datetime, mLinkphone nvarchar(30), mStartDate datetime, mState nvarchar(10),
-    mRemark nvarchar(100), mSpell nvarchar(20), mMoney money default (0))
 create table MemberGrade(mgId int identity(1,1) primary key, mgName nvarchar(20), mgStartPoint int, mgDiscount float)
 create table MemberPayBills(Id int identity(1,1) primary key, Money money, Giving money, CardNum nvarchar(50), UserId int,
     CreateTime datetime, Status varchar(10))
@@ -65,20 +54,23 @@ create table Rooms(rId int identity(1,1) primary key, rName nvarchar(10), rtId i
 create table RoomType(rtId int identity(1,1) primary key, rtName nvarchar(20), rtLeastCost money, rtMostNumber int, rtAmount int)
 create table Stock(sId varchar(20), sDate datetime, fsId int, eId int, sMoney money, sRemark varchar(50))
 create table StockBillLists(sId varchar(20), msId int, msPrice money, msAmount int, msMoney money, msRemark varchar(50))
-create table evnotra_KC_StorehouseType(stId int identity(1,1) primary key, stName nvarchar(20))
 create table tkf_KC_StorehouseType(stId int identity(1,1) primary key, stName nvarchar(20))
 create table tkf_KC_MenuType(mtId int identity(1,1) primary key, mtName nvarchar(10), TokenId int, MachineId int)
-create table evnotra_KC_MenuType(mtId int identity(1,1) primary key, mtName nvarchar(10), TokenId int, MachineId int)
 create table tkf_KC_Menus(msId int identity(1,1) primary key, TokenId int, MachineId int, mtId int, msName nvarchar(50),
-    msSpell nvarchar(50), msUnit nvarchar(10), msPrice money, msScalar int, msCost money, msMoney money, stId int, sId int,
-    msGuQing bit, Taste nvarchar(100), msVipPrice money)
-create table evnotra_KC_Menus(msId int identity(1,1) primary key, TokenId int, MachineId int, mtId int, msName nvarchar(50),
     msSpell nvarchar(50), msUnit nvarchar(10), msPrice money, msScalar int, msCost money, msMoney money, stId int, sId int,
     msGuQing bit, Taste nvarchar(100), msVipPrice money)
 create table tkf_KC_MenusAttr(Id int identity(1,1) primary key, MenuId int, Name nvarchar(50), Price money)
 create table tkf_kc_ParamSettings(pId int identity(1,1) primary key, printCheckYes bit, pointCheckYes bit, pointTimes float)
 create table evnotra_KC_MachineInfo(id int identity(1,1) primary key, title nvarchar(50))
 create table ContractOrderNo(title nvarchar(100) primary key, lastNo int)
+-- The evnotra_KC_ names are the same tables as the tkf_KC_ names (columns named after a table follow it).
+create synonym evnotra_KC_OpenBills for tkf_KC_OpenBills
+create synonym evnotra_KC_Front for tkf_KC_Front
+create synonym evnotra_KC_OpPayType for tkf_KC_OpPayType
+create synonym evnotra_KC_Members for tkf_KC_Members
+create synonym evnotra_KC_StorehouseType for tkf_KC_StorehouseType
+create synonym evnotra_KC_MenuType for tkf_KC_MenuType
+create synonym evnotra_KC_Menus for tkf_KC_Menus
 GO
 -- A new number for the title given, one more than the last one handed out for it.
 create procedure GetContractOrderNo @title nvarchar(100), @result int output

@@ -3,7 +3,8 @@
  * DECLARE, SET, SELECT @v=, IF/ELSE, BEGIN/END, WHILE and RETURN run here, and every other
  * statement is rewritten by TSqlRenderer and handed to SQLite. Stored procedures are kept as their
  * CREATE PROCEDURE text in the table __procedures and run the same way. Results come back in the
- * .NET types that SQL Server gives for the columns' declared types.
+ * .NET types that SQL Server gives for the columns' declared types. CREATE SYNONYM names are kept in
+ * the table __synonyms.
  */
 using System.Collections.Generic;
 using System.Globalization;
@@ -35,6 +36,7 @@ namespace System.Data.SqlClient
         private readonly Dictionary<string, Variable> _vars = new Dictionary<string, Variable>(StringComparer.OrdinalIgnoreCase);
         private readonly Result _result = new Result();
         private object _returnValue = 0;
+        private Dictionary<string, string> _synonyms;
 
         internal TSqlEngine(SqlConnection connection)
         {
@@ -56,7 +58,8 @@ namespace System.Data.SqlClient
                 db.Open();
                 using (var cmd = db.CreateCommand())
                 {
-                    cmd.CommandText = "PRAGMA journal_mode=WAL; create table __procedures(name text primary key collate nocase, definition text)";
+                    cmd.CommandText = "PRAGMA journal_mode=WAL; create table __procedures(name text primary key collate nocase, definition text); "
+                        + "create table __synonyms(name text primary key collate nocase, target text)";
                     cmd.ExecuteNonQuery();
                 }
             }
@@ -119,6 +122,16 @@ namespace System.Data.SqlClient
             {
                 Direction = p.Modifier == ParameterModifier.Output ? ParameterDirection.InputOutput : ParameterDirection.Input
             }).ToList();
+        }
+
+        /// <summary>The names that CREATE SYNONYM gave to tables, with the tables they stand for.</summary>
+        private Dictionary<string, string> Synonyms
+        {
+            get
+            {
+                return _synonyms ?? (_synonyms = Query("select name, target from __synonyms", new Dictionary<string, object>()).Rows.Cast<DataRow>()
+                    .ToDictionary(r => (string)r[0], r => (string)r[1], StringComparer.OrdinalIgnoreCase));
+            }
         }
 
         private static bool Same(string a, string b)
@@ -198,16 +211,20 @@ namespace System.Data.SqlClient
                     string text = st.ScriptTokenStream.Skip(st.FirstTokenIndex).Take(st.LastTokenIndex - st.FirstTokenIndex + 1).Aggregate("", (a, t) => a + t.Text);
                     Query("insert or replace into __procedures(name, definition) values(@n, @d)", new Dictionary<string, object> { { "@n", name }, { "@d", text } });
                     return;
+                case CreateSynonymStatement syn:
+                    Query("insert into __synonyms(name, target) values(@n, @t)", new Dictionary<string, object> { { "@n", syn.Name.BaseIdentifier.Value }, { "@t", syn.ForName.BaseIdentifier.Value } });
+                    _synonyms = null;
+                    return;
                 case SelectStatement sel when sel.QueryExpression is QuerySpecification q && q.SelectElements.All(e => e is SelectSetVariable):
-                    var rows = Query(TSqlRenderer.Render(st, out var used), Bind(used));
+                    var rows = Query(TSqlRenderer.Render(Synonyms, st, out var used), Bind(used));
                     if (rows.Rows.Count > 0)
                         for (int c = 0; c < q.SelectElements.Count; c++)
                             Assign(((SelectSetVariable)q.SelectElements[c]).Variable.Name, rows.Rows[rows.Rows.Count - 1][c]);
                     return;
                 default:
-                    string sql = TSqlRenderer.Render(st, out var names);
+                    string sql = TSqlRenderer.Render(Synonyms, st, out var names);
                     if (st is InsertStatement ins && ins.InsertSpecification.Columns.Count == 0 && ins.InsertSpecification.Target is NamedTableReference target)
-                        sql = new Regex(@"\bvalues\b", RegexOptions.IgnoreCase).Replace(sql, "(" + string.Join(",", Columns(target.SchemaObject.BaseIdentifier.Value)) + ") values", 1);
+                        sql = new Regex(@"\bvalues\b", RegexOptions.IgnoreCase).Replace(sql, "(" + string.Join(",", Columns(Synonyms.TryGetValue(target.SchemaObject.BaseIdentifier.Value, out string real) ? real : target.SchemaObject.BaseIdentifier.Value)) + ") values", 1);
                     var table = Query(sql, Bind(names), out int changed);
                     if (st is InsertStatement || st is UpdateStatement || st is DeleteStatement)
                         _result.RowsAffected = Math.Max(_result.RowsAffected, 0) + changed;
@@ -230,21 +247,21 @@ namespace System.Data.SqlClient
             foreach (string n in names)
             {
                 if (!_vars.TryGetValue(n, out Variable v)) throw new SqlException("Must declare the scalar variable \"" + n + "\".");
-                bound[n] = v.Value;
+                bound[n.StartsWith("@@") ? "$" + n.Substring(2) : n] = v.Value;
             }
             return bound;
         }
 
         private object Eval(ScalarExpression e)
         {
-            string sql = "select " + TSqlRenderer.Render(e, out var names);
+            string sql = "select " + TSqlRenderer.Render(Synonyms, e, out var names);
             var t = Query(sql, Bind(names));
             return t.Rows.Count == 0 ? DBNull.Value : t.Rows[0][0];
         }
 
         private bool Test(BooleanExpression e)
         {
-            string sql = "select case when " + TSqlRenderer.Render(e, out var names) + " then 1 else 0 end";
+            string sql = "select case when " + TSqlRenderer.Render(Synonyms, e, out var names) + " then 1 else 0 end";
             return Convert.ToInt64(Query(sql, Bind(names)).Rows[0][0]) == 1;
         }
 

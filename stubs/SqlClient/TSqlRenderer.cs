@@ -3,7 +3,8 @@
  * SQL. The statement's own tokens are copied, but for the forms SQLite lacks, each rewritten from
  * its parsed node: TOP, +, CONVERT/CAST, date functions, LEFT/RIGHT, ISNULL, LEN, CHARINDEX,
  * @@IDENTITY, N'' literals, dbo., INSERT without INTO, DELETE without FROM, identity columns,
- * SELECT @v = x (as select x) and UPDATE alias SET ... FROM a join.
+ * SELECT @v = x (as select x) and UPDATE alias SET ... FROM a join. A name that CREATE SYNONYM
+ * gave is written as the name it stands for, wherever it appears.
  */
 using System.Collections.Generic;
 using System.Linq;
@@ -18,11 +19,12 @@ namespace System.Data.SqlClient
         private readonly Dictionary<int, List<TSqlFragment>> _starts = new Dictionary<int, List<TSqlFragment>>();
         private readonly HashSet<string> _variables = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
         private IList<TSqlParserToken> _tokens;
+        private IDictionary<string, string> _synonyms;
 
         /// <summary>The SQLite text of a fragment, with the variables it uses.</summary>
-        internal static string Render(TSqlFragment fragment, out IEnumerable<string> variables)
+        internal static string Render(IDictionary<string, string> synonyms, TSqlFragment fragment, out IEnumerable<string> variables)
         {
-            var r = new TSqlRenderer { _tokens = fragment.ScriptTokenStream };
+            var r = new TSqlRenderer { _tokens = fragment.ScriptTokenStream, _synonyms = synonyms };
             fragment.Accept(r);
             string text = r.Range(fragment.FirstTokenIndex, fragment.LastTokenIndex, null);
             variables = r._variables;
@@ -94,6 +96,9 @@ namespace System.Data.SqlClient
                     case TSqlTokenType.Identifier when t.Text.Equals("dbo", StringComparison.OrdinalIgnoreCase) && Next(i, last) is int dot && _tokens[dot].TokenType == TSqlTokenType.Dot:
                         i = dot;
                         break;
+                    case TSqlTokenType.Identifier or TSqlTokenType.QuotedIdentifier when _synonyms.TryGetValue(t.Text.Trim('[', ']', '"'), out string real):
+                        sb.Append(real);
+                        break;
                     case TSqlTokenType.Insert when Next(i, last) is int n && _tokens[n].TokenType != TSqlTokenType.Into:
                         sb.Append("insert into");
                         break;
@@ -157,7 +162,7 @@ namespace System.Data.SqlClient
                     {
                         case "@@identity": return "last_insert_rowid()";
                         case "@@rowcount": return "changes()";
-                        default: throw new NotSupportedException(g.Name);
+                        default: _variables.Add(g.Name); return "$" + g.Name.Substring(2); // a parameter named @@name
                     }
                 case SelectSetVariable s:
                     return Of(s.Expression);
