@@ -215,7 +215,7 @@ namespace DA
             lsp.Add(new SqlParameter("@eName", SqlDbType.VarChar, 20));
             lsp[1].Value = e.CeName1;
             lsp.Add(new SqlParameter("@eSpell", SqlDbType.VarChar, 20));
-            lsp[2].Value = e.CeName1;
+            lsp[2].Value = e.ESpell;
             lsp.Add(new SqlParameter("@eSex", SqlDbType.Char, 2));
             lsp[3].Value = e.CeSex1;
             lsp.Add(new SqlParameter("@etId", SqlDbType.Int));

@@ -117,7 +117,7 @@ namespace DA
             List<SqlParameter> list = new List<SqlParameter>();
             list.Add(new SqlParameter("@rId", SqlDbType.Int));
             list[0].Value = rId;
-            sql = "select * from Roles r inner join RolesMenu rm on r.rId=rm.rId inner join menusTiao p on rm.mId=rm.mId where r.rId=@rId";
+            sql = "select * from Roles r inner join RolesMenu rm on r.rId=rm.rId inner join menusTiao p on rm.mId=p.mId where r.rId=@rId";
             // The result table is named URP. Both joins are inner joins, so a role with no
             // RolesMenu rows gives no rows.
             ds = sqlh.ExcuteSelect(sql, "URP", list);
