@@ -97,7 +97,7 @@ namespace DA
             paras.Add(new SqlParameter("@cardnum", SqlDbType.VarChar, 20));
             paras[0].Value = (object)member ?? DBNull.Value;
             paras.Add(new SqlParameter("@date", SqlDbType.VarChar, 20));
-            paras[1].Value = date.ToShortDateString();
+            paras[1].Value = date.ToString("yyyy-MM-dd");
             sql = "select * from MemberPayBills where CardNum=@cardnum and convert(varchar(10),[CreateTime],120)=@date";
             dr = sqlh.RQuery(sql, paras, CommandType.Text);
             List<CMemberPayBills> list = new List<CMemberPayBills>();

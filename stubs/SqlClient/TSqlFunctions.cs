@@ -1,8 +1,8 @@
 /*
  * Stand-in for SQL Server (stubs/): the T-SQL functions and type rules that SQLite lacks, added to
- * each SQLite connection (tsql_add, tsql_convert, tsql_dateadd, tsql_datediff, tsql_datepart), and
- * the conversions between .NET values, SQLite values and T-SQL types. Dates are kept as text in
- * the form yyyy-MM-dd HH:mm:ss.fff, so that they compare in order.
+ * each SQLite connection (tsql_add, tsql_as, tsql_convert, tsql_dateadd, tsql_datediff,
+ * tsql_datepart), and the conversions between .NET values, SQLite values and T-SQL types. Dates
+ * are kept as text in the form yyyy-MM-dd HH:mm:ss.fff, so that they compare in order.
  */
 using System.Globalization;
 using Microsoft.Data.Sqlite;
@@ -13,6 +13,7 @@ namespace System.Data.SqlClient
     {
         private static readonly CultureInfo Inv = CultureInfo.InvariantCulture;
         internal const string DateFormat = "yyyy-MM-dd HH:mm:ss.fff";
+        private static readonly Text.RegularExpressions.Regex Stored = new Text.RegularExpressions.Regex(@"^\d{4}-\d\d-\d\d \d\d:\d\d:\d\d\.\d{3}$");
 
         internal static void Register(SqliteConnection db)
         {
@@ -20,6 +21,7 @@ namespace System.Data.SqlClient
             db.CreateFunction("tsql_convert", (string type, object value, object style) => Convert(type, value, style == null ? (int?)null : System.Convert.ToInt32(style)));
             db.CreateFunction("tsql_dateadd", (string part, long n, object d) => d == null ? null : (object)DateAdd(part, n, Date(d)).ToString(DateFormat, Inv));
             db.CreateFunction("tsql_datediff", (string part, object a, object b) => a == null || b == null ? null : (object)DateDiff(part, Date(a), Date(b)));
+            db.CreateFunction("tsql_as", (object other, object value) => As(other, value));
             db.CreateFunction("tsql_datepart", (string part, object d) => d == null ? null : (object)DatePart(part, Date(d)));
         }
 
@@ -30,6 +32,20 @@ namespace System.Data.SqlClient
             if (a is string sa && b is string sb) return sa + sb;
             if (a is long la && b is long lb) return la + lb;
             return Number(a) + Number(b);
+        }
+
+        /// <summary>
+        /// T-SQL's conversion in a comparison: text compared with a date (a value in the stored
+        /// date form) is read as a date, when it is one.
+        /// </summary>
+        private static object As(object other, object value)
+        {
+            if (other is string o && value is string v && Stored.IsMatch(o) && !Stored.IsMatch(v))
+            {
+                try { return Date(v).ToString(DateFormat, Inv); }
+                catch (InvalidCastException) { }
+            }
+            return value;
         }
 
         private static double Number(object v)

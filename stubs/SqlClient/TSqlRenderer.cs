@@ -2,7 +2,7 @@
  * Stand-in for SQL Server (stubs/): writes one parsed T-SQL statement or expression as SQLite
  * SQL. The statement's own tokens are copied, but for the forms SQLite lacks, each rewritten from
  * its parsed node: TOP, +, CONVERT/CAST, date functions, LEFT/RIGHT, ISNULL, LEN, CHARINDEX,
- * @@IDENTITY, N'' literals, dbo., INSERT without INTO, DELETE without FROM, identity columns,
+ * @@IDENTITY, N'' literals, comparisons of text with dates, dbo., INSERT without INTO, DELETE without FROM, identity columns,
  * SELECT @v = x (as select x) and UPDATE alias SET ... FROM a join. A name that CREATE SYNONYM
  * gave is written as the name it stands for, wherever it appears.
  */
@@ -55,12 +55,26 @@ namespace System.Data.SqlClient
                 case LeftFunctionCall _: case RightFunctionCall _: case ConvertCall _: case CastCall _: case TryConvertCall _:
                 case GlobalVariableExpression _: case SelectSetVariable _:
                     return true;
+                case BooleanComparisonExpression c: return Loose(c.FirstExpression) || Loose(c.SecondExpression);
+                case BooleanTernaryExpression t: return Loose(t.SecondExpression) || Loose(t.ThirdExpression);
                 case QuerySpecification q: return q.TopRowFilter != null;
                 case ColumnDefinition c: return c.IdentityOptions != null;
                 case UpdateSpecification u: return u.FromClause != null;
                 case AssignmentSetClause a: return a.Column != null && a.Column.MultiPartIdentifier.Count > 1;
                 default: return false;
             }
+        }
+
+        /// <summary>A value whose type the statement does not show: a text, a variable or a subquery.</summary>
+        private static bool Loose(ScalarExpression e)
+        {
+            return e is StringLiteral || e is VariableReference || e is ScalarSubquery;
+        }
+
+        /// <summary>A loose value read as the type of the value it is compared with; any other as it is.</summary>
+        private string Loose(ScalarExpression e, ScalarExpression other)
+        {
+            return Loose(e) ? "tsql_as(" + Of(other) + ", " + Of(e) + ")" : Of(e);
         }
 
         private string Of(TSqlFragment f)
@@ -166,6 +180,12 @@ namespace System.Data.SqlClient
                     }
                 case SelectSetVariable s:
                     return Of(s.Expression);
+                case BooleanComparisonExpression c:
+                    return Loose(c.FirstExpression, c.SecondExpression) + " " + Range(c.FirstExpression.LastTokenIndex + 1, c.SecondExpression.FirstTokenIndex - 1, c)
+                        + " " + Loose(c.SecondExpression, c.FirstExpression);
+                case BooleanTernaryExpression t:
+                    return Range(t.FirstTokenIndex, t.SecondExpression.FirstTokenIndex - 1, t) + " " + Loose(t.SecondExpression, t.FirstExpression)
+                        + " " + Range(t.SecondExpression.LastTokenIndex + 1, t.ThirdExpression.FirstTokenIndex - 1, t) + " " + Loose(t.ThirdExpression, t.FirstExpression);
                 case QuerySpecification q:
                     return Range(q.FirstTokenIndex, q.TopRowFilter.FirstTokenIndex - 1, q)
                         + " " + Range(q.TopRowFilter.LastTokenIndex + 1, q.LastTokenIndex, q) + " limit " + Of(q.TopRowFilter.Expression);

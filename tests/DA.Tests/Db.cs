@@ -24,6 +24,13 @@ namespace DA.Tests
             }
         }
 
+        /// <summary>Closes a business day through DBAccountday, as the register does.</summary>
+        protected static void CloseDay(DateTime day, DateTime start, DateTime end)
+        {
+            using (DBAccountday days = new DBAccountday())
+                days.T_Account_date_Insert(new CashRegister.Common.CTaccount_date { AccountDay = day, AccountStart = start, AccountEnd = end, createtime = end, updatetime = end });
+        }
+
         protected static void Exec(string sql)
         {
             Assert.True(SqlDB.ExcuteSql(sql), sql);
