@@ -169,15 +169,17 @@ namespace DA
         }
 
         /// <summary>
-        /// Takes no arguments and works only from the shared copenbills object, so CopPayType1 and
-        /// CobId1 must hold the current label and bill ID before each call.
+        /// Writes the label to the bill's tkf_KC_OpPayType. Takes no arguments and works only from the
+        /// shared copenbills object, so CopPayType1 and CobId1 must hold the current label and bill ID
+        /// before each call.
         /// </summary>
         public void JudgeOrderType()
         {
-            sql = "update tkf_KC_OpenBills set tkf_KC_OpPayType=@0 where @obid=@0";
+            sql = "update tkf_KC_OpenBills set tkf_KC_OpPayType=@0 where obId=@obid";
             List<SqlParameter> pms = new List<SqlParameter>();
             pms.Add(new SqlParameter("@0", copenbills.CopPayType1));
-            pms.Add(new SqlParameter("@0", copenbills.CobId1));
+            pms.Add(new SqlParameter("@obid", copenbills.CobId1));
+            sqlh.ExcuteInsertUpdateDelete(sql, pms);
         }
         public string JudgeOrdersConsumption(CheckoutMethod checkmethod)
         {
@@ -187,6 +189,7 @@ namespace DA
             sql = "select CashPayment,MSCardPayment,BankCardPayment,VoucherPayment,GroupPurchasePayment from  CheckoutMethod  where OrderID=@0";
             List<SqlParameter> pms = new List<SqlParameter>();
             pms.Add(new SqlParameter("@0", checkmethod.OrderID));
+            copenbills.CobId1 = checkmethod.OrderID;
             DataSet ds = sqlh.ExcuteSelect(sql, "CheckoutMethod", pms);
             // The amounts are written back onto the caller's object, and the branches below test
             // those copies.

@@ -25,7 +25,7 @@ namespace DA
         /// <returns></returns>
         
 
-        private string sqlInsert ="INSERT INTO [T_ACCOUNT_DATE]  ([AccountDay] ,[AccountStart] ,[AccEnd]  ,[createuser] ,[createtime],[updateby],[updatetime],[ShopID],[obj1] ,[obj2]) VALUES  (@AccountDay ,@AccountStart ,@AccountEnd ,@createby ,@createtime ,@updateby ,@updatetime ,@ShopID,@obj1  ,@obj2);";
+        private string sqlInsert ="INSERT INTO [T_ACCOUNT_DATE]  ([AccountDay] ,[AccountStart] ,[AccEnd]  ,[createuser] ,[createtime],[updateby],[updatetime],[ShopID],[obj1] ,[obj2],[TokenId],[MachineId]) VALUES  (@AccountDay ,@AccountStart ,@AccountEnd ,@createby ,@createtime ,@updateby ,@updatetime ,@ShopID,@obj1  ,@obj2,@TokenId,@MachineId);";
 
         public DBAccountday()
         {
