@@ -145,7 +145,7 @@ namespace System.Data.SqlClient
         private static string BaseType(string type, out int? length)
         {
             length = null;
-            type = type.ToLowerInvariant().Trim();
+            type = type.ToLowerInvariant().Trim().Replace(" float", "");
             int open = type.IndexOf('(');
             if (open < 0) return type;
             string arg = type.Substring(open + 1).TrimEnd(')').Split(',')[0].Trim();

@@ -2,9 +2,11 @@
  * Stand-in for SQL Server (stubs/): writes one parsed T-SQL statement or expression as SQLite
  * SQL. The statement's own tokens are copied, but for the forms SQLite lacks, each rewritten from
  * its parsed node: TOP, +, CONVERT/CAST, date functions, LEFT/RIGHT, ISNULL, LEN, CHARINDEX,
- * @@IDENTITY, N'' literals, comparisons of text with dates, dbo., INSERT without INTO, DELETE without FROM, identity columns,
- * SELECT @v = x (as select x) and UPDATE alias SET ... FROM a join. A name that CREATE SYNONYM
- * gave is written as the name it stands for, wherever it appears.
+ * @@IDENTITY, N'' literals, comparisons of text with dates, money and decimal columns, dbo.,
+ * INSERT without INTO, DELETE without FROM, identity columns, SELECT @v = x (as select x) and
+ * UPDATE alias SET ... FROM a join. A name that CREATE SYNONYM
+ * gave is written as the name it stands for, wherever it appears; a column so named keeps its
+ * name in the result.
  */
 using System.Collections.Generic;
 using System.Linq;
@@ -38,7 +40,7 @@ namespace System.Data.SqlClient
             list.Add(node);
         }
 
-        private static bool Rewritten(TSqlFragment node)
+        private bool Rewritten(TSqlFragment node)
         {
             switch (node)
             {
@@ -55,13 +57,31 @@ namespace System.Data.SqlClient
                 case LeftFunctionCall _: case RightFunctionCall _: case ConvertCall _: case CastCall _: case TryConvertCall _:
                 case GlobalVariableExpression _: case SelectSetVariable _:
                     return true;
+                case SelectScalarExpression e: return e.ColumnName == null && e.Expression is ColumnReferenceExpression r && r.MultiPartIdentifier != null
+                        && _synonyms.ContainsKey(r.MultiPartIdentifier.Identifiers.Last().Value);
                 case BooleanComparisonExpression c: return Loose(c.FirstExpression) || Loose(c.SecondExpression);
                 case BooleanTernaryExpression t: return Loose(t.SecondExpression) || Loose(t.ThirdExpression);
                 case QuerySpecification q: return q.TopRowFilter != null;
-                case ColumnDefinition c: return c.IdentityOptions != null;
+                case ColumnDefinition c: return c.IdentityOptions != null || Exact(c.DataType);
                 case UpdateSpecification u: return u.FromClause != null;
                 case AssignmentSetClause a: return a.Column != null && a.Column.MultiPartIdentifier.Count > 1;
                 default: return false;
+            }
+        }
+
+        /// <summary>
+        /// Money and decimal columns, which SQLite would store as whole numbers where it can: declared
+        /// "money float" they keep fractions, so that sums, divisions and their text come out as in
+        /// T-SQL.
+        /// </summary>
+        private static bool Exact(DataTypeReference type)
+        {
+            switch ((type as SqlDataTypeReference)?.SqlDataTypeOption)
+            {
+                case SqlDataTypeOption.Money: case SqlDataTypeOption.SmallMoney: case SqlDataTypeOption.Decimal: case SqlDataTypeOption.Numeric:
+                    return true;
+                default:
+                    return false;
             }
         }
 
@@ -71,10 +91,13 @@ namespace System.Data.SqlClient
             return e is StringLiteral || e is VariableReference || e is ScalarSubquery;
         }
 
-        /// <summary>A loose value read as the type of the value it is compared with; any other as it is.</summary>
+        /// <summary>
+        /// A value compared with a loose one, or a loose value, read as the type of the value it is
+        /// compared with; a column as it is, which keeps its own type.
+        /// </summary>
         private string Loose(ScalarExpression e, ScalarExpression other)
         {
-            return Loose(e) ? "tsql_as(" + Of(other) + ", " + Of(e) + ")" : Of(e);
+            return e is ColumnReferenceExpression ? Of(e) : "tsql_as(" + Of(other) + ", " + Of(e) + ")";
         }
 
         private string Of(TSqlFragment f)
@@ -180,6 +203,8 @@ namespace System.Data.SqlClient
                     }
                 case SelectSetVariable s:
                     return Of(s.Expression);
+                case SelectScalarExpression e:
+                    return Of(e.Expression) + " as [" + ((ColumnReferenceExpression)e.Expression).MultiPartIdentifier.Identifiers.Last().Value + "]";
                 case BooleanComparisonExpression c:
                     return Loose(c.FirstExpression, c.SecondExpression) + " " + Range(c.FirstExpression.LastTokenIndex + 1, c.SecondExpression.FirstTokenIndex - 1, c)
                         + " " + Loose(c.SecondExpression, c.FirstExpression);
@@ -189,8 +214,11 @@ namespace System.Data.SqlClient
                 case QuerySpecification q:
                     return Range(q.FirstTokenIndex, q.TopRowFilter.FirstTokenIndex - 1, q)
                         + " " + Range(q.TopRowFilter.LastTokenIndex + 1, q.LastTokenIndex, q) + " limit " + Of(q.TopRowFilter.Expression);
-                case ColumnDefinition col:
+                case ColumnDefinition col when col.IdentityOptions != null:
                     return col.ColumnIdentifier.Value + " INTEGER PRIMARY KEY AUTOINCREMENT";
+                case ColumnDefinition col:
+                    var name = ((SqlDataTypeReference)col.DataType).Name;
+                    return Range(col.FirstTokenIndex, name.LastTokenIndex, col) + " float" + Range(name.LastTokenIndex + 1, col.LastTokenIndex, col);
                 case AssignmentSetClause set:
                     return set.Column.MultiPartIdentifier.Identifiers.Last().Value + " " + Range(set.Column.LastTokenIndex + 1, set.LastTokenIndex, set);
                 case UpdateSpecification u:
