@@ -204,7 +204,7 @@ namespace System.Data.SqlClient
                 case SelectSetVariable s:
                     return Of(s.Expression);
                 case SelectScalarExpression e:
-                    return Of(e.Expression) + " as [" + ((ColumnReferenceExpression)e.Expression).MultiPartIdentifier.Identifiers.Last().Value + "]";
+                    return Range(e.FirstTokenIndex, e.LastTokenIndex, e) + " as [" + ((ColumnReferenceExpression)e.Expression).MultiPartIdentifier.Identifiers.Last().Value + "]";
                 case BooleanComparisonExpression c:
                     return Loose(c.FirstExpression, c.SecondExpression) + " " + Range(c.FirstExpression.LastTokenIndex + 1, c.SecondExpression.FirstTokenIndex - 1, c)
                         + " " + Loose(c.SecondExpression, c.FirstExpression);
