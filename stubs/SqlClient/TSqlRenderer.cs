@@ -4,9 +4,8 @@
  * its parsed node: TOP, +, CONVERT/CAST, date functions, LEFT/RIGHT, ISNULL, LEN, CHARINDEX,
  * @@IDENTITY, N'' literals, comparisons of text with dates, money and decimal columns, dbo.,
  * INSERT without INTO, DELETE without FROM, identity columns, SELECT @v = x (as select x) and
- * UPDATE alias SET ... FROM a join. A name that CREATE SYNONYM
- * gave is written as the name it stands for, wherever it appears; a column so named keeps its
- * name in the result.
+ * UPDATE alias SET ... FROM a join. A name that CREATE SYNONYM gave is written as the name it
+ * stands for, wherever it appears; a column so named keeps its name in the result.
  */
 using System.Collections.Generic;
 using System.Linq;

@@ -214,6 +214,9 @@ namespace DA.Tests
             Assert.Equal(1, map.InsertOneline(new Members { mId = "HY1", mgId = 1, mCardNum = "C1", mName = "张三", mSex = "男", mBirthday = birthday, mStartDate = DateTime.Today, mState = "可用" }));
             Assert.Equal(1, map.InsertOneline(new Members { mId = "HY2", mgId = 2, mCardNum = "C2", mName = "李四", mSex = "女", mBirthday = birthday, mStartDate = DateTime.Today, mState = "可用" }));
             Assert.True(map.UpdateOneline(new Members { mId = "HY2", mgId = 1, mName = "李四娘", mSex = "女", mPoint = 40, mBirthday = birthday, mStartDate = DateTime.Today, mState = "挂失" }));
+            Exec("insert into MemberGrade(mgName) values('普通')");
+            using (DBMembers members = new DBMembers())
+                Assert.Equal(2, members.DBMembersBirthday(birthday, birthday).Tables["MMG"].Rows.Count);
             Members changed = map.GetDataByID("HY2");
             Assert.Equal("李四娘", changed.mName);
             Assert.Equal(40, changed.mPoint);
