@@ -309,8 +309,8 @@ namespace DA
         }
 
         /// <summary>
-        /// Commits only if a transaction was started; if the commit throws, a rollback is attempted
-        /// before rethrowing.
+        /// Commits only if a transaction was started, which ends it; if the commit throws, a rollback
+        /// is attempted before rethrowing.
         /// </summary>
         public bool CommitTransaction() {
             if (_isTransaction)
@@ -318,6 +318,7 @@ namespace DA
                 try
                 {
                     _sqlTr.Commit();
+                    _isTransaction = false;
                 }
                 catch (Exception e)
                 {

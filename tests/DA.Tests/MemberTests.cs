@@ -107,14 +107,8 @@ namespace DA.Tests
                 ahead.CmState1 = "预充";
                 ahead.CmMoney1 = 500;
                 members.AddMemberAndBills(ahead, new CMemberPayBills { Money = 500m, Giving = 50m, CardNum = "C100", UserId = 1, Status = "1" });
-            }
-            using (DBMembers members = new DBMembers())
                 members.AddMemberAndBills(Member("HY2", "C200", "李四", "ls", 1, DateTime.Today, "139"), new CMemberPayBills { Money = 100m, CardNum = "C200", UserId = 1, Status = "1" });
-
-            using (DBMembers members = new DBMembers())
                 members.SureLoad("C100", "王五", "ww", "137", "男");
-            using (DBMembers members = new DBMembers())
-            {
                 members.SureLoad("C200", "赵六", "zl", "136", "女");
                 DataRow sold = members.DBMemberCardNumQuery("C100").Tables["MMG"].Rows[0];
                 Assert.Equal("王五", sold["mName"]);
