@@ -59,7 +59,9 @@ namespace DA
                     throw ex;
                 }
             }
-            // Each call brings its own parameters and command type to the shared command.
+            // Each call brings its own parameters and command type to the shared command, after the
+            // reader of an earlier call is closed.
+            if (_sqlDr != null) _sqlDr.Close();
             _sqlCom.Parameters.Clear();
             _sqlCom.CommandType = CommandType.Text;
             return true;

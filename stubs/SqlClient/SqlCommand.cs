@@ -61,6 +61,8 @@ namespace System.Data.SqlClient
         {
             if (_connection == null || _connection.State != ConnectionState.Open)
                 throw new InvalidOperationException("ExecuteReader requires an open and available Connection.");
+            if (_connection.Reader != null && !_connection.Reader.IsClosed)
+                throw new InvalidOperationException("There is already an open DataReader associated with this Connection which must be closed first.");
             return new TSqlEngine(_connection).Execute(CommandText, CommandType, _parameters);
         }
 
@@ -79,7 +81,7 @@ namespace System.Data.SqlClient
         public new SqlDataReader ExecuteReader()
         {
             var result = Run();
-            return new SqlDataReader(result.Tables, result.RowsAffected);
+            return _connection.Reader = new SqlDataReader(result.Tables, result.RowsAffected);
         }
 
         protected override DbDataReader ExecuteDbDataReader(CommandBehavior behavior)

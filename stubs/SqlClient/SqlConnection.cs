@@ -14,6 +14,8 @@ namespace System.Data.SqlClient
     {
         private string _connectionString;
         internal SqliteConnection Inner;
+        /// <summary>The last reader opened; while it is open, the connection runs no other command.</summary>
+        internal SqlDataReader Reader;
         internal SqlTransaction CurrentTransaction;
 
         public SqlConnection() { }
@@ -76,6 +78,7 @@ namespace System.Data.SqlClient
         public override void Close()
         {
             if (Inner == null) return;
+            Reader?.Close();
             Inner.Dispose();
             Inner = null;
             CurrentTransaction = null;
