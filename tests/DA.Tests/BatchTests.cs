@@ -8,11 +8,6 @@ namespace DA.Tests
     /// <summary>The T-SQL batches that the DA classes send, run on the stand-in.</summary>
     public class BatchTests : Db
     {
-        private static COpenBills Bill(string id, decimal money)
-        {
-            return new COpenBills { CobId1 = id, TName = "吧台堂食", CmId1 = "", CopMoney1 = money, CopClientPay1 = money, CopPayType1 = "现金", CopPerson1 = "2" };
-        }
-
         [Fact]
         public void RefundBillStoresNegativeLines()
         {

@@ -24,6 +24,12 @@ namespace DA.Tests
             }
         }
 
+        /// <summary>A bar bill for two, paid in cash.</summary>
+        protected static CashRegister.Common.COpenBills Bill(string id, decimal money, string member = "")
+        {
+            return new CashRegister.Common.COpenBills { CobId1 = id, TName = "吧台堂食", CmId1 = member, CopMoney1 = money, CopClientPay1 = money, CopPayType1 = "现金", CopPerson1 = "2" };
+        }
+
         /// <summary>Closes a business day through DBAccountday, as the register does.</summary>
         protected static void CloseDay(DateTime day, DateTime start, DateTime end)
         {

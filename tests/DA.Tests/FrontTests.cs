@@ -20,11 +20,6 @@ namespace DA.Tests
             Exec("insert into tkf_KC_Menus(mtId, msName, msPrice) values(1, '宫保鸡丁', 32)");
         }
 
-        private static COpenBills Bill(string id, decimal money, string member = "")
-        {
-            return new COpenBills { CobId1 = id, TName = "吧台堂食", CmId1 = member, CopMoney1 = money, CopClientPay1 = money, CopPayType1 = "现金", CopPerson1 = "2" };
-        }
-
         [Fact]
         public void RoomTypesAndRoomsByTypeAndState()
         {
