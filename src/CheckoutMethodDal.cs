@@ -28,9 +28,9 @@ namespace DA
         /// </summary>
         private SqlHelpers sqlh = new SqlHelpers();
         /// <summary>
-        /// Carries the payment-type label between calls. JudgeOrdersConsumption builds the label in
-        /// CopPayType1, and JudgeOrderType reads CopPayType1 and CobId1, so on one instance the
-        /// label carries over from call to call until a branch assigns it afresh.
+        /// Carries the payment-type label to JudgeOrderType. JudgeOrdersConsumption starts the
+        /// label afresh in CopPayType1 for each order and builds it, and JudgeOrderType reads
+        /// CopPayType1 and CobId1.
         /// </summary>
         private CashRegister.Common.COpenBills copenbills = new COpenBills();
         private CheckoutMethod checkoutmethod = new CheckoutMethod();
@@ -190,6 +190,7 @@ namespace DA
             List<SqlParameter> pms = new List<SqlParameter>();
             pms.Add(new SqlParameter("@0", checkmethod.OrderID));
             copenbills.CobId1 = checkmethod.OrderID;
+            copenbills.CopPayType1 = "";
             DataSet ds = sqlh.ExcuteSelect(sql, "CheckoutMethod", pms);
             // The amounts are written back onto the caller's object, and the branches below test
             // those copies.

@@ -212,7 +212,8 @@ namespace DA.Tests
             Assert.Equal(0m, checkout.GroupPurchasePayment(null).Tables[0].Select().Max(r => Convert.ToDecimal(r[1])));
 
             Assert.Equal("现金会员卡", checkout.JudgeOrdersConsumption(new CheckoutMethod { OrderID = Today + "0001" }));
-            Assert.Equal("餐卷", new CheckoutMethodDal().JudgeOrdersConsumption(new CheckoutMethod { OrderID = Today + "0002" }));
+            Assert.Equal("餐卷", checkout.JudgeOrdersConsumption(new CheckoutMethod { OrderID = Today + "0002" }));
+            Assert.Equal("现金", checkout.JudgeOrdersConsumption(new CheckoutMethod { OrderID = Yesterday + "0001" }));
             Assert.Equal("现金会员卡", Scalar("select tkf_KC_OpPayType from tkf_KC_OpenBills where obId='" + Today + "0001'"));
             Assert.Equal("餐卷", Scalar("select tkf_KC_OpPayType from tkf_KC_OpenBills where obId='" + Today + "0002'"));
 
