@@ -169,9 +169,9 @@ namespace DA
         }
 
         /// <summary>
-        /// Writes the label to the bill's tkf_KC_OpPayType. Takes no arguments and works only from the
-        /// shared copenbills object, so CopPayType1 and CobId1 must hold the current label and bill ID
-        /// before each call.
+        /// Writes the label to the bill's tkf_KC_OpPayType. Takes no arguments and works only from
+        /// the shared copenbills object, so CopPayType1 and CobId1 must hold the current label and
+        /// bill ID before each call.
         /// </summary>
         public void JudgeOrderType()
         {
