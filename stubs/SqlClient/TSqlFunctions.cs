@@ -40,11 +40,8 @@ namespace System.Data.SqlClient
         /// </summary>
         private static object As(object other, object value)
         {
-            if (other is string o && value is string v && Stored.IsMatch(o) && !Stored.IsMatch(v))
-            {
-                try { return Date(v).ToString(DateFormat, Inv); }
-                catch (InvalidCastException) { }
-            }
+            if (other is string o && value is string v && Stored.IsMatch(o) && !Stored.IsMatch(v) && TryDate(v, out DateTime d))
+                return d.ToString(DateFormat, Inv);
             return value;
         }
 
@@ -58,13 +55,18 @@ namespace System.Data.SqlClient
         {
             if (v is string s)
             {
-                s = s.Trim();
-                if (DateTime.TryParseExact(s, new[] { "yyyyMMdd", "yyMMdd" }, Inv, DateTimeStyles.None, out DateTime compact)) return compact;
-                if (DateTime.TryParse(s, Inv, DateTimeStyles.None, out DateTime d)) return d;
+                if (TryDate(s, out DateTime d)) return d;
                 throw new InvalidCastException("Conversion failed when converting date and/or time from character string.");
             }
             if (v is double || v is long) return new DateTime(1900, 1, 1).AddDays(Number(v));
             return (DateTime)v;
+        }
+
+        private static bool TryDate(string s, out DateTime d)
+        {
+            s = s.Trim();
+            return DateTime.TryParseExact(s, new[] { "yyyyMMdd", "yyMMdd" }, Inv, DateTimeStyles.None, out d)
+                || DateTime.TryParse(s, Inv, DateTimeStyles.None, out d);
         }
 
         private static string Part(string part)
