@@ -238,7 +238,7 @@ namespace System.Data.SqlClient
 
         /// <summary>
         /// Makes text written to a date column a date, as T-SQL converts it on insert and update:
-        /// a trigger for each such column.
+        /// a trigger for each such column, which leaves text already in the stored date form.
         /// </summary>
         private void DateColumns(CreateTableStatement create)
         {
@@ -248,7 +248,7 @@ namespace System.Data.SqlClient
                 string type = TypeName(col.DataType), c = col.ColumnIdentifier.Value;
                 if (TSqlFunctions.ClrType(type) != typeof(DateTime)) continue;
                 foreach (string on in new[] { "insert", "update of [" + c + "]" })
-                    Query("create trigger [__" + t + "_" + c + "_" + on.Split(' ')[0] + "] after " + on + " on [" + t + "] when typeof(new.[" + c + "]) = 'text' "
+                    Query("create trigger [__" + t + "_" + c + "_" + on.Split(' ')[0] + "] after " + on + " on [" + t + "] when typeof(new.[" + c + "]) = 'text' and new.[" + c + "] not glob '[0-9][0-9][0-9][0-9]-[0-9][0-9]-[0-9][0-9] [0-9][0-9]:[0-9][0-9]:[0-9][0-9].[0-9][0-9][0-9]' "
                         + "begin update [" + t + "] set [" + c + "] = tsql_convert('" + type + "', new.[" + c + "], null) where rowid = new.rowid; end", new Dictionary<string, object>());
             }
         }
