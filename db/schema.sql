@@ -28,7 +28,7 @@ create table FillShops(fsId int identity(1,1) primary key, fsName nvarchar(50), 
     fsLinkphone nvarchar(30), fsAddress nvarchar(100), fsRemark nvarchar(50))
 create table tkf_KC_OpenBills(obId varchar(50), TName nvarchar(20), mId nvarchar(50), opMoney money, opSaveMoney money,
     opClientPay money, opBackMoney money, opRemark nvarchar(100), opAddress nvarchar(100), opCardPay money, opTableMark nvarchar(100),
-    OpPayType nvarchar(50), tkf_KC_OpPayType nvarchar(50), opPerson int, opDeleteFlag char(1) default ('0'),
+    OpPayType nvarchar(50), opPerson int, opDeleteFlag char(1) default ('0'),
     deleted bit default (0), CreateTime datetime default (getdate()), TokenId int, MachineId int)
 create table tkf_KC_Front(fId int identity(1,1) primary key, tId varchar(50), msId int, msAmount int, msMoney money,
     msTime datetime, msTaste nvarchar(20), createtime datetime, TokenId int, MachineId int)
@@ -63,7 +63,7 @@ create table tkf_KC_MenusAttr(Id int identity(1,1) primary key, MenuId int, Name
 create table tkf_kc_ParamSettings(pId int identity(1,1) primary key, printCheckYes bit, pointCheckYes bit, pointTimes float)
 create table evnotra_KC_MachineInfo(id int identity(1,1) primary key, title nvarchar(50))
 create table ContractOrderNo(title nvarchar(100) primary key, lastNo int)
--- The evnotra_KC_ names are the same tables as the tkf_KC_ names (columns named after a table follow it).
+-- The evnotra_KC_ names are the same tables as the tkf_KC_ names.
 create synonym evnotra_KC_OpenBills for tkf_KC_OpenBills
 create synonym evnotra_KC_Front for tkf_KC_Front
 create synonym evnotra_KC_OpPayType for tkf_KC_OpPayType

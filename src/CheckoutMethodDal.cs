@@ -169,13 +169,13 @@ namespace DA
         }
 
         /// <summary>
-        /// Writes the label to the bill's tkf_KC_OpPayType. Takes no arguments and works only from
+        /// Writes the label to the bill's OpPayType. Takes no arguments and works only from
         /// the shared copenbills object, so CopPayType1 and CobId1 must hold the current label and
         /// bill ID before each call.
         /// </summary>
         public void JudgeOrderType()
         {
-            sql = "update tkf_KC_OpenBills set tkf_KC_OpPayType=@0 where obId=@obid";
+            sql = "update tkf_KC_OpenBills set OpPayType=@0 where obId=@obid";
             List<SqlParameter> pms = new List<SqlParameter>();
             pms.Add(new SqlParameter("@0", copenbills.CopPayType1));
             pms.Add(new SqlParameter("@obid", copenbills.CobId1));

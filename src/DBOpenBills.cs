@@ -407,14 +407,14 @@ end
             pl[0].Value = start;
             pl.Add(new SqlParameter("@end", SqlDbType.DateTime));
             pl[1].Value = end;
-            // Groups the bills of [start, end] by tName and by the evnotra_KC_OpPayType column,
+            // Groups the bills of [start, end] by tName and by the OpPayType column,
             // summing opMoney, opClientPay and opCardPay per group; two bills sharing both values
             // with opMoney 30 and 45 give one row whose first total is 75.
-            sql = "select tName,Sum(opMoney) as '总金额',Sum(opClientPay) as '现金',Sum(opCardPay) as '会员卡',evnotra_KC_OpPayType from evnotra_KC_OpenBills where " +
+            sql = "select tName,Sum(opMoney) as '总金额',Sum(opClientPay) as '现金',Sum(opCardPay) as '会员卡',OpPayType from evnotra_KC_OpenBills where " +
                 "convert(datetime,subString(subString(obId,3,8),1,4)+ '-' +subString(subString(obId,3,8),5,2)+'-'+subString(subString(obId,3,8),7,2))>=@start and" +
                 " convert(datetime,subString(subString" +
                 "(obId,3,8),1,4)+'-'+subString(subString(obId,3,8),5,2)+'-'+subString(subString(obId,3,8),7,2))<=@end and" +
-                " opDeleteFlag='0' group by tName,evnotra_KC_OpPayType";
+                " opDeleteFlag='0' group by tName,OpPayType";
             return sqlh.ExcuteSelect(sql, "OpenBill", pl);
         }
         /// <summary>
@@ -427,11 +427,11 @@ end
             // Same grouping as DBOpenBillQueryEat, but bills are picked through item lines timed
             // from the latest updatetime to dt. The join repeats a bill once per item line, so a
             // bill with opMoney 40 and three item lines adds 120 to its group's Money.
-            sql = "select tName,Sum(opMoney) as 'Money',Sum(opClientPay) as 'ClientPay', Sum(opCardPay) as 'CardPay',evnotra_KC_OpPayType from evnotra_KC_OpenBills as o join" +
+            sql = "select tName,Sum(opMoney) as 'Money',Sum(opClientPay) as 'ClientPay', Sum(opCardPay) as 'CardPay',OpPayType from evnotra_KC_OpenBills as o join" +
                 " evnotra_KC_Front as f on o.obId=f.tId where msTime " +
                 "between " +
                 "(select MAX(updatetime) From T_ACCOUNT_DATE) and '" + dt.ToString() + "'" +
-                " and opDeleteFlag='0' group by tName,evnotra_KC_OpPayType";
+                " and opDeleteFlag='0' group by tName,OpPayType";
             return sqlh.ExcuteSelect(sql, "OpenBill", null);
         }
 
@@ -443,12 +443,12 @@ end
         public DataSet DBOpenBillQueryEatAcountHistory(DateTime dt)
         {
 
-            sql = "select tName,Sum(opMoney) as 'Money',Sum(opClientPay) as 'ClientPay', Sum(opCardPay) as 'CardPay',evnotra_KC_OpPayType from " +
+            sql = "select tName,Sum(opMoney) as 'Money',Sum(opClientPay) as 'ClientPay', Sum(opCardPay) as 'CardPay',OpPayType from " +
                 "evnotra_KC_OpenBills as o join evnotra_KC_Front as f on o.obId=f.tId where msTime " +
                 " between " +
                 "(select AccountStart from T_ACCOUNT_DATE where AccountDay='" + dt.ToString("yyMMdd") + "') " +
                 "and (select AccEnd from T_ACCOUNT_DATE where AccountDay='" + dt.ToString("yyMMdd") + "')" +
-                " and opDeleteFlag='0' group by tName,evnotra_KC_OpPayType";
+                " and opDeleteFlag='0' group by tName,OpPayType";
 
             return sqlh.ExcuteSelect(sql, "OpenBill", null);
         }
@@ -538,21 +538,21 @@ end
             pl[0].Value = start;
             pl.Add(new SqlParameter("@end", SqlDbType.DateTime));
             pl[1].Value = end;
-            // Same figures as DBOpenBillPayType, but grouped only by the evnotra_KC_OpPayType
+            // Same figures as DBOpenBillPayType, but grouped only by the OpPayType
             // column, so bills of every tName with the same value fall into one row.
-            sql = "select  Sum(opMoney) as 'Money',SUBSTRING(CONVERT(varchar,avg(opMoney)),1,6) as pinjun,Count(opMoney) as Cmoney,evnotra_KC_OpPayType from evnotra_KC_OpenBills where convert(datetime,subString(subString(obId,3,8),1,4)+ '-' +subString(subString(obId,3,8),5,2)+'-'+subString(subString(obId,3,8),7,2))>=@start and convert(datetime,subString(subString(obId,3,8),1,4)+'-'+subString(subString(obId,3,8),5,2)+'-'+subString(subString(obId,3,8),7,2))<=@end and opDeleteFlag='0' group by evnotra_KC_OpPayType";
+            sql = "select  Sum(opMoney) as 'Money',SUBSTRING(CONVERT(varchar,avg(opMoney)),1,6) as pinjun,Count(opMoney) as Cmoney,OpPayType from evnotra_KC_OpenBills where convert(datetime,subString(subString(obId,3,8),1,4)+ '-' +subString(subString(obId,3,8),5,2)+'-'+subString(subString(obId,3,8),7,2))>=@start and convert(datetime,subString(subString(obId,3,8),1,4)+'-'+subString(subString(obId,3,8),5,2)+'-'+subString(subString(obId,3,8),7,2))<=@end and opDeleteFlag='0' group by OpPayType";
             return sqlh.ExcuteSelect(sql, "OpenBill", pl);
         }
 
         public DataSet DBOpenBillPayType1Acount(DateTime dt)
         {
             // Open-shift form: item lines from the latest updatetime to dt, grouped by the
-            // evnotra_KC_OpPayType column, with one row contribution per joined item line.
-            sql = "select  Sum(opMoney) as 'Money',SUBSTRING(CONVERT(varchar,avg(opMoney)),1,6) as pinjun,Count(opMoney) as Cmoney,evnotra_KC_OpPayType from" +
+            // OpPayType column, with one row contribution per joined item line.
+            sql = "select  Sum(opMoney) as 'Money',SUBSTRING(CONVERT(varchar,avg(opMoney)),1,6) as pinjun,Count(opMoney) as Cmoney,OpPayType from" +
                 " evnotra_KC_OpenBills as o" +
                 " join evnotra_KC_Front as f on f.tId= o.obId" +
                 " where msTime between " +
-                "(select MAX( updatetime) from T_ACCOUNT_DATE) and '" + dt.ToString() + "' and opDeleteFlag='0' group by evnotra_KC_OpPayType";
+                "(select MAX( updatetime) from T_ACCOUNT_DATE) and '" + dt.ToString() + "' and opDeleteFlag='0' group by OpPayType";
             return sqlh.ExcuteSelect(sql, "OpenBill", null);
 
 
@@ -563,13 +563,13 @@ end
 
             // Accounting-day form keyed on AccountDay as yyMMdd; with no matching T_ACCOUNT_DATE
             // row the BETWEEN bounds are NULL and the DataSet table is empty.
-            sql = "select  Sum(opMoney) as 'Money',SUBSTRING(CONVERT(varchar,avg(opMoney)),1,6) as pinjun,Count(opMoney) as Cmoney,evnotra_KC_OpPayType from" +
+            sql = "select  Sum(opMoney) as 'Money',SUBSTRING(CONVERT(varchar,avg(opMoney)),1,6) as pinjun,Count(opMoney) as Cmoney,OpPayType from" +
                 " evnotra_KC_OpenBills as o" +
                 " join evnotra_KC_Front as f on f.tId= o.obId" +
                 " where msTime  " +
                 "between " +
                 "(select AccountStart from T_ACCOUNT_DATE where AccountDay='" + dt.ToString("yyMMdd") + "' ) and (select AccEnd from T_ACCOUNT_DATE where AccountDay='" + dt.ToString("yyMMdd") + "')" +
-                " and opDeleteFlag='0' group by evnotra_KC_OpPayType";
+                " and opDeleteFlag='0' group by OpPayType";
             return sqlh.ExcuteSelect(sql, "OpenBill", null);
         }
         #endregion
@@ -582,11 +582,11 @@ end
         public decimal GetAllBankPay(DateTime dt)
         {
             // Sums opClientPay of bills whose obId date equals dt's day and whose
-            // evnotra_KC_OpPayType column is '银行卡'. dt enters as six-digit yyMMdd text, which SQL
+            // OpPayType column is '银行卡'. dt enters as six-digit yyMMdd text, which SQL
             // Server reads as that date at midnight, so the >= and <= pair keeps exactly one day.
             sql = "select SUM(opClientPay) as 'bankpay' from evnotra_KC_OpenBills where " +
                 "convert(datetime,subString(subString(obId,3,8),1,4)+'-'+subString(subString(obId,3,8),5,2)+'-'+subString(subString(obId,3,8),7,2))>='" + dt.ToString("yyMMdd") + "'" +
-                " and convert(datetime,subString(subString(obId,3,8),1,4)+'-'+subString(subString(obId,3,8),5,2)+'-'+subString(subString(obId,3,8),7,2))<='" + dt.ToString("yyMMdd") + "' and opDeleteFlag='0' and evnotra_KC_OpPayType='银行卡'";
+                " and convert(datetime,subString(subString(obId,3,8),1,4)+'-'+subString(subString(obId,3,8),5,2)+'-'+subString(subString(obId,3,8),7,2))<='" + dt.ToString("yyMMdd") + "' and opDeleteFlag='0' and OpPayType='银行卡'";
 
             dr = sqlh.RQuery(sql, null, CommandType.Text);
 
@@ -796,11 +796,11 @@ end
         public decimal GetAllCardPay(DateTime dt)
         {
             // Sums opCardPay, not opClientPay, for bills whose obId date equals dt's day and whose
-            // evnotra_KC_OpPayType column is '会员卡'; dt is passed as yyMMdd text so >= and <=
+            // OpPayType column is '会员卡'; dt is passed as yyMMdd text so >= and <=
             // together keep one day.
             sql = "select SUM(opCardPay) as 'cardpay' from evnotra_KC_OpenBills where convert(datetime,subString(subString(obId,3,8),1,4)+'-'+subString(subString(obId,3,8),5,2)+'-'+" +
                 "subString(subString(obId,3,8),7,2))>='" + dt.ToString("yyMMdd") + "' and convert(datetime,subString(subString(obId,3,8),1,4)+'-'+" +
-                "subString(subString(obId,3,8),5,2)+'-'+subString(subString(obId,3,8),7,2))<='" + dt.ToString("yyMMdd") + "' and opDeleteFlag='0' and evnotra_KC_OpPayType='会员卡'";
+                "subString(subString(obId,3,8),5,2)+'-'+subString(subString(obId,3,8),7,2))<='" + dt.ToString("yyMMdd") + "' and opDeleteFlag='0' and OpPayType='会员卡'";
             dr = sqlh.RQuery(sql, null, CommandType.Text);
 
             dr.Read();
@@ -943,7 +943,7 @@ end
         }
         /// <summary>
         /// Sums opClientPay for bills whose obId date equals dt's day and whose
-        /// evnotra_KC_OpPayType column is '现金'.
+        /// OpPayType column is '现金'.
         /// </summary>
         public decimal GetAllRealPay(DateTime dt)
         {
@@ -953,7 +953,7 @@ end
                 "subString(subString(obId,3,8),5,2)+'-'+subString(subString(obId,3,8),7,2))>='" + dt.ToString("yyMMdd") + "' and convert" +
                 "(datetime,subString(subString(obId,3,8),1,4)" +
                 "+'-'+subString(subString(obId,3,8),5,2)+'-'+subString(subString(obId,3,8),7,2))<='" + dt.ToString("yyMMdd") + "' and opDeleteFlag='0'" +
-                " and evnotra_KC_OpPayType='现金'";
+                " and OpPayType='现金'";
             dr = sqlh.RQuery(sql, null, CommandType.Text);
 
             dr.Read();

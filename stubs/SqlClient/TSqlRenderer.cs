@@ -5,7 +5,7 @@
  * @@IDENTITY, N'' literals, comparisons of text with dates, money and decimal columns, dbo.,
  * INSERT without INTO, DELETE without FROM, identity columns, SELECT @v = x (as select x) and
  * UPDATE alias SET ... FROM a join. A name that CREATE SYNONYM gave is written as the name it
- * stands for, wherever it appears; a column so named keeps its name in the result.
+ * stands for, wherever it appears.
  */
 using System.Collections.Generic;
 using System.Linq;
@@ -56,8 +56,6 @@ namespace System.Data.SqlClient
                 case LeftFunctionCall _: case RightFunctionCall _: case ConvertCall _: case CastCall _: case TryConvertCall _:
                 case GlobalVariableExpression _: case SelectSetVariable _:
                     return true;
-                case SelectScalarExpression e: return e.ColumnName == null && e.Expression is ColumnReferenceExpression r && r.MultiPartIdentifier != null
-                        && _synonyms.ContainsKey(r.MultiPartIdentifier.Identifiers.Last().Value);
                 case BooleanComparisonExpression c: return Loose(c.FirstExpression) || Loose(c.SecondExpression);
                 case BooleanTernaryExpression t: return Loose(t.SecondExpression) || Loose(t.ThirdExpression);
                 case QuerySpecification q: return q.TopRowFilter != null;
@@ -202,8 +200,6 @@ namespace System.Data.SqlClient
                     }
                 case SelectSetVariable s:
                     return Of(s.Expression);
-                case SelectScalarExpression e:
-                    return Range(e.FirstTokenIndex, e.LastTokenIndex, e) + " as [" + ((ColumnReferenceExpression)e.Expression).MultiPartIdentifier.Identifiers.Last().Value + "]";
                 case BooleanComparisonExpression c:
                     return Loose(c.FirstExpression, c.SecondExpression) + " " + Range(c.FirstExpression.LastTokenIndex + 1, c.SecondExpression.FirstTokenIndex - 1, c)
                         + " " + Loose(c.SecondExpression, c.FirstExpression);

@@ -214,8 +214,8 @@ namespace DA.Tests
             Assert.Equal("现金会员卡", checkout.JudgeOrdersConsumption(new CheckoutMethod { OrderID = Today + "0001" }));
             Assert.Equal("餐卷", checkout.JudgeOrdersConsumption(new CheckoutMethod { OrderID = Today + "0002" }));
             Assert.Equal("现金", checkout.JudgeOrdersConsumption(new CheckoutMethod { OrderID = Yesterday + "0001" }));
-            Assert.Equal("现金会员卡", Scalar("select tkf_KC_OpPayType from tkf_KC_OpenBills where obId='" + Today + "0001'"));
-            Assert.Equal("餐卷", Scalar("select tkf_KC_OpPayType from tkf_KC_OpenBills where obId='" + Today + "0002'"));
+            Assert.Equal("现金会员卡", Scalar("select OpPayType from tkf_KC_OpenBills where obId='" + Today + "0001'"));
+            Assert.Equal("餐卷", Scalar("select OpPayType from tkf_KC_OpenBills where obId='" + Today + "0002'"));
 
             Assert.True(checkout.ModifyOrders(new CheckoutMethod { OrderID = Today + "0002", PaymentAmount = 40m, BankCardPayment = 40m, PaymentTime = at }));
             Assert.Equal(40m, checkout.BankCardPayment(null).Tables[0].Select().Max(r => Convert.ToDecimal(r[1])));

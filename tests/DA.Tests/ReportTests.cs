@@ -46,7 +46,6 @@ namespace DA.Tests
             using (DBOpenBills bills = new DBOpenBills())
                 Assert.True(bills.DBOpenBillsInsert(new COpenBills { CobId1 = id, TName = type, CmId1 = "", CopMoney1 = money, CopClientPay1 = money - card,
                     CopCardPay1 = card, CopPayType1 = label, CopPerson1 = persons }));
-            Exec("update tkf_KC_OpenBills set tkf_KC_OpPayType='" + label + "' where obId='" + id + "'");
             using (DBFront front = new DBFront())
                 foreach (var l in lines)
                     front.DBFrontInsert(new CFront { TId = id, MsId = l.dish, MsAmount = l.amount, MsMoney = l.money, MsTime = day.AddHours(l.hour), MsTaste = "" });
@@ -91,11 +90,11 @@ namespace DA.Tests
                 Assert.Equal(30m, Cell(paid, "付款类型", "现金", "付款总额"));
                 Assert.Equal(84m, paid.Tables[0].Rows.Cast<DataRow>().Sum(r => Convert.ToDecimal(r["付款总额"])));
                 DataSet labels = bills.DBOpenBillPayType1(D0, D1);
-                Assert.Equal(106m, Cell(labels, "evnotra_KC_OpPayType", "现金", "Money"));
-                Assert.Equal(4, Cell(labels, "evnotra_KC_OpPayType", "现金", "Cmoney"));
-                Assert.Equal(24m, Cell(labels, "evnotra_KC_OpPayType", "会员卡", "Money"));
-                Assert.Equal(88m, Cell(bills.DBOpenBillPayType1Acount(now), "evnotra_KC_OpPayType", "银行卡", "Money"));
-                Assert.Equal(48m, Cell(bills.DBOpenBillPayType1AcountHistory(D0), "evnotra_KC_OpPayType", "会员卡", "Money"));
+                Assert.Equal(106m, Cell(labels, "OpPayType", "现金", "Money"));
+                Assert.Equal(4, Cell(labels, "OpPayType", "现金", "Cmoney"));
+                Assert.Equal(24m, Cell(labels, "OpPayType", "会员卡", "Money"));
+                Assert.Equal(88m, Cell(bills.DBOpenBillPayType1Acount(now), "OpPayType", "银行卡", "Money"));
+                Assert.Equal(48m, Cell(bills.DBOpenBillPayType1AcountHistory(D0), "OpPayType", "会员卡", "Money"));
             }
         }
 
@@ -110,7 +109,7 @@ namespace DA.Tests
                 Assert.Equal(34m, Cell(eat, "tName", "吧台堂食", "现金"));
                 Assert.Equal(10m, Cell(eat, "tName", "吧台堂食", "会员卡"));
                 Assert.Equal(20m, Cell(bills.DBOpenBillQueryEatAcount(now), "tName", "吧台堂食", "CardPay"));
-                Assert.Equal(32m, Cell(bills.DBOpenBillQueryEatAcountHistory(D0), "evnotra_KC_OpPayType", "会员卡", "CardPay"));
+                Assert.Equal(32m, Cell(bills.DBOpenBillQueryEatAcountHistory(D0), "OpPayType", "会员卡", "CardPay"));
                 Assert.Equal(114m, bills.DBOpenBillDateAcount(D0).Sum(b => b.CopMoney1));
                 Assert.Equal(128m, bills.DBOpenBillDateAcountHistory(now).Sum(b => b.CopMoney1));
 
