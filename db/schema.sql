@@ -86,25 +86,27 @@ begin
         update ContractOrderNo set lastNo = @result where title = @title
 end
 GO
--- A new bill number: ZD, today as yyyyMMdd, then the day's bill count plus one in four digits.
+-- A new bill number: ZD, today as yyyyMMdd, then the highest four-digit ending of the day's bill
+-- numbers plus one, so that after a delete no number in use is handed out again.
 create procedure pro_getNewZD @id varchar(20) output
 as
 begin
     declare @day varchar(8)
     declare @n int
     set @day = convert(varchar(8), getdate(), 112)
-    select @n = count(*) from evnotra_KC_OpenBills where obId like 'ZD' + @day + '%'
+    select @n = isnull(max(convert(int, right(obId, 4))), 0) from evnotra_KC_OpenBills where obId like 'ZD' + @day + '%'
     set @id = 'ZD' + @day + right('0000' + convert(varchar(4), @n + 1), 4)
 end
 GO
--- A new member number: HY, today as yyyyMMdd, then the day's member count plus one.
+-- A new member number: HY, today as yyyyMMdd, then the highest four-digit ending of the day's member
+-- numbers plus one.
 create procedure pro_getNewHYZD @id varchar(20) output
 as
 begin
     declare @day varchar(8)
     declare @n int
     set @day = convert(varchar(8), getdate(), 112)
-    select @n = count(*) from tkf_KC_Members where mId like 'HY' + @day + '%'
+    select @n = isnull(max(convert(int, right(mId, 4))), 0) from tkf_KC_Members where mId like 'HY' + @day + '%'
     set @id = 'HY' + @day + right('0000' + convert(varchar(4), @n + 1), 4)
 end
 GO

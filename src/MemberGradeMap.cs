@@ -213,13 +213,13 @@ namespace DA
         {
             try
             {
-                // Reads the first row of the first table; an empty table throws and null is
+                // Reads row lineNo of the first table; a missing row throws and null is
                 // returned.
                 CashRegister.Common.MemberGrade memberGrade = new CashRegister.Common.MemberGrade();
-                memberGrade.mgId = Convert.ToInt32(dataSet.Tables[0].Rows[0]["mgId"].ToString());
-                memberGrade.mgName = dataSet.Tables[0].Rows[0]["mgName"].ToString();
-                memberGrade.mgStartPoint = Convert.ToInt32(dataSet.Tables[0].Rows[0]["mgStartPoint"].ToString());
-                memberGrade.mgDiscount = Convert.ToDouble(dataSet.Tables[0].Rows[0]["mgDiscount"].ToString());
+                memberGrade.mgId = Convert.ToInt32(dataSet.Tables[0].Rows[lineNo]["mgId"].ToString());
+                memberGrade.mgName = dataSet.Tables[0].Rows[lineNo]["mgName"].ToString();
+                memberGrade.mgStartPoint = Convert.ToInt32(dataSet.Tables[0].Rows[lineNo]["mgStartPoint"].ToString());
+                memberGrade.mgDiscount = Convert.ToDouble(dataSet.Tables[0].Rows[lineNo]["mgDiscount"].ToString());
                 return memberGrade;
             }
             catch { return null; }

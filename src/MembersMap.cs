@@ -235,19 +235,19 @@ namespace DA
         {
             try
             {
-                // Reads only the first row of the first table, with the same conversions as the
+                // Reads row lineNo of the first table, with the same conversions as the
                 // list version; any failure returns null.
                 Members evnotra_KC_Members = new Members();
-                evnotra_KC_Members.mId = dataSet.Tables[0].Rows[0]["mId"].ToString();
-                evnotra_KC_Members.mgId = Convert.ToInt32(dataSet.Tables[0].Rows[0]["mgId"].ToString());
-                evnotra_KC_Members.mName = dataSet.Tables[0].Rows[0]["mName"].ToString();
-                evnotra_KC_Members.mSex = dataSet.Tables[0].Rows[0]["mSex"].ToString();
-                evnotra_KC_Members.mLinkphone = dataSet.Tables[0].Rows[0]["mLinkphone"].ToString();
-                evnotra_KC_Members.mPoint = Convert.ToInt32(dataSet.Tables[0].Rows[0]["mPoint"].ToString());
-                evnotra_KC_Members.mBirthday = Convert.ToDateTime(dataSet.Tables[0].Rows[0]["mBirthday"].ToString());
-                evnotra_KC_Members.mStartDate = Convert.ToDateTime(dataSet.Tables[0].Rows[0]["mStartDate"].ToString());
-                evnotra_KC_Members.mState = dataSet.Tables[0].Rows[0]["mState"].ToString();
-                evnotra_KC_Members.mRemark = dataSet.Tables[0].Rows[0]["mRemark"].ToString();
+                evnotra_KC_Members.mId = dataSet.Tables[0].Rows[lineNo]["mId"].ToString();
+                evnotra_KC_Members.mgId = Convert.ToInt32(dataSet.Tables[0].Rows[lineNo]["mgId"].ToString());
+                evnotra_KC_Members.mName = dataSet.Tables[0].Rows[lineNo]["mName"].ToString();
+                evnotra_KC_Members.mSex = dataSet.Tables[0].Rows[lineNo]["mSex"].ToString();
+                evnotra_KC_Members.mLinkphone = dataSet.Tables[0].Rows[lineNo]["mLinkphone"].ToString();
+                evnotra_KC_Members.mPoint = Convert.ToInt32(dataSet.Tables[0].Rows[lineNo]["mPoint"].ToString());
+                evnotra_KC_Members.mBirthday = Convert.ToDateTime(dataSet.Tables[0].Rows[lineNo]["mBirthday"].ToString());
+                evnotra_KC_Members.mStartDate = Convert.ToDateTime(dataSet.Tables[0].Rows[lineNo]["mStartDate"].ToString());
+                evnotra_KC_Members.mState = dataSet.Tables[0].Rows[lineNo]["mState"].ToString();
+                evnotra_KC_Members.mRemark = dataSet.Tables[0].Rows[lineNo]["mRemark"].ToString();
                 return evnotra_KC_Members;
             }
             catch { return null; }

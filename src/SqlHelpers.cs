@@ -122,10 +122,11 @@ namespace DA
             }
             catch (Exception e) {
                 // Inside an open transaction, an error rolls back all work done since
-                // BeginTransaction, not only this statement.
+                // BeginTransaction, not only this statement, and ends the transaction.
                 if (_isTransaction)
                 {
                     _sqlTr.Rollback();
+                    _isTransaction = false;
                 }
                 throw e;
             }
@@ -158,6 +159,7 @@ namespace DA
                     if (_isTransaction)
                     {
                         _sqlTr.Rollback();
+                        _isTransaction = false;
                     }
                     throw e;
                 }
@@ -185,6 +187,7 @@ namespace DA
                 if (_isTransaction)
                 {
                     _sqlTr.Rollback();
+                    _isTransaction = false;
                 }
                 throw e;
             }
@@ -220,6 +223,7 @@ namespace DA
                 if (_isTransaction)
                 {
                     _sqlTr.Rollback();
+                    _isTransaction = false;
                 }
                 throw;
             }
@@ -252,6 +256,7 @@ namespace DA
                 if (_isTransaction)
                 {
                     _sqlTr.Rollback();
+                    _isTransaction = false;
                 }
                 throw e;
             }
@@ -281,6 +286,7 @@ namespace DA
                 if (_isTransaction)
                 {
                     _sqlTr.Rollback();
+                    _isTransaction = false;
                 }
                 throw e;
             }
@@ -325,6 +331,7 @@ namespace DA
                 catch (Exception e)
                 {
                     _sqlTr.Rollback();
+                    _isTransaction = false;
                     throw e;
                 }
             }

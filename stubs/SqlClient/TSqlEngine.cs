@@ -4,7 +4,7 @@
  * statement is rewritten by TSqlRenderer and handed to SQLite. Stored procedures are kept as their
  * CREATE PROCEDURE text in the table __procedures and run the same way. Results come back in the
  * .NET types that SQL Server gives for the columns' declared types. CREATE SYNONYM names are kept in
- * the table __synonyms. A date column gets triggers that make text written to it a date.
+ * the table __synonyms. A date or number column gets triggers that convert text written to it.
  */
 using System.Collections.Generic;
 using System.Globalization;
@@ -227,7 +227,7 @@ namespace System.Data.SqlClient
                         sql = new Regex(@"\bvalues\b", RegexOptions.IgnoreCase).Replace(sql, "(" + string.Join(",", Columns(Synonyms.TryGetValue(target.SchemaObject.BaseIdentifier.Value, out string real) ? real : target.SchemaObject.BaseIdentifier.Value)) + ") values", 1);
                     var table = Query(sql, Bind(names), out int changed);
                     if (st is CreateTableStatement create)
-                        DateColumns(create);
+                        TypedColumns(create);
                     if (st is InsertStatement || st is UpdateStatement || st is DeleteStatement)
                         _result.RowsAffected = Math.Max(_result.RowsAffected, 0) + changed;
                     else if (table.Columns.Count > 0)
@@ -237,16 +237,17 @@ namespace System.Data.SqlClient
         }
 
         /// <summary>
-        /// Makes text written to a date column a date, as T-SQL converts it on insert and update:
-        /// a trigger for each such column, which leaves text already in the stored date form.
+        /// Makes text written to a date, int, money or decimal column a value of that type, as T-SQL
+        /// converts it on insert and update: a trigger for each such column, which leaves text
+        /// already in the stored date form.
         /// </summary>
-        private void DateColumns(CreateTableStatement create)
+        private void TypedColumns(CreateTableStatement create)
         {
             string t = create.SchemaObjectName.BaseIdentifier.Value;
             foreach (var col in create.Definition.ColumnDefinitions)
             {
                 string type = TypeName(col.DataType), c = col.ColumnIdentifier.Value;
-                if (TSqlFunctions.ClrType(type) != typeof(DateTime)) continue;
+                if (!new[] { typeof(DateTime), typeof(int), typeof(decimal) }.Contains(TSqlFunctions.ClrType(type))) continue;
                 foreach (string on in new[] { "insert", "update of [" + c + "]" })
                     Query("create trigger [__" + t + "_" + c + "_" + on.Split(' ')[0] + "] after " + on + " on [" + t + "] when typeof(new.[" + c + "]) = 'text' and new.[" + c + "] not glob '[0-9][0-9][0-9][0-9]-[0-9][0-9]-[0-9][0-9] [0-9][0-9]:[0-9][0-9]:[0-9][0-9].[0-9][0-9][0-9]' "
                         + "begin update [" + t + "] set [" + c + "] = tsql_convert('" + type + "', new.[" + c + "], null) where rowid = new.rowid; end", new Dictionary<string, object>());

@@ -47,7 +47,7 @@ namespace System.Data.SqlClient
 
         private static double Number(object v)
         {
-            if (v is string s) return double.Parse(s.Trim(), Inv);
+            if (v is string s) return s.Trim() == "" ? 0 : double.Parse(s.Trim(), Inv);
             return System.Convert.ToDouble(v, Inv);
         }
 
@@ -166,7 +166,7 @@ namespace System.Data.SqlClient
                 case "date":
                     return Date(value).ToString("yyyy-MM-dd", Inv);
                 case "int": case "bigint": case "smallint": case "tinyint":
-                    if (value is string si) return long.Parse(si.Trim(), Inv);
+                    if (value is string si && si.Trim() != "") return long.Parse(si.Trim(), Inv);
                     return (long)Math.Truncate(Number(value));
                 case "decimal": case "numeric": case "money": case "smallmoney": case "float": case "real":
                     return Number(value);

@@ -169,6 +169,32 @@ namespace DA.Tests
         }
 
         [Fact]
+        public void ANewBillNumberAfterADeleteIsNotInUse()
+        {
+            using (DBOpenBills bills = new DBOpenBills())
+            {
+                Assert.True(bills.DBOpenBillsInsert(Bill(Today + "0001", 10m)));
+                Assert.True(bills.DBOpenBillsInsert(Bill(Today + "0002", 20m)));
+                Assert.True(bills.DBOpenBillsDelete(Today + "0001"));
+            }
+            using (DBBillConsume consume = new DBBillConsume())
+                Assert.Equal(Today + "0003", consume.DBBillConsumeGetZdId());
+        }
+
+        [Fact]
+        public void ABillWithoutAPersonCountIsReadBack()
+        {
+            COpenBills bill = Bill(Today + "0001", 10m);
+            bill.CopPerson1 = null;
+            using (DBOpenBills bills = new DBOpenBills())
+            {
+                Assert.True(bills.DBOpenBillsInsert(bill));
+                Assert.Equal(0, bills.GetById(Today + "0001").Tables[0].Rows[0]["opPerson"]);
+                Assert.Single(bills.DBOpenBillsQuery());
+            }
+        }
+
+        [Fact]
         public void AMembersBillsByIdCardNameAndSpell()
         {
             Exec("insert into tkf_KC_Members(mId, mgId, mCardNum, mName, mSpell) values('HY1', 1, 'C1', '张三', 'zs')");

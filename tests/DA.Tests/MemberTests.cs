@@ -65,6 +65,32 @@ namespace DA.Tests
         }
 
         [Fact]
+        public void ANewMemberNumberAfterADeleteIsNotInUse()
+        {
+            using (DBMembers members = new DBMembers())
+            {
+                for (int i = 1; i <= 3; i++)
+                    members.DBMemberInsert(Member(members.DBGetNewHY(), "C" + i, "张三", "zs", 1, DateTime.Today, "138"));
+                members.DBMembersDelete("HY" + DateTime.Today.ToString("yyyyMMdd") + "0002");
+                Assert.EndsWith("0004", members.DBGetNewHY());
+            }
+        }
+
+        [Fact]
+        public void AFailedAddLeavesTheTransactionEndedForTheRetry()
+        {
+            using (DBMembers members = new DBMembers())
+            {
+                members.DBMemberInsert(Member("HY1", "C1", "张三", "zs", 1, DateTime.Today, "138"));
+                Assert.ThrowsAny<Exception>(() => members.AddMemberAndBills(Member("HY1", "C2", "李四", "ls", 1, DateTime.Today, "139"),
+                    new CMemberPayBills { Money = 100m, CardNum = "C2", UserId = 1, Status = "1" }));
+                members.AddMemberAndBills(Member("HY2", "C2", "李四", "ls", 1, DateTime.Today, "139"), new CMemberPayBills { Money = 100m, CardNum = "C2", UserId = 1, Status = "1" });
+            }
+            Assert.Equal("李四", Scalar("select mName from tkf_KC_Members where mId='HY2'"));
+            Assert.Equal(1, Convert.ToInt32(Scalar("select count(*) from MemberPayBills")));
+        }
+
+        [Fact]
         public void PointsMoneyStateAndAddresses()
         {
             Grades();
@@ -188,6 +214,7 @@ namespace DA.Tests
             MemberGradeMap map = new MemberGradeMap();
             Assert.Equal(1, map.InsertOneline(new MemberGrade { mgName = "普通", mgStartPoint = 0, mgDiscount = 1 }));
             Assert.Equal(2, map.InsertOneline(new MemberGrade { mgName = "金卡", mgStartPoint = 1000, mgDiscount = 0.8 }));
+            Assert.Equal("金卡", map.GetClassFromTable(map.GetDataSet(), 1).mgName);
             Assert.True(map.UpdateOneline(new MemberGrade { mgId = 2, mgName = "钻石卡", mgStartPoint = 3000, mgDiscount = 0.7 }));
             Assert.Equal(3000, map.GetDataByID("2").mgStartPoint);
             Assert.Equal(0.7, map.SearchByWord("mgName", "钻石").Single().mgDiscount);
@@ -214,6 +241,7 @@ namespace DA.Tests
             Members changed = map.GetDataByID("HY2");
             Assert.Equal("李四娘", changed.mName);
             Assert.Equal(40, changed.mPoint);
+            Assert.Equal("李四娘", map.GetMembersNameFromTable(map.GetDataSet(), 1).mName);
             Assert.Equal(birthday, changed.mBirthday);
             Assert.Equal(2, map.GetDataSet("1").Tables[0].Rows.Count);
             Assert.Equal("HY2", map.SearchByWord("mName", "四").Single().mId);
