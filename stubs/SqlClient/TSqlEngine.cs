@@ -44,8 +44,8 @@ namespace System.Data.SqlClient
         }
 
         /// <summary>
-        /// Makes a new, empty database for a connection string and runs a T-SQL script in it, its
-        /// batches split at lines that say GO.
+        /// Makes a new, empty database for a connection string and runs a T-SQL script in it, in one
+        /// transaction, its batches split at lines that say GO.
         /// </summary>
         public static void CreateDatabase(string connectionString, string scriptPath)
         {
@@ -66,9 +66,11 @@ namespace System.Data.SqlClient
             using (var con = new SqlConnection(connectionString))
             {
                 con.Open();
+                var script = con.BeginTransaction();
                 foreach (string batch in Regex.Split(File.ReadAllText(scriptPath), @"^\s*GO\s*$", RegexOptions.Multiline | RegexOptions.IgnoreCase))
                     if (batch.Trim().Length > 0)
                         new SqlCommand(batch, con).ExecuteNonQuery();
+                script.Commit();
             }
         }
 
