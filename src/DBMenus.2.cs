@@ -511,7 +511,7 @@ namespace DA
             lis[11].Value = m.Taste;
             lis.Add(new SqlParameter("@msVipPrice", SqlDbType.VarChar, 100));
             lis[12].Value = m.CmsVipPrice1;
-            sql = "insert into Menus values(@mtId,@msName,@msSpell,@msUnit,@msPrice,@msScalar,@msCost,@msMoney,@stId,@sId,@msGuQing,@Taste,@msVipPrice); select @@identity";
+            sql = "insert into Menus values(@mtId,@msName,@msSpell,@msUnit,@msPrice,@msScalar,@msCost,@msMoney,@stId,@sId,@msGuQing,@Taste,@msVipPrice); select SCOPE_IDENTITY()";
 
             return sqlh.ExcuteInsert(sql, lis);
         }

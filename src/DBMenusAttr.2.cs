@@ -87,7 +87,7 @@ namespace DA
 
             // The insert gives no column list, so the table must have exactly these three columns
             // after the identity, in this order. The trailing select returns the new Id.
-            sql = "insert into MenusAttr values(@MenuId,@Name,@Price); select @@identity";
+            sql = "insert into MenusAttr values(@MenuId,@Name,@Price); select SCOPE_IDENTITY()";
             return sqlh.ExcuteInsert(sql, parms);
         }
         #endregion

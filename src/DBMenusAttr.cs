@@ -95,9 +95,9 @@ namespace DA
             ls[2].Value = cma.Price;
 
 
-            // The trailing select @@identity makes the batch yield the identity value created by
+            // The trailing select SCOPE_IDENTITY() makes the batch yield the identity value created by
             // this insert, and the method returns it through ExcuteInsert.
-            sql = "insert into tkf_KC_MenusAttr values(@MenuId,@Name,@Price); select @@identity";
+            sql = "insert into tkf_KC_MenusAttr values(@MenuId,@Name,@Price); select SCOPE_IDENTITY()";
             return sqlh.ExcuteInsert(sql, ls);
         }
 

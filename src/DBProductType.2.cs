@@ -96,7 +96,7 @@ namespace DA
             ps[4].Value = DateTime.Now;
             // The column list is omitted, so the values must follow the table's column order. The
             // trailing select returns the new identity value.
-            sql = "insert into ProductType values(@ProductTypeName,@Comments,@StoreID,@CreateUserID,@CreateDateTime); select @@identity";
+            sql = "insert into ProductType values(@ProductTypeName,@Comments,@StoreID,@CreateUserID,@CreateDateTime); select SCOPE_IDENTITY()";
             // The return value is whatever ExcuteInsert gives back for this batch.
             return sqlh.ExcuteInsert(sql, ps);
         }

@@ -120,9 +120,9 @@ namespace DA
             list[4].Value = DateTime.Now;
 
             // The INSERT gives no column list, so the five values must line up in order with the
-            // table's columns that are not generated. The trailing select @@identity makes the
+            // table's columns that are not generated. The trailing select SCOPE_IDENTITY() makes the
             // batch's last result the new category's identity value.
-            sql = "insert into ProductType values(@ProductTypeName,@Comments,@StoreID,@CreateUserID,@CreateDateTime); select @@identity";
+            sql = "insert into ProductType values(@ProductTypeName,@Comments,@StoreID,@CreateUserID,@CreateDateTime); select SCOPE_IDENTITY()";
             return sqlh.ExcuteInsert(sql, list);
 
         }

@@ -126,7 +126,7 @@ namespace DA
             sql = "select rId from Roles where rName=@rName";
 
             // The id comes back through ExcuteInsert, which runs the select with "select
-            // @@identity" appended.
+            // SCOPE_IDENTITY()" appended.
             return sqlh.ExcuteInsert(sql, plist);
         
         }

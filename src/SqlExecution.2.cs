@@ -88,6 +88,7 @@ namespace DA
             }catch(Exception e)
             {
                 string error = e.ToString();
+                throw;
             }
             finally
             {
@@ -119,11 +120,13 @@ namespace DA
                 connection = new SqlConnection(connectionString);
                 connection.Open();
                 cmd = connection.CreateCommand();
+                cmd.Transaction = connection.BeginTransaction();
                 foreach (string sql in sqlList)
                 {
                     cmd.CommandText = sql;
                     cmd.ExecuteNonQuery();
                 }
+                cmd.Transaction.Commit();
                 cmd.Cancel();
                 connection.Close();
                 b = true;
@@ -169,6 +172,7 @@ namespace DA
             catch (Exception e)
             {
                 string error=e.ToString();
+                throw;
             }
             finally 
             {
@@ -208,6 +212,7 @@ namespace DA
             catch (Exception e)
             {
                 string error = e.ToString();
+                throw;
             }
             finally 
             {

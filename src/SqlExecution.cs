@@ -67,6 +67,7 @@ namespace DA
             {
 
                 string w = ex.ToString();
+                throw;
             }
             finally
             {
@@ -144,6 +145,7 @@ namespace DA
             {
 
                 string w = ex.ToString();
+                throw;
             }
             finally
             {
@@ -179,6 +181,7 @@ namespace DA
             catch (System.Exception ex)
             {
                 string w = ex.ToString();
+                throw;
             }
             finally
             {

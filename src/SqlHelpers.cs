@@ -171,7 +171,7 @@ namespace DA
             try
             {
                 ConnectDatabase();
-                sql = sql + " select @@identity";
+                sql = sql + " select SCOPE_IDENTITY()";
                 _sqlCom.CommandText = sql;
                 if (paras != null)
                 {

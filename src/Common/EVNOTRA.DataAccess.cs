@@ -30,7 +30,7 @@ namespace EVNOTRA.DataAccess
         {
             using (SqlConnection con = new SqlConnection(connectionString))
             {
-                return Convert.ToInt32(Command(con, sql + " select @@identity", parameters, CommandType.Text).ExecuteScalar());
+                return Convert.ToInt32(Command(con, sql + " select SCOPE_IDENTITY()", parameters, CommandType.Text).ExecuteScalar());
             }
         }
 

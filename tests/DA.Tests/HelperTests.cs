@@ -19,6 +19,7 @@ namespace DA.Tests
         {
             using (SqlHelpers h = new SqlHelpers())
             {
+                h.NonQuery("DelGys", new List<SqlParameter> { new SqlParameter("@fsId", 1) }, CommandType.StoredProcedure);
                 Assert.True(h.ExcuteInsertUpdateDelete("insert into Roles(rName) values(@n)", Name("收银")));
                 Assert.Equal(2, h.ExcuteInsert("insert into Roles(rName) values(@n)", Name("经理")));
                 h.NonQuery("update Roles set rName=@n where rId=2", Name("店长"), CommandType.Text);
@@ -84,6 +85,9 @@ namespace DA.Tests
             Assert.Equal(1, SqlExecution.SelectNeedColumns("rName", "Roles").Tables[0].Columns.Count);
             Assert.True(SqlExecution.ExecuteSqlNoReturnedData("delete from Roles where rName='甲'"));
             Assert.Equal("乙", SqlExecution.ExecuteSqlReturnedData("select rName from Roles").Tables[0].Rows[0][0]);
+            Assert.ThrowsAny<Exception>(() => SqlExecution.ExecuteSqlReturnedData("select rName from NoTable"));
+            Assert.ThrowsAny<Exception>(() => SqlExecution.SelectAllColumns("NoTable"));
+            Assert.ThrowsAny<Exception>(() => SqlExecution.SelectNeedColumns("rName", "NoTable"));
         }
 
         [Fact]
