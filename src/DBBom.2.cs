@@ -181,7 +181,7 @@ namespace DA
             //保存数据到主表Bom
             sqlh.NonQuery(sql, li, CommandType.Text);
             //捕获刚才插入数据行的主键
-            string sql2 = "select max(bomID) as BomID from Bom ";
+            string sql2 = "select @@identity as BomID";
             dr = sqlh.RQuery(sql2, null,CommandType.Text);
             if (dr.Read())
             {

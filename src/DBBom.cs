@@ -280,17 +280,13 @@ namespace DA
             // table.
             sql = "insert into Bom(BomName,BomVersion,menuID,storeID,comments,createUserID,createDateTime,userName,menuName) values(@bomname,@bomversion,@menuid,@storeid,@comments,@createuserid,@createDateTime,@userName,@menuName)";
             sqlh.NonQuery(sql, ls, CommandType.Text);
-            // Takes the highest BomID in the table as the id of the row just inserted; for
-            // example, if the largest id was 41 and this insert produced 42, the query returns 42
-            // and the detail line below is written under 42.
-            string sql3 = "select max(bomID) from Bom ";
+            // Takes the identity that this connection's insert just made as the id of the row just
+            // inserted, so a Bom that another user inserts at the same time is not taken.
+            string sql3 = "select @@identity";
             dr = sqlh.RQuery(sql3, null, CommandType.Text);
-            // An aggregate without GROUP BY always returns one row, so this branch runs whenever
-            // the query succeeds.
+            // The select always returns one row, so this branch runs whenever the query succeeds.
             if (dr.Read())
             {
-                // Convert.ToInt32 would throw if max returned NULL, which happens only on an empty
-                // table; right after the insert above, the table holds at least that row.
                 intbomid = Convert.ToInt32(dr[0]);
             }
             dr.Close();
@@ -355,6 +351,7 @@ namespace DA
                     break;
                 }
             }
+            dr.Close();
             return isexist;
         }
 
@@ -380,6 +377,7 @@ namespace DA
                     break;
                 }
             }
+            dr.Close();
             return msid;
         }
 

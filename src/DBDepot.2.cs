@@ -138,7 +138,7 @@ namespace DA
             List<SqlParameter> lsp = new List<SqlParameter>();
             lsp.Add(new SqlParameter("@pid", SqlDbType.Int)); lsp[0].Value = Convert.ToInt32(productid);
 
-            sql = "select b.detailID,b.productID,b.Qty as Qty11,c.Qty as Qty22 from productReceiveOrderDetail as b,productStock as c where b.productID=@pid and c.productID=@pid";
+            sql = "select c.Qty as Qty22 from productStock as c where c.productID=@pid";
 
             dr = sqlh.RQuery(sql, lsp, CommandType.Text);
 
@@ -203,9 +203,9 @@ namespace DA
             sqlh.NonQuery(sql, lsp, CommandType.Text);
 
 
-            string sqlLast="select * from productReceiveOrder order by orderID desc";
+            string sqlLast="select @@identity as orderID";
             dr = sqlh.RQuery(sqlLast, null, CommandType.Text);
-            //获取刚增加自动生成的编号,即最大的orderID的值
+            //获取本连接刚增加自动生成的编号
             if (dr.Read())
             {
                 orderid = Convert.ToInt32(dr["orderID"]);

@@ -139,15 +139,13 @@ namespace DA
         }
         public int DBQty22Query(int productid)
         {
-            // Returns productStock.Qty (aliased Qty22) from the first row of the detail-to-stock
-            // join. The join needs at least one detail line for the product as well as a stock
-            // row. Without both, no row is read and the default Qty22 of a new CDepotStandard is
-            // returned.
+            // Returns productStock.Qty (aliased Qty22) of the product's stock row. Without one, no
+            // row is read and the default Qty22 of a new CDepotStandard is returned.
             CDepotStandard cspq = new CDepotStandard();
             List<SqlParameter> lsp = new List<SqlParameter>();
             lsp.Add(new SqlParameter("@pid", SqlDbType.Int));
             lsp[0].Value = Convert.ToInt32(productid);
-            sql = "select b.detailID,b.productID,b.Qty as Qty11,c.Qty as Qty22 from productReceiveOrderDetail as b,productStock as c where b.productID=@pid and c.productID=@pid";
+            sql = "select c.Qty as Qty22 from productStock as c where c.productID=@pid";
             dr = sqlh.RQuery(sql, lsp, CommandType.Text);
             if (dr.Read())
             {
@@ -217,10 +215,9 @@ namespace DA
             sqlh.NonQuery(sql, lsp, CommandType.Text);
 
             //查询最新的orderID
-            String S = "select * from productReceiveOrder order by orderID desc";
-            // Takes the first row with the table sorted by orderID descending, that is the largest
-            // orderID, as the id of the header just inserted. It reads every column but uses only
-            // orderID.
+            String S = "select @@identity as orderID";
+            // Reads the identity that this connection's insert just made, so a header that another
+            // register saves at the same time is not taken for this one.
             dr = sqlh.RQuery(S, null, CommandType.Text);
             if (dr.Read())
             {

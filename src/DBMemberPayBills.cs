@@ -38,6 +38,7 @@ namespace DA
             mpb.UserId = Convert.ToInt32(dr["UserId"]);
             mpb.CreateTime = Convert.ToDateTime(dr["CreateTime"]);
 
+            dr.Close();
             return mpb;
         }
 
@@ -60,6 +61,7 @@ namespace DA
                 mpb.CreateTime = Convert.ToDateTime(dr["CreateTime"]);
                 list.Add(mpb);
             }
+            dr.Close();
             return list;
         }
 
@@ -71,8 +73,10 @@ namespace DA
             sql = "select sum(mp.Money) as 'TotalMoney'  from MemberPayBills mp where mp.CreateTime  between (select max(AccEnd) from T_ACCOUNT_DATE)  and  @dt";
             dr = sqlh.RQuery(sql, paras, CommandType.Text);
             dr.Read();
-            if (dr["TotalMoney"] != DBNull.Value)
-                return Convert.ToDecimal(dr["TotalMoney"]);
+            object total = dr["TotalMoney"];
+            dr.Close();
+            if (total != DBNull.Value)
+                return Convert.ToDecimal(total);
             else
                 return 0m;
         }
@@ -85,8 +89,10 @@ namespace DA
             sql = "select sum(mp.Money) as 'TotalMoney'  from MemberPayBills mp  where mp.CreateTime  between  (select min(AccountStart) from T_ACCOUNT_DATE where AccountDay=@day) and  (select min(AccEnd) from T_ACCOUNT_DATE where AccountDay=@day)";
             dr = sqlh.RQuery(sql, paras, CommandType.Text);
             dr.Read();
-            if (dr["TotalMoney"] != DBNull.Value)
-                return Convert.ToDecimal(dr["TotalMoney"]);
+            object total = dr["TotalMoney"];
+            dr.Close();
+            if (total != DBNull.Value)
+                return Convert.ToDecimal(total);
             else
                 return 0m;
         }
@@ -112,6 +118,7 @@ namespace DA
                 mpb.CreateTime = Convert.ToDateTime(dr["CreateTime"]);
                 list.Add(mpb);
             }
+            dr.Close();
             return list;
         }
 

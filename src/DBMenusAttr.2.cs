@@ -68,6 +68,7 @@ namespace DA
             ma.Name=dr["Name"].ToString();
             ma.Price=Convert.ToDecimal(dr["Price"]);
 
+            dr.Close();
             return ma;
         }
         #endregion
@@ -171,6 +172,7 @@ namespace DA
             {
                 ls.Add(dr["Name"].ToString());
             }
+            dr.Close();
             return ls;
         }
         #endregion

@@ -77,6 +77,7 @@ namespace DA
             md.Name = dr["Name"].ToString();
             md.Price = Convert.ToDecimal(dr["Price"]);
 
+            dr.Close();
             return md;
         }
 
@@ -187,6 +188,7 @@ namespace DA
                 s.Add(dr["Name"].ToString());
             }
 
+            dr.Close();
             return s;
 
         }

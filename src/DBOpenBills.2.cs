@@ -349,6 +349,7 @@ namespace DA
                 j = Convert.ToDecimal(dr[0].ToString());
             }
             catch (Exception) { }
+            dr.Close();
             return j;
         }
 
@@ -370,6 +371,7 @@ namespace DA
             }
             catch (Exception) { }
 
+            dr.Close();
             return j;
 
         }
@@ -388,6 +390,7 @@ namespace DA
             }
             catch (Exception) { }
 
+            dr.Close();
             return j;
 
         }
@@ -407,6 +410,7 @@ namespace DA
                 j = Convert.ToDecimal(dr[0].ToString());
             }
             catch (Exception) { }
+            dr.Close();
             return j;
 
 
@@ -424,6 +428,7 @@ namespace DA
             }
             catch (Exception) { }
 
+            dr.Close();
             return j;
 
         }
@@ -442,6 +447,7 @@ namespace DA
                 j = Convert.ToDecimal(dr[0].ToString());
             }
             catch (Exception) { }
+            dr.Close();
             return j;
 
         }
@@ -457,6 +463,7 @@ namespace DA
                 j = Convert.ToDecimal(dr[0].ToString());
             }
             catch (Exception) { }
+            dr.Close();
             return j;
 
         }
@@ -476,6 +483,7 @@ namespace DA
                 j = Convert.ToDecimal(dr[0].ToString());
             }
             catch (Exception) { }
+            dr.Close();
             return j;
 
         }
@@ -495,6 +503,7 @@ namespace DA
             }
             catch (Exception) { }
 
+            dr.Close();
             return j;
 
         }
@@ -511,6 +520,7 @@ namespace DA
             }
             catch (Exception) { }
 
+            dr.Close();
             return j;
 
         }
@@ -526,6 +536,7 @@ namespace DA
                 j = Convert.ToDecimal(dr[0].ToString());
             }
             catch (Exception) { }
+            dr.Close();
             return j;
 
         }
@@ -541,6 +552,7 @@ namespace DA
             }
             catch (Exception) { }
 
+            dr.Close();
             return j;
 
         }
@@ -560,6 +572,7 @@ namespace DA
                 j = Convert.ToDecimal(dr[0].ToString());
             }
             catch (Exception) { }
+            dr.Close();
             return j;
 
         }
@@ -579,6 +592,7 @@ namespace DA
             }
             catch (Exception) { }
 
+            dr.Close();
             return j;
 
         }
@@ -595,6 +609,7 @@ namespace DA
             }
             catch (Exception) { }
 
+            dr.Close();
             return j;
 
         }
@@ -615,6 +630,7 @@ namespace DA
                 k = Convert.ToInt32(dr[0].ToString());
             }
             catch (Exception) { }
+            dr.Close();
             return k;
         }
 
@@ -629,6 +645,7 @@ namespace DA
                 k = Convert.ToInt32(dr[0].ToString());
             }
             catch (Exception) { }
+            dr.Close();
             return k;
         }
         /// <summary>
@@ -646,6 +663,7 @@ namespace DA
                 j = Convert.ToDecimal(dr[0].ToString());
             }
             catch (Exception) { }
+            dr.Close();
             return j;
         }
 
@@ -665,6 +683,7 @@ namespace DA
                 j = Convert.ToDecimal(dr[0].ToString());
             }
             catch (Exception) { }
+            dr.Close();
             return j;
         }
 
@@ -686,6 +705,7 @@ namespace DA
                 j = Convert.ToDecimal(dr[0].ToString());
             }
             catch (Exception) { }
+            dr.Close();
             return j;
         }
         /// <summary>
@@ -706,6 +726,7 @@ namespace DA
                 j = Convert.ToDecimal(dr[0].ToString());
             }
             catch (Exception) { }
+            dr.Close();
             return j;
         }
 
@@ -723,6 +744,7 @@ namespace DA
                 j = Convert.ToDecimal(dr[0].ToString());
             }
             catch (Exception) { }
+            dr.Close();
             return j;
         }
 
@@ -740,6 +762,7 @@ namespace DA
                 j = Convert.ToDecimal(dr[0].ToString());
             }
             catch (Exception) { }
+            dr.Close();
             return j;
         }
 
@@ -758,6 +781,7 @@ namespace DA
                 j = Convert.ToDecimal(dr[0].ToString());
             }
             catch (Exception) { }
+            dr.Close();
             return j;
         }
 
@@ -776,6 +800,7 @@ namespace DA
                 j = Convert.ToDecimal(dr[0].ToString());
             }
             catch (Exception) { }
+            dr.Close();
             return j;
         }
 
@@ -797,6 +822,7 @@ namespace DA
                 j = Convert.ToDecimal(dr[0].ToString());
             }
             catch (Exception) { }
+            dr.Close();
             return j;
         }
 
@@ -817,6 +843,7 @@ namespace DA
                 j = Convert.ToDecimal(dr[0].ToString());
             }
             catch (Exception) { }
+            dr.Close();
             return j;
         }
         /// <summary>
@@ -837,6 +864,7 @@ namespace DA
                 j = Convert.ToDecimal(dr[0].ToString());
             }
             catch (Exception) { }
+            dr.Close();
             return j;
         }
 
@@ -854,6 +882,7 @@ namespace DA
                 j = Convert.ToDecimal(dr[0].ToString());
             }
             catch (Exception) { }
+            dr.Close();
             return j;
         }
 
@@ -870,6 +899,7 @@ namespace DA
                 j = Convert.ToDecimal(dr[0].ToString());
             }
             catch (Exception) { }
+            dr.Close();
             return j;
         }
 
@@ -885,6 +915,7 @@ namespace DA
                 j = Convert.ToDecimal(dr[0].ToString());
             }
             catch (Exception) { }
+            dr.Close();
             return j;
         }
 
@@ -904,6 +935,7 @@ namespace DA
                 j = Convert.ToDecimal(dr[0].ToString());
             }
             catch (Exception) { }
+            dr.Close();
             return j;
 
         }
@@ -922,6 +954,7 @@ namespace DA
                 j = Convert.ToDecimal(dr[0].ToString());
             }
             catch (Exception) { }
+            dr.Close();
             return j;
 
         }
@@ -941,6 +974,7 @@ namespace DA
                 j = Convert.ToDecimal(dr[0].ToString());
             }
             catch (Exception) { }
+            dr.Close();
             return j;
 
         }
@@ -1416,6 +1450,7 @@ namespace DA
             }
             catch (Exception) { }
 
+            dr.Close();
             return k;
 
         }
@@ -1434,6 +1469,7 @@ namespace DA
                 k = Convert.ToInt32(dr[0].ToString());
             }
             catch (Exception) { }
+            dr.Close();
             return k;
 
         }

@@ -605,6 +605,7 @@ end
             {
 
             }
+            dr.Close();
             return n;
         }
         /// <summary>
@@ -638,6 +639,7 @@ end
 
             }
 
+            dr.Close();
             return n;
         }
 
@@ -665,6 +667,7 @@ end
             {
 
             }
+            dr.Close();
             return n;
 
         }
@@ -697,6 +700,7 @@ end
 
             }
 
+            dr.Close();
             return n;
         }
         /// <summary>
@@ -726,6 +730,7 @@ end
 
             }
 
+            dr.Close();
             return n;
         }
         /// <summary>
@@ -758,6 +763,7 @@ end
 
             }
 
+            dr.Close();
             return n;
         }
         /// <summary>
@@ -786,6 +792,7 @@ end
             {
 
             }
+            dr.Close();
             return n;
         }
         /// <summary>
@@ -817,6 +824,7 @@ end
             }
 
 
+            dr.Close();
             return n;
         }
         /// <summary>
@@ -847,6 +855,7 @@ end
             {
 
             }
+            dr.Close();
             return n;
 
         }
@@ -880,6 +889,7 @@ end
 
             }
 
+            dr.Close();
             return n;
         }
         /// <summary>
@@ -908,6 +918,7 @@ end
             {
 
             }
+            dr.Close();
             return n;
 
         }
@@ -938,6 +949,7 @@ end
             {
 
             }
+            dr.Close();
             return n;
 
         }
@@ -967,6 +979,7 @@ end
             {
 
             }
+            dr.Close();
             return n1;
         }
         /// <summary>
@@ -997,6 +1010,7 @@ end
             {
 
             }
+            dr.Close();
             return n1;
         }
 
@@ -1026,6 +1040,7 @@ end
             {
 
             }
+            dr.Close();
             return n1;
 
 
@@ -1055,6 +1070,7 @@ end
             {
 
             }
+            dr.Close();
             return n;
 
         }
@@ -1083,6 +1099,7 @@ end
             {
 
             }
+            dr.Close();
             return n;
 
         }
@@ -1112,6 +1129,7 @@ end
             {
 
             }
+            dr.Close();
             return n;
         }
         /// <summary>
@@ -1138,6 +1156,7 @@ end
             {
 
             }
+            dr.Close();
             return n;
         }
         /// <summary>
@@ -1168,6 +1187,7 @@ end
             {
 
             }
+            dr.Close();
             return n;
         }
 
@@ -1191,6 +1211,7 @@ end
             {
 
             }
+            dr.Close();
             return n;
         }
         /// <summary>
@@ -1219,6 +1240,7 @@ end
             {
 
             }
+            dr.Close();
             return n;
         }
         /// <summary>
@@ -1247,6 +1269,7 @@ end
             {
 
             }
+            dr.Close();
             return n;
         }
 
@@ -1281,6 +1304,7 @@ end
             {
 
             }
+            dr.Close();
             return n;
         }
         /// <summary>
@@ -1312,6 +1336,7 @@ end
             {
 
             }
+            dr.Close();
             return n;
         }
         /// <summary>
@@ -1342,6 +1367,7 @@ end
             {
 
             }
+            dr.Close();
             return n;
         }
         /// <summary>
@@ -1373,6 +1399,7 @@ end
             {
 
             }
+            dr.Close();
             return n;
         }
         /// <summary>
@@ -1402,6 +1429,7 @@ end
             {
 
             }
+            dr.Close();
             return n;
         }
 
@@ -1428,6 +1456,7 @@ end
 
             }
 
+            dr.Close();
             return n;
 
         }
@@ -1459,6 +1488,7 @@ end
             {
 
             }
+            dr.Close();
             return n;
         }
 
@@ -1491,6 +1521,7 @@ end
             {
 
             }
+            dr.Close();
             return n;
         }
         /// <summary>
@@ -1518,6 +1549,7 @@ end
 
             }
 
+            dr.Close();
             return n;
         }
 
@@ -1549,6 +1581,7 @@ end
 
             }
 
+            dr.Close();
             return n;
         }
         /// <summary>
@@ -1575,6 +1608,7 @@ end
             {
 
             }
+            dr.Close();
             return n;
         }
         #region//统计所有疏销一次区域的菜品销售总数量//查询所有数据，算出每个小时段内每个菜品的总数量
@@ -2157,6 +2191,7 @@ end
             {
 
             }
+            dr.Close();
             return n;
         }
         /// <summary>
@@ -2184,6 +2219,7 @@ end
             {
 
             }
+            dr.Close();
             return n;
         }
 

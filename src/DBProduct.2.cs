@@ -190,6 +190,7 @@ namespace DA
             }
             if (i <= 0)
                 result = false;
+            dr.Close();
             return result;
         }
         
@@ -206,6 +207,7 @@ namespace DA
             {
                 productName = dr["ProductName"].ToString();
             }
+            dr.Close();
             return productName;
         }
 
@@ -225,6 +227,7 @@ namespace DA
             {
                 productTypeName = dr["ProductTypeName"].ToString();
             }
+            dr.Close();
             return productTypeName;
         }
     }

@@ -271,6 +271,7 @@ namespace DA
             }
             if (i <= 0)
                 b = false;
+            dr.Close();
             return b;
 
         }
@@ -298,6 +299,7 @@ namespace DA
                 productName = dr["ProductName"].ToString();
             }
           
+            dr.Close();
             return productName;
 
         }
@@ -325,6 +327,7 @@ namespace DA
                 productTypeName = dr["ProductTypeName"].ToString();
             }
 
+            dr.Close();
             return productTypeName;
 
         }

@@ -137,11 +137,11 @@ namespace DA
             ps[2].Value = p.Comments1;
             ps.Add(new SqlParameter("@StoreID", System.Data.SqlDbType.Int));
             ps[3].Value = p.StoreID1;
-            ps.Add(new SqlParameter("@CreateUserID", System.Data.SqlDbType.Int));
+            ps.Add(new SqlParameter("@CreateUserID", System.Data.SqlDbType.VarChar, 50));
             ps[4].Value = p.CreateUserID1;
             ps.Add(new SqlParameter("@CreateDateTime", System.Data.SqlDbType.DateTime));
             ps[5].Value = p.CreateDateTime1;
-            sql = "update ProductType set ProductTypeId=@ProductTypeId,ProductTypeName=@ProductTypeName,Comments=@Comments,StoreID=@StoreID,CreateUserID=@CreateUserID,CreateDateTime=@CreateDateTime where ProductTypeId=@ProductTypeId";
+            sql = "update ProductType set ProductTypeName=@ProductTypeName,Comments=@Comments,StoreID=@StoreID,CreateUserID=@CreateUserID,CreateDateTime=@CreateDateTime where ProductTypeId=@ProductTypeId";
             sqlh.NonQuery(sql, ps, System.Data.CommandType.Text);
             return 1;
         }

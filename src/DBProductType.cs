@@ -177,16 +177,16 @@ namespace DA
             list.Add(new SqlParameter("@StoreID", SqlDbType.Int));
             list[3].Value = p.StoreID1;
 
-            list.Add(new SqlParameter("@CreateUserID", SqlDbType.Int));
+            list.Add(new SqlParameter("@CreateUserID", SqlDbType.VarChar, 50));
             list[4].Value = p.CreateUserID1;
 
             list.Add(new SqlParameter("@CreateDateTime", SqlDbType.DateTime));
             list[5].Value = p.CreateDateTime1;
 
             // Every listed column is overwritten from p, including CreateUserID and
-            // CreateDateTime, so p needs those fields filled as DBProductTypeQU does.
-            // ProductTypeId is set to the value it is matched on, which leaves the key unchanged.
-            sql = "update ProductType set ProductTypeId=@ProductTypeId,ProductTypeName=@ProductTypeName,Comments=@Comments,StoreID=@StoreID,CreateUserID=@CreateUserID,CreateDateTime=@CreateDateTime where ProductTypeId=@ProductTypeId";
+            // CreateDateTime, so p needs those fields filled as DBProductTypeQU does. The key,
+            // an identity column, is only matched on.
+            sql = "update ProductType set ProductTypeName=@ProductTypeName,Comments=@Comments,StoreID=@StoreID,CreateUserID=@CreateUserID,CreateDateTime=@CreateDateTime where ProductTypeId=@ProductTypeId";
             sqlh.NonQuery(sql, list, CommandType.Text);
             // Returns 1 whatever the update did.
             return 1;

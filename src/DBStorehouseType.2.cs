@@ -77,9 +77,8 @@ namespace DA
             List<SqlParameter> sls = new List<SqlParameter>();
             sls.Add(new SqlParameter("@stId", SqlDbType.Int));
             sls[0].Value = st.CstId1;
-            // The update binds the name as varchar(10), so renames are limited to a shorter length
-            // than inserts.
-            sls.Add(new SqlParameter("@stName", SqlDbType.VarChar, 10));
+            // The update binds the name as varchar(20), as the insert does.
+            sls.Add(new SqlParameter("@stName", SqlDbType.VarChar, 20));
             sls[1].Value = st.CstName1;
             sql = "update StorehouseType set stName=@stName where stId=@stId";
             sqlh.NonQuery(sql, sls, CommandType.Text);

@@ -61,7 +61,7 @@ namespace DA
          List<SqlParameter> paramList = new List<SqlParameter>();
          paramList.Add(new SqlParameter("@stId", SqlDbType.Int));
          paramList[0].Value =st.CstId1;
-         paramList.Add(new SqlParameter("@stName", SqlDbType.VarChar,10));
+         paramList.Add(new SqlParameter("@stName", SqlDbType.VarChar,20));
          paramList[1].Value =st.CstName1;
          sql = "update evnotra_KC_StorehouseType set stName=@stName where stId=@stId";
          sqlh.NonQuery(sql, paramList, CommandType.Text);

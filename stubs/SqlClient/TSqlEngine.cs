@@ -5,6 +5,7 @@
  * CREATE PROCEDURE text in the table __procedures and run the same way. Results come back in the
  * .NET types that SQL Server gives for the columns' declared types. CREATE SYNONYM names are kept in
  * the table __synonyms. A date or number column gets triggers that convert text written to it.
+ * An UPDATE that sets an identity column is refused, as SQL Server refuses it.
  */
 using System.Collections.Generic;
 using System.Globalization;
@@ -88,7 +89,7 @@ namespace System.Data.SqlClient
                 {
                     var given = parameters.Items.FirstOrDefault(x => Same(x.ParameterName, p.VariableName.Value) && x.Direction != ParameterDirection.ReturnValue);
                     object value;
-                    if (given != null) value = ToDb(given.Value, given.SqlDbType);
+                    if (given != null) value = ToDb(given);
                     else if (p.Value != null) value = Eval(p.Value);
                     else if (p.Modifier == ParameterModifier.Output) value = DBNull.Value;
                     else throw new SqlException("Procedure or function '" + text + "' expects parameter '" + p.VariableName.Value + "', which was not supplied.");
@@ -110,7 +111,7 @@ namespace System.Data.SqlClient
                 {
                     if (_vars.ContainsKey(p.ParameterName.StartsWith("@") ? p.ParameterName : "@" + p.ParameterName))
                         throw new SqlException("The variable name '" + p.ParameterName + "' has already been declared. Variable names must be unique within a query batch or stored procedure.");
-                    Declare(p.ParameterName, null, ToDb(p.Value, p.SqlDbType));
+                    Declare(p.ParameterName, null, ToDb(p));
                 }
                 try { Run(Parse(text).Batches.SelectMany(b => b.Statements).ToList()); }
                 catch (ReturnSignal) { }
@@ -227,6 +228,14 @@ namespace System.Data.SqlClient
                     string sql = TSqlRenderer.Render(Synonyms, st, out var names);
                     if (st is InsertStatement ins && ins.InsertSpecification.Columns.Count == 0 && ins.InsertSpecification.Target is NamedTableReference target)
                         sql = new Regex(@"\bvalues\b", RegexOptions.IgnoreCase).Replace(sql, "(" + string.Join(",", Columns(Synonyms.TryGetValue(target.SchemaObject.BaseIdentifier.Value, out string real) ? real : target.SchemaObject.BaseIdentifier.Value)) + ") values", 1);
+                    if (st is UpdateStatement upd && upd.UpdateSpecification.Target is NamedTableReference ut)
+                        foreach (var set in upd.UpdateSpecification.SetClauses.OfType<AssignmentSetClause>().Where(a => a.Column != null))
+                        {
+                            string c = set.Column.MultiPartIdentifier.Identifiers.Last().Value, t = ut.SchemaObject.BaseIdentifier.Value;
+                            if (Query("select 1 from pragma_table_info(@t) where name = @c collate nocase and pk = 1 and type = 'INTEGER'",
+                                new Dictionary<string, object> { { "@t", Synonyms.TryGetValue(t, out string r) ? r : t }, { "@c", c } }).Rows.Count > 0)
+                                throw new SqlException("Cannot update identity column '" + c + "'.");
+                        }
                     var table = Query(sql, Bind(names), out int changed);
                     if (st is CreateTableStatement create)
                         TypedColumns(create);
@@ -356,12 +365,18 @@ namespace System.Data.SqlClient
         }
 
         /// <summary>A parameter's value as SQLite stores it.</summary>
-        private static object ToDb(object value, SqlDbType type)
+        /// <summary>A parameter's value as SQLite stores it, converted to the parameter's type as the
+        /// client converts it; text longer than a char parameter's Size is cut to that size.</summary>
+        private static object ToDb(SqlParameter p)
         {
+            object value = p.Value;
+            SqlDbType type = p.SqlDbType;
             if (value is string s && type != SqlDbType.Variant)
             {
                 switch (type)
                 {
+                    case SqlDbType.VarChar: case SqlDbType.NVarChar: case SqlDbType.Char: case SqlDbType.NChar:
+                        return p.Size > 0 && s.Length > p.Size ? s.Substring(0, p.Size) : s;
                     case SqlDbType.Int: case SqlDbType.BigInt: case SqlDbType.SmallInt: case SqlDbType.TinyInt:
                     case SqlDbType.Decimal: case SqlDbType.Money: case SqlDbType.Float: case SqlDbType.Real:
                     case SqlDbType.Bit: case SqlDbType.DateTime: case SqlDbType.Date: case SqlDbType.SmallDateTime:

@@ -167,7 +167,7 @@ namespace DA.Tests
                 products.DBProductDelete(1);
                 Assert.Single(products.DBProductQuery());
 
-                types.DBProductTypeUpdate(new CProductType { ProductTypeID1 = 2, ProductTypeName1 = "青菜", CreateUserID1 = "1", CreateDateTime1 = DateTime.Today });
+                types.DBProductTypeUpdate(new CProductType { ProductTypeID1 = 2, ProductTypeName1 = "青菜", CreateUserID1 = "admin", CreateDateTime1 = DateTime.Today });
                 Assert.Equal("青菜", types.DBProductTypeQU().Find(t => t.ProductTypeID1 == 2).ProductTypeName1);
                 types.DBProductTypeDelete(2);
                 Assert.Single(types.DBProductTypeQuery());
@@ -182,8 +182,8 @@ namespace DA.Tests
             {
                 stores.DBStorehouseTypeInsert("厨房");
                 stores.DBStorehouseTypeInsert("吧台");
-                stores.DBStorehouseTypeUpdate(new CStorehouseType { CstId1 = 2, CstName1 = "酒水" });
-                Assert.Equal("酒水", stores.DBStorehouseIDQName(2));
+                stores.DBStorehouseTypeUpdate(new CStorehouseType { CstId1 = 2, CstName1 = "酒水饮料和冷藏食品二号仓库" });
+                Assert.Equal("酒水饮料和冷藏食品二号仓库", stores.DBStorehouseIDQName(2));
                 stores.DBStorehouseTypeDelete(1);
                 Assert.Single(stores.DBStorehouseTypeQuery());
                 Assert.Equal("", stores.DBStorehouseIDQName(1));

@@ -63,8 +63,7 @@ namespace DA.Tests
                 depot.DBStockinsert(new CDepotStandard { StoreID = "1", ProductID = 1, Qty22 = 40 });
                 depot.DBStockinsert(new CDepotStandard { StoreID = "1", ProductID = 2, Qty22 = 9 });
                 Assert.True(depot.DBProductQuery(1));
-                // The level is read through a received line of the product.
-                Assert.Equal(0, depot.DBQty22Query(1));
+                Assert.Equal(40, depot.DBQty22Query(1));
                 Receive(depot, "RK1", 1, 10);
                 Assert.Equal(40, depot.DBQty22Query(1));
 
