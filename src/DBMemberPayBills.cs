@@ -85,7 +85,7 @@ namespace DA
         {
             List<SqlParameter> paras = new List<SqlParameter>();
             paras.Add(new SqlParameter("@day", SqlDbType.VarChar, 50));
-            paras[0].Value = dt.ToString();
+            paras[0].Value = dt.ToString("yyMMdd");
             sql = "select sum(mp.Money) as 'TotalMoney'  from MemberPayBills mp  where mp.CreateTime  between  (select min(AccountStart) from T_ACCOUNT_DATE where AccountDay=@day) and  (select min(AccEnd) from T_ACCOUNT_DATE where AccountDay=@day)";
             dr = sqlh.RQuery(sql, paras, CommandType.Text);
             dr.Read();

@@ -267,7 +267,7 @@ namespace DA
         {
             List<SqlParameter> lis = new List<SqlParameter>();
             lis.Add(new SqlParameter("@dt", SqlDbType.VarChar, 50));
-            lis[0].Value = dt.ToString();
+            lis[0].Value = dt.ToString("yyMMdd");
             sql = "select mt.mtName ,sum(f.msAmount) as 'SumScalar',SUM(f.msMoney) as 'SumMoney' from Front f join Menus m on m.msId=f.msId join MenuType mt on mt.mtId =m.mtId join OpenBills ob on ob.obId=f.tId " +
                   "  where f.msTime between (select min(AccountStart) from T_ACCOUNT_DATE where AccountDay=@dt) "+ 
                   "  and (select min(AccEnd) from T_ACCOUNT_DATE where AccountDay=@dt) "+
@@ -350,7 +350,7 @@ namespace DA
         {
             List<SqlParameter> lis = new List<SqlParameter>();
             lis.Add(new SqlParameter("@dt", SqlDbType.VarChar, 50));
-            lis[0].Value = dt.ToString();
+            lis[0].Value = dt.ToString("yyMMdd");
             sql = "select m.msName,SUM(f.msAmount) as SumAmount,sum(f.msMoney)  as SumMoney from Menus as m join Front as f on m.msId=f.msId where    convert(datetime,subString(subString(f.tid,3,8),1,4)+'-'+subString(subString(f.tid,3,8),5,2)+'-'+  subString(subString(f.tid,3,8),7,2))=@dt   group by m.msName order by SUM(f.msAmount) desc";
             return sqlh.ExcuteSelect(sql, "Menus", lis);
         }
@@ -376,7 +376,7 @@ namespace DA
         {
             List<SqlParameter> lis = new List<SqlParameter>();
             lis.Add(new SqlParameter("@dt", SqlDbType.VarChar, 50));
-            lis[0].Value = dt.ToString();
+            lis[0].Value = dt.ToString("yyMMdd");
             sql = "select m.msName,SUM(f.msAmount) as 'SumAmount',SUM(f.msMoney) as 'SumMoney' " +
                   " from Front f join Menus m on m.msId=f.msId join OpenBills ob on ob.obId=f.tId " +
                   "  where f.msTime  between (select min(AccountStart) from T_ACCOUNT_DATE where AccountDay=@dt) "+

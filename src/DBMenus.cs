@@ -335,8 +335,8 @@ and convert(datetime,subString(subString(f.tid,3,8),1,4)+'-'
         {
             sql = @"select mt.mtName ,sum(f.msAmount) as 'SumScalar',SUM(f.msMoney) as 'SumMoney' from tkf_KC_Front f join tkf_KC_Menus m on m.msId=f.msId
                 join tkf_KC_MenuType mt on mt.mtId =m.mtId join tkf_KC_OpenBills ob on ob.obId=f.tId
-                 where f.msTime between (select min(AccountStart) from T_ACCOUNT_DATE where AccountDay='" + dt.ToString() + @"')
-                 and (select min(AccEnd) from T_ACCOUNT_DATE where AccountDay='" + dt.ToString() + @"')
+                 where f.msTime between (select min(AccountStart) from T_ACCOUNT_DATE where AccountDay='" + dt.ToString("yyMMdd") + @"')
+                 and (select min(AccEnd) from T_ACCOUNT_DATE where AccountDay='" + dt.ToString("yyMMdd") + @"')
                  and ob.opDeleteFlag=0   group by mt.mtName    ";
             return sqlh.ExcuteSelect(sql, "MN");
         }
@@ -411,7 +411,7 @@ and convert(datetime,subString(subString(f.tid,3,8),1,4)+'-'
         {
             sql = @"select m.msName,SUM(f.msAmount) as SumAmount,sum(f.msMoney)  as SumMoney from tkf_KC_Menus as m join tkf_KC_Front as f on m.msId=f.msId where  " +
                   " convert(datetime,subString(subString(f.tid,3,8),1,4)+'-'+subString(subString(f.tid,3,8),5,2)+'-'+ " +
-                  " subString(subString(f.tid,3,8),7,2))='" + dt.ToString() +
+                  " subString(subString(f.tid,3,8),7,2))='" + dt.ToString("yyMMdd") +
                   @"'   group by m.msName order by SUM(f.msAmount) desc";
             return sqlh.ExcuteSelect(sql, "tkf_KC_Menus");
         }
@@ -436,8 +436,8 @@ and convert(datetime,subString(subString(f.tid,3,8),1,4)+'-'
         public DataSet DBALLMenusTypeQueryCaipinAcountHistory(DateTime dt)
         {
             sql = @"select m.msName,SUM(f.msAmount) as 'SumAmount',SUM(f.msMoney) as 'SumMoney'  from tkf_KC_Front f join tkf_KC_Menus m on m.msId=f.msId
-                join tkf_KC_OpenBills ob on ob.obId=f.tId   where f.msTime  between (select min(AccountStart) from T_ACCOUNT_DATE where AccountDay='" + dt.ToString() + @"')
-                    and (select min(AccEnd) from T_ACCOUNT_DATE where AccountDay='" + dt.ToString() + @"' )
+                join tkf_KC_OpenBills ob on ob.obId=f.tId   where f.msTime  between (select min(AccountStart) from T_ACCOUNT_DATE where AccountDay='" + dt.ToString("yyMMdd") + @"')
+                    and (select min(AccEnd) from T_ACCOUNT_DATE where AccountDay='" + dt.ToString("yyMMdd") + @"' )
                     and ob.opDeleteFlag=0   group by m.msName      ";
             return sqlh.ExcuteSelect(sql, "tkf_KC_Menus");
         }

@@ -183,9 +183,12 @@ namespace DA
             List<SqlParameter> p = new List<SqlParameter>();
             p.Add(new SqlParameter("@dt", SqlDbType.DateTime));
             p[0].Value = dt;
-            // The window runs from the newest updatetime in T_ACCOUNT_DATE up to dt. Bills join to
-            // Front by id, so a bill with several item rows in the window appears once per row.
-            sql = "select obId,tName,opMoney,opSaveMoney,opClientPay,opRemark,opAddress,opCardPay from OpenBills as o join Front as  f  on f.tId=o.obId where f.msTime between  (select MAX(updatetime) from T_ACCOUNT_DATE)  and '" + dt + "' and opDeleteFlag='0'";
+            // The window comes from the T_ACCOUNT_DATE row whose AccountDay equals dt as yyMMdd.
+            // If there is no such row, both bounds are NULL, BETWEEN matches nothing, and the list
+            // is empty.
+            sql = "select obId,tName,opMoney,opSaveMoney,opClientPay,opRemark,opAddress,opCardPay from OpenBills as o join Front as f on o.obId=f.tId " +
+              "where msTime   between(select AccountStart from T_ACCOUNT_DATE where AccountDay='" + dt.ToString("yyMMdd") + "' )  " +
+              "and (select AccEnd from T_ACCOUNT_DATE where AccountDay='" + dt.ToString("yyMMdd") + "') and opDeleteFlag='0'";
             dr = sqlh.RQuery(sql, p);
             while (dr.Read())
             {
@@ -214,12 +217,9 @@ namespace DA
             p.Add(new SqlParameter("@dt", SqlDbType.DateTime));
             p[0].Value = dt;
 
-            // The window comes from the T_ACCOUNT_DATE row whose AccountDay equals dt as yyMMdd.
-            // If there is no such row, both bounds are NULL, BETWEEN matches nothing, and the list
-            // is empty.
-            sql = "select obId,tName,opMoney,opSaveMoney,opClientPay,opRemark,opAddress,opCardPay from OpenBills as o join Front as f on o.obId=f.tId " +
-              "where msTime   between(select AccountStart from T_ACCOUNT_DATE where AccountDay='" + dt.ToString("yyMMdd") + "' )  " +
-              "and (select AccEnd from T_ACCOUNT_DATE where AccountDay='" + dt.ToString("yyMMdd") + "') and opDeleteFlag='0'";
+            // The window runs from the newest updatetime in T_ACCOUNT_DATE up to dt. Bills join to
+            // Front by id, so a bill with several item rows in the window appears once per row.
+            sql = "select obId,tName,opMoney,opSaveMoney,opClientPay,opRemark,opAddress,opCardPay from OpenBills as o join Front as  f  on f.tId=o.obId where f.msTime between  (select MAX(updatetime) from T_ACCOUNT_DATE)  and '" + dt + "' and opDeleteFlag='0'";
             dr = sqlh.RQuery(sql, p);
             while (dr.Read())
             {
@@ -297,14 +297,14 @@ namespace DA
 
         public DataSet DBOpenBillPayTypeAcount(DateTime dt)
         {
-            sql = "select Sum(opMoney) as 'Money',tName,SUBSTRING(CONVERT(varchar,avg(opMoney)),1,6) as pinjun,Count(opMoney) as Cmoney  from OpenBills  as o join Front as f on o.obId=f.tId  where msTime between (select max(updatetime) from T_ACCOUNT_DATE)  and '" + dt + "'    group by tName";
+            sql = "select Sum(opMoney) as 'Money',tName,SUBSTRING(CONVERT(varchar,avg(opMoney)),1,6) as pinjun,Count(opMoney) as Cmoney  from OpenBills  as o join Front as f on o.obId=f.tId  where msTime between (select max(updatetime) from T_ACCOUNT_DATE)  and '" + dt + "' and opDeleteFlag='0'   group by tName";
             return sqlh.ExcuteSelect(sql, "M");
 
         }
 
         public DataSet DBOpenBillPayTypeAcountHistory(DateTime dt)
         {
-            sql = "select Sum(opMoney) as 'Money',tName,SUBSTRING(CONVERT(varchar,avg(opMoney)),1,6) as pinjun,Count(opMoney) as Cmoney  from OpenBills  as o join Front as f on o.obId=f.tId  where msTime between   (select AccountStart from T_ACCOUNT_DATE where AccountDay='" + dt.ToString("yyMMdd") + "' ) and (select AccEnd from T_ACCOUNT_DATE where AccountDay='" + dt.ToString("yyMMdd") + "')    group by tName";
+            sql = "select Sum(opMoney) as 'Money',tName,SUBSTRING(CONVERT(varchar,avg(opMoney)),1,6) as pinjun,Count(opMoney) as Cmoney  from OpenBills  as o join Front as f on o.obId=f.tId  where msTime between   (select AccountStart from T_ACCOUNT_DATE where AccountDay='" + dt.ToString("yyMMdd") + "' ) and (select AccEnd from T_ACCOUNT_DATE where AccountDay='" + dt.ToString("yyMMdd") + "') and opDeleteFlag='0'   group by tName";
             return sqlh.ExcuteSelect(sql, "M");
 
         }
@@ -380,7 +380,7 @@ namespace DA
         {
             // min() keeps each bound a single value even if AccountDay has more than one row. With
             // no row, both bounds are NULL and the sum falls back to 0 through the catch.
-            sql = " select SUM(opt.PTMoney) from opPayType opt  join OpenBills ob on ob.obId=opt.obID where opt.PTTime  between  (select min(AccountStart) from T_ACCOUNT_DATE where AccountDay='" + dt + "') and  (select min(AccEnd) from T_ACCOUNT_DATE where AccountDay='" + dt + "') and ob. opDeleteFlag='0' and opt.PTPaytype='银行卡' ";
+            sql = " select SUM(opt.PTMoney) from opPayType opt  join OpenBills ob on ob.obId=opt.obID where opt.PTTime  between  (select min(AccountStart) from T_ACCOUNT_DATE where AccountDay='" + dt.ToString("yyMMdd") + "') and  (select min(AccEnd) from T_ACCOUNT_DATE where AccountDay='" + dt.ToString("yyMMdd") + "') and ob. opDeleteFlag='0' and opt.PTPaytype='银行卡' ";
             dr = sqlh.RQuery(sql);
             dr.Read();
             decimal j = 0;
@@ -418,7 +418,7 @@ namespace DA
 
         public decimal GetAlltuangouHistory(DateTime dt)
         {
-            sql = " select SUM(opt.PTMoney) from opPayType opt  join OpenBills ob on ob.obId=opt.obID where opt.PTTime  between  (select min(AccountStart) from T_ACCOUNT_DATE where AccountDay='" + dt + "') and  (select min(AccEnd) from T_ACCOUNT_DATE where AccountDay='" + dt + "') and ob. opDeleteFlag='0' and opt.PTPaytype='团购' ";
+            sql = " select SUM(opt.PTMoney) from opPayType opt  join OpenBills ob on ob.obId=opt.obID where opt.PTTime  between  (select min(AccountStart) from T_ACCOUNT_DATE where AccountDay='" + dt.ToString("yyMMdd") + "') and  (select min(AccEnd) from T_ACCOUNT_DATE where AccountDay='" + dt.ToString("yyMMdd") + "') and ob. opDeleteFlag='0' and opt.PTPaytype='团购' ";
             dr = sqlh.RQuery(sql);
             dr.Read();
             decimal j = 0;
@@ -454,7 +454,7 @@ namespace DA
 
         public decimal GetAllcanjuanHistory(DateTime dt)
         {
-            sql = " select SUM(opt.PTMoney) from opPayType opt  join OpenBills ob on ob.obId=opt.obID where opt.PTTime  between  (select min(AccountStart) from T_ACCOUNT_DATE where AccountDay='" + dt + "') and  (select min(AccEnd) from T_ACCOUNT_DATE where AccountDay='" + dt + "') and ob. opDeleteFlag='0' and opt.PTPaytype='餐券' ";
+            sql = " select SUM(opt.PTMoney) from opPayType opt  join OpenBills ob on ob.obId=opt.obID where opt.PTTime  between  (select min(AccountStart) from T_ACCOUNT_DATE where AccountDay='" + dt.ToString("yyMMdd") + "') and  (select min(AccEnd) from T_ACCOUNT_DATE where AccountDay='" + dt.ToString("yyMMdd") + "') and ob. opDeleteFlag='0' and opt.PTPaytype='餐券' ";
             dr = sqlh.RQuery(sql);
             dr.Read();
             decimal j = 0;
@@ -527,7 +527,7 @@ namespace DA
 
         public decimal GetAllCardPayAcountHistory(DateTime dt)
         {
-            sql = " select SUM(opt.PTMoney) from opPayType opt  join OpenBills ob on ob.obId=opt.obID where opt.PTTime  between  (select min(AccountStart) from T_ACCOUNT_DATE where AccountDay='" + dt + "') and  (select min(AccEnd) from T_ACCOUNT_DATE where AccountDay='" + dt + "') and ob. opDeleteFlag='0' and opt.PTPaytype='会员卡' ";
+            sql = " select SUM(opt.PTMoney) from opPayType opt  join OpenBills ob on ob.obId=opt.obID where opt.PTTime  between  (select min(AccountStart) from T_ACCOUNT_DATE where AccountDay='" + dt.ToString("yyMMdd") + "') and  (select min(AccEnd) from T_ACCOUNT_DATE where AccountDay='" + dt.ToString("yyMMdd") + "') and ob. opDeleteFlag='0' and opt.PTPaytype='会员卡' ";
             dr = sqlh.RQuery(sql);
             dr.Read();
             decimal j = 0;
@@ -542,7 +542,7 @@ namespace DA
         }
         public decimal GetAllPointPayAcountHistory(DateTime dt)
         {
-            sql = " select SUM(opt.PTMoney) from opPayType opt  join OpenBills ob on ob.obId=opt.obID where opt.PTTime  between  (select min(AccountStart) from T_ACCOUNT_DATE where AccountDay='" + dt + "') and  (select min(AccEnd) from T_ACCOUNT_DATE where AccountDay='" + dt + "') and ob. opDeleteFlag='0' and opt.PTPaytype='积分' ";
+            sql = " select SUM(opt.PTMoney) from opPayType opt  join OpenBills ob on ob.obId=opt.obID where opt.PTTime  between  (select min(AccountStart) from T_ACCOUNT_DATE where AccountDay='" + dt.ToString("yyMMdd") + "') and  (select min(AccEnd) from T_ACCOUNT_DATE where AccountDay='" + dt.ToString("yyMMdd") + "') and ob. opDeleteFlag='0' and opt.PTPaytype='积分' ";
             dr = sqlh.RQuery(sql);
             dr.Read();
             decimal j = 0;
@@ -599,7 +599,7 @@ namespace DA
 
         public decimal GetAllRealPayAcountHistory(DateTime dt)
         {
-            sql = " select SUM(opt.PTMoney) from opPayType opt  join OpenBills ob on ob.obId=opt.obID where opt.PTTime  between  (select min(AccountStart) from T_ACCOUNT_DATE where AccountDay='" + dt + "') and  (select min(AccEnd) from T_ACCOUNT_DATE where AccountDay='" + dt + "') and ob. opDeleteFlag='0' and opt.PTPaytype='现金' ";
+            sql = " select SUM(opt.PTMoney) from opPayType opt  join OpenBills ob on ob.obId=opt.obID where opt.PTTime  between  (select min(AccountStart) from T_ACCOUNT_DATE where AccountDay='" + dt.ToString("yyMMdd") + "') and  (select min(AccEnd) from T_ACCOUNT_DATE where AccountDay='" + dt.ToString("yyMMdd") + "') and ob. opDeleteFlag='0' and opt.PTPaytype='现金' ";
             dr = sqlh.RQuery(sql);
             dr.Read();
             decimal j = 0;
@@ -636,7 +636,7 @@ namespace DA
 
         public int GetAllTakeOutHistory(DateTime dt)
         {
-            sql = "select count(tName) as 'allTakeOut' from OpenBills join Front on obId=tId  where msTime between (select min(AccountStart) from T_ACCOUNT_DATE where AccountDay='" + dt + "')  and (select min(AccEnd) from T_ACCOUNT_DATE where AccountDay='" + dt + "')  and opDeleteFlag='0' and tName='吧台外卖' ";
+            sql = "select count(tName) as 'allTakeOut' from OpenBills join Front on obId=tId  where msTime between (select min(AccountStart) from T_ACCOUNT_DATE where AccountDay='" + dt.ToString("yyMMdd") + "')  and (select min(AccEnd) from T_ACCOUNT_DATE where AccountDay='" + dt.ToString("yyMMdd") + "')  and opDeleteFlag='0' and tName='吧台外卖' ";
             dr = sqlh.RQuery(sql);
             dr.Read();
             int k = 0;
@@ -654,7 +654,7 @@ namespace DA
         /// <returns></returns>
         public decimal DBOpenBilTypeBaTai(DateTime dt)
         {
-            sql = "select SUM(opMoney) as SumMoney from OpenBills  where convert(datetime,subString(subString(obId,3,8),1,4)+'-'+subString(subString(obId,3,8),5,2)+'-'+subString(subString(obId,3,8),7,2))>='" + dt.ToString("yyMMdd") + "' and convert(datetime,subString(subString(obId,3,8),1,4)+'-'+subString(subString(obId,3,8),5,2)+'-'+subString(subString(obId,3,8),7,2))<='" + dt.ToString("yyMMdd") + "' and tName='吧台堂食' ";
+            sql = "select SUM(opMoney) as SumMoney from OpenBills  where convert(datetime,subString(subString(obId,3,8),1,4)+'-'+subString(subString(obId,3,8),5,2)+'-'+subString(subString(obId,3,8),7,2))>='" + dt.ToString("yyMMdd") + "' and convert(datetime,subString(subString(obId,3,8),1,4)+'-'+subString(subString(obId,3,8),5,2)+'-'+subString(subString(obId,3,8),7,2))<='" + dt.ToString("yyMMdd") + "' and tName='吧台堂食' and opDeleteFlag='0' ";
             dr = sqlh.RQuery(sql);
             dr.Read();
             decimal j = 0;
@@ -674,7 +674,7 @@ namespace DA
         /// <returns></returns>
         public decimal DBOpenBilCountBaTai(DateTime dt)
         {
-            sql = "select count(tName) as 'CountName' from OpenBills  where convert(datetime,subString(subString(obId,3,8),1,4)+'-'+subString(subString(obId,3,8),5,2)+'-'+subString(subString(obId,3,8),7,2))>='" + dt.ToString("yyMMdd") + "' and convert(datetime,subString(subString(obId,3,8),1,4)+'-'+subString(subString(obId,3,8),5,2)+'-'+subString(subString(obId,3,8),7,2))<='" + dt.ToString("yyMMdd") + "' and tName='吧台堂食' ";
+            sql = "select count(tName) as 'CountName' from OpenBills  where convert(datetime,subString(subString(obId,3,8),1,4)+'-'+subString(subString(obId,3,8),5,2)+'-'+subString(subString(obId,3,8),7,2))>='" + dt.ToString("yyMMdd") + "' and convert(datetime,subString(subString(obId,3,8),1,4)+'-'+subString(subString(obId,3,8),5,2)+'-'+subString(subString(obId,3,8),7,2))<='" + dt.ToString("yyMMdd") + "' and tName='吧台堂食' and opDeleteFlag='0' ";
             dr = sqlh.RQuery(sql);
             dr.Read();
             decimal j = 0;
@@ -733,8 +733,8 @@ namespace DA
         public decimal DBOpenBilTypeBaTaiAcountHistory(DateTime dt)
         {
             sql = "select SUM(PTMoney) from opPayType as op join OpenBills  as o on op.obID=o.obID   " +
-            " where PTTime between (select min(AccountStart)  from T_ACCOUNT_DATE where AccountDay= '" + dt + "' )  " +
-            "      and (select min(AccEnd)  from T_ACCOUNT_DATE where AccountDay=  '" + dt + "'  )   " +
+            " where PTTime between (select min(AccountStart)  from T_ACCOUNT_DATE where AccountDay= '" + dt.ToString("yyMMdd") + "' )  " +
+            "      and (select min(AccEnd)  from T_ACCOUNT_DATE where AccountDay=  '" + dt.ToString("yyMMdd") + "'  )   " +
             "         and tName='吧台堂食'   and o.opDeleteFlag='0' ";
             dr = sqlh.RQuery(sql);
             dr.Read();
@@ -751,8 +751,8 @@ namespace DA
         public decimal DBOpenBilTypeWaidaiAcountHistory(DateTime dt)
         {
             sql = "select SUM(PTMoney) from opPayType as op join OpenBills  as o on op.obID=o.obID   " +
-            " where PTTime between (select min(AccountStart)  from T_ACCOUNT_DATE where AccountDay= '" + dt + "' )  " +
-            "      and (select min(AccEnd)  from T_ACCOUNT_DATE where AccountDay=  '" + dt + "'  )   " +
+            " where PTTime between (select min(AccountStart)  from T_ACCOUNT_DATE where AccountDay= '" + dt.ToString("yyMMdd") + "' )  " +
+            "      and (select min(AccEnd)  from T_ACCOUNT_DATE where AccountDay=  '" + dt.ToString("yyMMdd") + "'  )   " +
             "         and tName='外带'   and o.opDeleteFlag='0' ";
             dr = sqlh.RQuery(sql);
             dr.Read();
@@ -811,8 +811,8 @@ namespace DA
             // The dining-type and delete-flag filters sit inside the AccEnd subquery, not in the
             // outer WHERE.
             sql = "select count(tName) as 'tName'  from ( select distinct f.tId , ob.tName  from OpenBills ob  join Front f  on f.tId=ob.obId " +
-               " where f.msTime between (select min(AccountStart) from T_ACCOUNT_DATE where AccountDay='" + dt + "')  " +
-               "and (select min(AccEnd) from T_ACCOUNT_DATE where AccountDay='" + dt + "'   and tName='吧台堂食' and ob.opDeleteFlag='0' )) as  newtable group by tName";
+               " where f.msTime between (select min(AccountStart) from T_ACCOUNT_DATE where AccountDay='" + dt.ToString("yyMMdd") + "')  " +
+               "and (select min(AccEnd) from T_ACCOUNT_DATE where AccountDay='" + dt.ToString("yyMMdd") + "'   and tName='吧台堂食' and ob.opDeleteFlag='0' )) as  newtable group by tName";
 
             dr = sqlh.RQuery(sql);
             dr.Read();
@@ -831,8 +831,8 @@ namespace DA
         public decimal DBOpenBilCountWaidaiAcountHistory(DateTime dt)
         {
             sql = "select count(tName) as 'tName'  from ( select distinct f.tId , ob.tName  from OpenBills ob  join Front f  on f.tId=ob.obId " +
-               " where f.msTime between (select min(AccountStart) from T_ACCOUNT_DATE where AccountDay='" + dt + "')  " +
-               "and (select min(AccEnd) from T_ACCOUNT_DATE where AccountDay='" + dt + "'   and tName='外带' and ob.opDeleteFlag='0' )) as  newtable group by tName";
+               " where f.msTime between (select min(AccountStart) from T_ACCOUNT_DATE where AccountDay='" + dt.ToString("yyMMdd") + "')  " +
+               "and (select min(AccEnd) from T_ACCOUNT_DATE where AccountDay='" + dt.ToString("yyMMdd") + "'   and tName='外带' and ob.opDeleteFlag='0' )) as  newtable group by tName";
 
 
             dr = sqlh.RQuery(sql);
@@ -871,8 +871,8 @@ namespace DA
         public decimal DBOpenBilTypeWaiMaiAcountHistory(DateTime dt)
         {
             sql = "select SUM(PTMoney) from opPayType as op join OpenBills  as o on op.obID=o.obID   " +
-            " where PTTime between (select min(AccountStart)  from T_ACCOUNT_DATE where AccountDay= '" + dt + "' )  " +
-            "      and (select min(AccEnd)  from T_ACCOUNT_DATE where AccountDay=  '" + dt + "'  )   " +
+            " where PTTime between (select min(AccountStart)  from T_ACCOUNT_DATE where AccountDay= '" + dt.ToString("yyMMdd") + "' )  " +
+            "      and (select min(AccEnd)  from T_ACCOUNT_DATE where AccountDay=  '" + dt.ToString("yyMMdd") + "'  )   " +
             "         and tName='吧台外卖'   and o.opDeleteFlag='0' ";
             dr = sqlh.RQuery(sql);
             dr.Read();
@@ -889,8 +889,8 @@ namespace DA
         public decimal DBOpenBilCountWaiMaiAcountHistory(DateTime dt)
         {
             sql = "select count(tName) as 'tName'  from ( select distinct f.tId , ob.tName  from OpenBills ob  join Front f  on f.tId=ob.obId " +
-               " where f.msTime between (select min(AccountStart) from T_ACCOUNT_DATE where AccountDay='" + dt + "')  " +
-               "and (select min(AccEnd) from T_ACCOUNT_DATE where AccountDay='" + dt + "'   and tName='吧台外卖' and ob.opDeleteFlag='0' )) as  newtable group by tName";
+               " where f.msTime between (select min(AccountStart) from T_ACCOUNT_DATE where AccountDay='" + dt.ToString("yyMMdd") + "')  " +
+               "and (select min(AccEnd) from T_ACCOUNT_DATE where AccountDay='" + dt.ToString("yyMMdd") + "'   and tName='吧台外卖' and ob.opDeleteFlag='0' )) as  newtable group by tName";
             dr = sqlh.RQuery(sql);
             dr.Read();
             decimal j = 0;
@@ -926,7 +926,7 @@ namespace DA
         /// <returns></returns>
         public decimal DBOpenBillCountBaTai(DateTime dt)
         {
-            sql = "select count(tName) as SumCount from OpenBills  where convert(datetime,subString(subString(obId,3,8),1,4)+'-'+subString(subString(obId,3,8),5,2)+'-'+subString(subString(obId,3,8),7,2))>='" + dt.ToString("yyMMdd") + "' and convert(datetime,subString(subString(obId,3,8),1,4)+'-'+subString(subString(obId,3,8),5,2)+'-'+subString(subString(obId,3,8),7,2))<='" + dt.ToString("yyMMdd") + "' and tName='吧台堂食' ";
+            sql = "select count(tName) as SumCount from OpenBills  where convert(datetime,subString(subString(obId,3,8),1,4)+'-'+subString(subString(obId,3,8),5,2)+'-'+subString(subString(obId,3,8),7,2))>='" + dt.ToString("yyMMdd") + "' and convert(datetime,subString(subString(obId,3,8),1,4)+'-'+subString(subString(obId,3,8),5,2)+'-'+subString(subString(obId,3,8),7,2))<='" + dt.ToString("yyMMdd") + "' and tName='吧台堂食' and opDeleteFlag='0' ";
             dr = sqlh.RQuery(sql);
             dr.Read();
             decimal j = 0;
@@ -945,7 +945,7 @@ namespace DA
         /// <returns></returns>
         public decimal DBOpenBilTypeWaiMai(DateTime dt)
         {
-            sql = "select SUM(opMoney) as SumMoney from OpenBills where convert(datetime,subString(subString(obId,3,8),1,4)+'-'+subString(subString(obId,3,8),5,2)+'-'+subString(subString(obId,3,8),7,2))>='" + dt.ToString("yyMMdd") + "' and convert(datetime,subString(subString(obId,3,8),1,4)+'-'+subString(subString(obId,3,8),5,2)+'-'+subString(subString(obId,3,8),7,2))<='" + dt.ToString("yyMMdd") + "' and  tName='吧台外卖' ";
+            sql = "select SUM(opMoney) as SumMoney from OpenBills where convert(datetime,subString(subString(obId,3,8),1,4)+'-'+subString(subString(obId,3,8),5,2)+'-'+subString(subString(obId,3,8),7,2))>='" + dt.ToString("yyMMdd") + "' and convert(datetime,subString(subString(obId,3,8),1,4)+'-'+subString(subString(obId,3,8),5,2)+'-'+subString(subString(obId,3,8),7,2))<='" + dt.ToString("yyMMdd") + "' and  tName='吧台外卖' and opDeleteFlag='0' ";
             dr = sqlh.RQuery(sql);
             dr.Read();
             decimal j = 0;
@@ -965,7 +965,7 @@ namespace DA
         /// <returns></returns>
         public decimal DBOpenBilCountWaiMai(DateTime dt)
         {
-            sql = "select count(tName) as SumCount from OpenBills where convert(datetime,subString(subString(obId,3,8),1,4)+'-'+subString(subString(obId,3,8),5,2)+'-'+subString(subString(obId,3,8),7,2))>='" + dt.ToString("yyMMdd") + "' and convert(datetime,subString(subString(obId,3,8),1,4)+'-'+subString(subString(obId,3,8),5,2)+'-'+subString(subString(obId,3,8),7,2))<='" + dt.ToString("yyMMdd") + "' and  tName='吧台外卖' ";
+            sql = "select count(tName) as SumCount from OpenBills where convert(datetime,subString(subString(obId,3,8),1,4)+'-'+subString(subString(obId,3,8),5,2)+'-'+subString(subString(obId,3,8),7,2))>='" + dt.ToString("yyMMdd") + "' and convert(datetime,subString(subString(obId,3,8),1,4)+'-'+subString(subString(obId,3,8),5,2)+'-'+subString(subString(obId,3,8),7,2))<='" + dt.ToString("yyMMdd") + "' and  tName='吧台外卖' and opDeleteFlag='0' ";
             dr = sqlh.RQuery(sql);
             dr.Read();
             decimal j = 0;
@@ -1014,7 +1014,7 @@ namespace DA
         /// <returns></returns>
         public DataSet DBFrontSumMoneyHistoryPeople(DateTime dt)
         {
-            sql = " select SUM(SumPerson) as 'SumPerson',interval   from (      select distinct ob.obId,ob.opperson as 'SumPerson' ,            substring(CONVERT(varchar, f.mstime, 120 ),12,2)+'--'+             substring(CONVERT(varchar, dateadd(hour,1,f.mstime), 120 ),12,2)  as 'interval'              from OpenBills ob  join Front f on f.tId=ob.obId               where f.msTime       between (select min(AccountStart) from T_ACCOUNT_DATE where AccountDay= '" + dt + "'  )                 and (select min(AccEnd) from T_ACCOUNT_DATE where  AccountDay= '" + dt + "'   ) and ob.opDeleteFlag=0                    group by ob.obId, f.msTime,ob.opperson,f.msMoney ) as newtable  group by interval order by interval    ";
+            sql = " select SUM(SumPerson) as 'SumPerson',interval   from (      select distinct ob.obId,ob.opperson as 'SumPerson' ,            substring(CONVERT(varchar, f.mstime, 120 ),12,2)+'--'+             substring(CONVERT(varchar, dateadd(hour,1,f.mstime), 120 ),12,2)  as 'interval'              from OpenBills ob  join Front f on f.tId=ob.obId               where f.msTime       between (select min(AccountStart) from T_ACCOUNT_DATE where AccountDay= '" + dt.ToString("yyMMdd") + "'  )                 and (select min(AccEnd) from T_ACCOUNT_DATE where  AccountDay= '" + dt.ToString("yyMMdd") + "'   ) and ob.opDeleteFlag=0                    group by ob.obId, f.msTime,ob.opperson,f.msMoney ) as newtable  group by interval order by interval    ";
             return sqlh.ExcuteSelect(sql, "NewTable");
 
 
@@ -1022,7 +1022,7 @@ namespace DA
 
         public DataSet DBFrontSumMoneyHistory(DateTime dt)
         {
-            sql = "select  SUM(SumMoney) as 'SumMoney',interval from ( select substring(CONVERT(varchar, f.mstime, 120 ),12,2)+'--'+     substring(CONVERT(varchar, dateadd(hour,1,f.mstime), 120 ),12,2) as 'interval' ,SUM(f.msMoney) as 'SumMoney'   from Front f join OpenBills ob on ob.obId=f.tId    where f.msTime       between (select min(AccountStart) from T_ACCOUNT_DATE where AccountDay= '" + dt + "'  )                and (select min(AccEnd) from T_ACCOUNT_DATE where  AccountDay= '" + dt + "'   ) and ob.opDeleteFlag=0   group by f.msTime) as newtable group by interval    order by interval   ";
+            sql = "select  SUM(SumMoney) as 'SumMoney',interval from ( select substring(CONVERT(varchar, f.mstime, 120 ),12,2)+'--'+     substring(CONVERT(varchar, dateadd(hour,1,f.mstime), 120 ),12,2) as 'interval' ,SUM(f.msMoney) as 'SumMoney'   from Front f join OpenBills ob on ob.obId=f.tId    where f.msTime       between (select min(AccountStart) from T_ACCOUNT_DATE where AccountDay= '" + dt.ToString("yyMMdd") + "'  )                and (select min(AccEnd) from T_ACCOUNT_DATE where  AccountDay= '" + dt.ToString("yyMMdd") + "'   ) and ob.opDeleteFlag=0   group by f.msTime) as newtable group by interval    order by interval   ";
             return sqlh.ExcuteSelect(sql, "NewTable");
 
 
@@ -1302,7 +1302,7 @@ namespace DA
             // Average per guest is the total menu list price divided by total guests, cut to six
             // characters. With zero guests, the division raises a SQL error instead of returning a
             // row.
-            sql = "select substring(convert(varchar,SUM(m.msPrice)/SUM(opPerSon)),1,6) as AvgMoney,substring(CONVERT(varchar, Sum(m.msPrice)),1,6) as SumPrice,Sum(opPerson) as SumPerson from OpenBills as Ob join Front  as f on ob.obId=f.tId join Menus as m on m.msId=f.msId where convert(datetime,subString (subString(obId,3,8),1,4)+'-'+subString(subString(obId,3,8),5,2)+'-'+subString  (subString(obId,3,8),7,2))>='" + dt.ToString("yyMMdd") + "' and convert(datetime,subString(subString(obId,3,8),1,4)+'-'+  subString(subString(obId,3,8),5,2)+'-'+subString(subString(obId,3,8),7,2))<='" + dt.ToString("yyMMdd") + "'";
+            sql = "select substring(convert(varchar,SUM(m.msPrice)/SUM(opPerSon)),1,6) as AvgMoney,substring(CONVERT(varchar, Sum(m.msPrice)),1,6) as SumPrice,Sum(opPerson) as SumPerson from OpenBills as Ob join Front  as f on ob.obId=f.tId join Menus as m on m.msId=f.msId where convert(datetime,subString (subString(obId,3,8),1,4)+'-'+subString(subString(obId,3,8),5,2)+'-'+subString  (subString(obId,3,8),7,2))>='" + dt.ToString("yyMMdd") + "' and convert(datetime,subString(subString(obId,3,8),1,4)+'-'+  subString(subString(obId,3,8),5,2)+'-'+subString(subString(obId,3,8),7,2))<='" + dt.ToString("yyMMdd") + "' and opDeleteFlag='0'";
             return sqlh.ExcuteSelect(sql, "F");
         }
 
@@ -1337,7 +1337,7 @@ namespace DA
         {
             sql = "select  sum(SumMoney) as 'SumPrice'  from  (  select f.msMoney as 'SumMoney' from OpenBills ob join Front f on f.tId=ob.obId" +
                  "  join opPayType o on o.obID=ob.obId" +
-              "      where f.msTime       between (select min(AccountStart) from T_ACCOUNT_DATE where AccountDay= '" + dt + "'  )                 and (select min(AccEnd) from T_ACCOUNT_DATE where  AccountDay= '" + dt + "'   )  and ob.opDeleteFlag=0   group by ob.obId, ob.opperson ,f.msMoney,f.msTime ) as newtable     ";
+              "      where f.msTime       between (select min(AccountStart) from T_ACCOUNT_DATE where AccountDay= '" + dt.ToString("yyMMdd") + "'  )                 and (select min(AccEnd) from T_ACCOUNT_DATE where  AccountDay= '" + dt.ToString("yyMMdd") + "'   )  and ob.opDeleteFlag=0   group by ob.obId, ob.opperson ,f.msMoney,f.msTime ) as newtable     ";
   
             return sqlh.ExcuteSelect(sql, "F");
         }
@@ -1347,7 +1347,7 @@ namespace DA
             sql = "select SUM( SumPerson) as 'SumPerson' from  (     select distinct ob.obId ,ob.opperson as 'SumPerson'" +
                   "  from OpenBills ob join Front f on f.tId=ob.obId"+
                  "  join opPayType o on o.obID=ob.obId" +
-              "      where f.msTime       between (select min(AccountStart) from T_ACCOUNT_DATE where AccountDay= '" + dt + "'  )                 and (select min(AccEnd) from T_ACCOUNT_DATE where  AccountDay= '" + dt + "'   )   and ob.opDeleteFlag=0             group by ob.obId, ob.opperson ,f.msMoney,f.msTime ) as newtable             ";
+              "      where f.msTime       between (select min(AccountStart) from T_ACCOUNT_DATE where AccountDay= '" + dt.ToString("yyMMdd") + "'  )                 and (select min(AccEnd) from T_ACCOUNT_DATE where  AccountDay= '" + dt.ToString("yyMMdd") + "'   )   and ob.opDeleteFlag=0             group by ob.obId, ob.opperson ,f.msMoney,f.msTime ) as newtable             ";
            
             return sqlh.ExcuteSelect(sql, "F");
         }
@@ -1459,7 +1459,7 @@ namespace DA
         {
             // The window comes from the closed accounting day matching dt. With no such day, the
             // bounds are NULL and the count is 0.
-            string sql1 = "select COUNT( distinct obid) from OpenBills o join  Front f on o.obId=f.tId   where f.msTime  between (select min(AccountStart) from T_ACCOUNT_DATE where AccountDay='" + dt + "')  and (select min(AccEnd) from T_ACCOUNT_DATE where AccountDay='" + dt + "' )";
+            string sql1 = "select COUNT( distinct obid) from OpenBills o join  Front f on o.obId=f.tId   where f.msTime  between (select min(AccountStart) from T_ACCOUNT_DATE where AccountDay='" + dt.ToString("yyMMdd") + "')  and (select min(AccEnd) from T_ACCOUNT_DATE where AccountDay='" + dt.ToString("yyMMdd") + "' ) and o.opDeleteFlag='0'";
 
             dr = sqlh.RQuery(sql1);
             dr.Read();

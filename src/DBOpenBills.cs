@@ -255,7 +255,7 @@ end
 
 
 
-            // Uses the deleted column for soft deletion here, and orders oldest first by
+            // Leaves out bills that DBOpenBillsFlagDelete marked deleted, and orders oldest first by
             // CreateTime so the list reads as a day's flow of bills.
             sql = @"
             select obId,tName,opPayType,opMoney,opSaveMoney,opClientPay,opBackMoney,opRemark,opAddress,opCardPay,CreateTime from evnotra_KC_OpenBills 
@@ -264,7 +264,7 @@ end
             and MachineId=@MachineId 
             and CreateTime>=@start 
             and CreateTime<=@end 
-            and deleted=0 
+            and opDeleteFlag='0' 
             order by CreateTime asc
             ";
             dr = sqlh.RQuery(sql, pl, CommandType.Text);
@@ -323,12 +323,12 @@ end
             pl.Add(new SqlParameter("@dt", SqlDbType.DateTime));
             pl[0].Value = (dt);
 
-            // Each bill is joined to its item lines in evnotra_KC_Front, so a bill with three
-            // items in the window yields three list entries. The window runs from the latest
-            // updatetime in T_ACCOUNT_DATE to dt, written into the SQL as dt's ToString() text;
-            // BETWEEN makes both ends inclusive, and an empty T_ACCOUNT_DATE gives a NULL start
-            // and no rows.
-            sql = "select obId,tName,opMoney,opSaveMoney,opClientPay,opRemark,opAddress,opCardPay from evnotra_KC_OpenBills as o join evnotra_KC_Front as  f  on f.tId=o.obId where  f.msTime between  (select MAX(updatetime) from T_ACCOUNT_DATE)  and '" + dt.ToString() + "' and opDeleteFlag='0'";
+            // The window is the AccountStart and AccEnd of the T_ACCOUNT_DATE row whose AccountDay
+            // equals dt written as six-digit yyMMdd text. If no row has that AccountDay both
+            // bounds are NULL and nothing is returned; if more than one row has it, the scalar
+            // subquery raises an error.
+            sql = "select obId,tName,opMoney,opSaveMoney,opClientPay,opRemark,opAddress,opCardPay from evnotra_KC_OpenBills as o join evnotra_KC_Front as f on o.obId=f.tId where " +
+                "msTime   between(select AccountStart from T_ACCOUNT_DATE where AccountDay='" + dt.ToString("yyMMdd") + "' )  and (select AccEnd from T_ACCOUNT_DATE where AccountDay='" + dt.ToString("yyMMdd") + "') and opDeleteFlag='0'";
 
             dr = sqlh.RQuery(sql, pl, CommandType.Text);
             // One COpenBills per joined row; duplicates from bills with several item lines are
@@ -361,12 +361,12 @@ end
             pl.Add(new SqlParameter("@dt", SqlDbType.DateTime));
             pl[0].Value = (dt);
 
-            // The window is the AccountStart and AccEnd of the T_ACCOUNT_DATE row whose AccountDay
-            // equals dt written as six-digit yyMMdd text. If no row has that AccountDay both
-            // bounds are NULL and nothing is returned; if more than one row has it, the scalar
-            // subquery raises an error.
-            sql = "select obId,tName,opMoney,opSaveMoney,opClientPay,opRemark,opAddress,opCardPay from evnotra_KC_OpenBills as o join evnotra_KC_Front as f on o.obId=f.tId where " +
-                "msTime   between(select AccountStart from T_ACCOUNT_DATE where AccountDay='" + dt.ToString("yyMMdd") + "' )  and (select AccEnd from T_ACCOUNT_DATE where AccountDay='" + dt.ToString("yyMMdd") + "') and opDeleteFlag='0'";
+            // Each bill is joined to its item lines in evnotra_KC_Front, so a bill with three
+            // items in the window yields three list entries. The window runs from the latest
+            // updatetime in T_ACCOUNT_DATE to dt, written into the SQL as dt's ToString() text;
+            // BETWEEN makes both ends inclusive, and an empty T_ACCOUNT_DATE gives a NULL start
+            // and no rows.
+            sql = "select obId,tName,opMoney,opSaveMoney,opClientPay,opRemark,opAddress,opCardPay from evnotra_KC_OpenBills as o join evnotra_KC_Front as  f  on f.tId=o.obId where  f.msTime between  (select MAX(updatetime) from T_ACCOUNT_DATE)  and '" + dt.ToString() + "' and opDeleteFlag='0'";
             dr = sqlh.RQuery(sql, pl, CommandType.Text);
             // As in the other join queries, a bill appears once per item line that falls inside
             // the window.
@@ -504,7 +504,7 @@ end
             // counts as one row in the sum, average and count.
             sql = "select Sum(opMoney) as 'Money',tName,SUBSTRING(CONVERT(varchar,avg(opMoney)),1,6) as pinjun,Count(opMoney) as Cmoney  from " +
                 "evnotra_KC_OpenBills  as o join evnotra_KC_Front as f on o.obId=f.tId  where msTime between " +
-                "(select max(updatetime) from T_ACCOUNT_DATE)  and '" + dt.ToString() + "'   " +
+                "(select max(updatetime) from T_ACCOUNT_DATE)  and '" + dt.ToString() + "' and opDeleteFlag='0'  " +
                 " group by tName";
             return sqlh.ExcuteSelect(sql, "M", null);
         }
@@ -520,7 +520,7 @@ end
             // row whose AccountDay equals dt as yyMMdd; a missing row yields no groups.
             sql = "select Sum(opMoney) as 'Money',tName,SUBSTRING(CONVERT(varchar,avg(opMoney)),1,6) as pinjun,Count(opMoney) as Cmoney  from" +
                 " evnotra_KC_OpenBills  as o join evnotra_KC_Front as f on o.obId=f.tId  where msTime between " +
-                "  (select AccountStart from T_ACCOUNT_DATE where AccountDay='" + dt.ToString("yyMMdd") + "' ) and (select AccEnd from T_ACCOUNT_DATE where AccountDay='" + dt.ToString("yyMMdd") + "')   " +
+                "  (select AccountStart from T_ACCOUNT_DATE where AccountDay='" + dt.ToString("yyMMdd") + "' ) and (select AccEnd from T_ACCOUNT_DATE where AccountDay='" + dt.ToString("yyMMdd") + "') and opDeleteFlag='0'  " +
                 " group by tName";
             return sqlh.ExcuteSelect(sql, "M", null);
         }
@@ -646,14 +646,14 @@ end
         public decimal GetAllBankPayAcountHistory(DateTime dt)
         {
             // Window is the earliest AccountStart and earliest AccEnd among rows whose AccountDay
-            // equals dt.ToString() text; min() keeps each subquery scalar when several rows share
+            // equals dt as yyMMdd; min() keeps each subquery scalar when several rows share
             // one AccountDay.
             sql = " select SUM(opt.PTMoney) from evnotra_KC_OpPayType opt" +
                 "  join evnotra_KC_OpenBills ob on ob.obId=opt.obID" +
                 " where opt.PTTime " +
                 " between " +
-                " (select min(AccountStart) from T_ACCOUNT_DATE where AccountDay='" + dt.ToString() + "') and " +
-                " (select min(AccEnd) from T_ACCOUNT_DATE where AccountDay='" + dt.ToString() + "') and ob. opDeleteFlag='0' and opt.PTPaytype='银行卡' ";
+                " (select min(AccountStart) from T_ACCOUNT_DATE where AccountDay='" + dt.ToString("yyMMdd") + "') and " +
+                " (select min(AccEnd) from T_ACCOUNT_DATE where AccountDay='" + dt.ToString("yyMMdd") + "') and ob. opDeleteFlag='0' and opt.PTPaytype='银行卡' ";
             dr = sqlh.RQuery(sql, null, CommandType.Text);
             dr.Read();
             decimal n = 0;
@@ -711,13 +711,13 @@ end
         public decimal GetAlltuangouHistory(DateTime dt)
         {
             // Accounting-day total of '团购' payment rows, bounded by min(AccountStart) and
-            // min(AccEnd) of rows whose AccountDay equals dt.ToString() text.
+            // min(AccEnd) of rows whose AccountDay equals dt as yyMMdd.
             sql = " select SUM(opt.PTMoney) from evnotra_KC_OpPayType opt" +
                 "  join evnotra_KC_OpenBills ob on ob.obId=opt.obID" +
                 " where opt.PTTime " +
                 " between " +
-                " (select min(AccountStart) from T_ACCOUNT_DATE where AccountDay='" + dt.ToString() + "') and " +
-                " (select min(AccEnd) from T_ACCOUNT_DATE where AccountDay='" + dt.ToString() + "') and ob. opDeleteFlag='0' and opt.PTPaytype='团购' ";
+                " (select min(AccountStart) from T_ACCOUNT_DATE where AccountDay='" + dt.ToString("yyMMdd") + "') and " +
+                " (select min(AccEnd) from T_ACCOUNT_DATE where AccountDay='" + dt.ToString("yyMMdd") + "') and ob. opDeleteFlag='0' and opt.PTPaytype='团购' ";
             dr = sqlh.RQuery(sql, null, CommandType.Text);
             dr.Read();
             decimal n = 0;
@@ -774,13 +774,13 @@ end
         public decimal GetAllcanjuanHistory(DateTime dt)
         {
             // Accounting-day total of '餐券' payment rows; both bounds come from min() over the rows
-            // whose AccountDay matches dt.ToString() text.
+            // whose AccountDay matches dt as yyMMdd.
             sql = " select SUM(opt.PTMoney) from evnotra_KC_OpPayType opt" +
                 "  join evnotra_KC_OpenBills ob on ob.obId=opt.obID" +
                 " where opt.PTTime " +
                 " between " +
-                " (select min(AccountStart) from T_ACCOUNT_DATE where AccountDay='" + dt.ToString() + "') and " +
-                " (select min(AccEnd) from T_ACCOUNT_DATE where AccountDay='" + dt.ToString() + "') and ob. opDeleteFlag='0' and opt.PTPaytype='餐券' ";
+                " (select min(AccountStart) from T_ACCOUNT_DATE where AccountDay='" + dt.ToString("yyMMdd") + "') and " +
+                " (select min(AccEnd) from T_ACCOUNT_DATE where AccountDay='" + dt.ToString("yyMMdd") + "') and ob. opDeleteFlag='0' and opt.PTPaytype='餐券' ";
             dr = sqlh.RQuery(sql, null, CommandType.Text);
             dr.Read();
             decimal n = 0;
@@ -900,13 +900,13 @@ end
         public decimal GetAllCardPayAcountHistory(DateTime dt)
         {
             // Accounting-day total of '会员卡' payment rows, bounded by min(AccountStart) and
-            // min(AccEnd) for AccountDay equal to dt.ToString() text.
+            // min(AccEnd) for AccountDay equal to dt as yyMMdd.
             sql = " select SUM(opt.PTMoney) from evnotra_KC_OpPayType opt" +
                 "  join evnotra_KC_OpenBills ob on ob.obId=opt.obID" +
                 " where opt.PTTime " +
                 " between " +
-                " (select min(AccountStart) from T_ACCOUNT_DATE where AccountDay='" + dt.ToString() + "') and " +
-                " (select min(AccEnd) from T_ACCOUNT_DATE where AccountDay='" + dt.ToString() + "') and ob. opDeleteFlag='0' and opt.PTPaytype='会员卡' ";
+                " (select min(AccountStart) from T_ACCOUNT_DATE where AccountDay='" + dt.ToString("yyMMdd") + "') and " +
+                " (select min(AccEnd) from T_ACCOUNT_DATE where AccountDay='" + dt.ToString("yyMMdd") + "') and ob. opDeleteFlag='0' and opt.PTPaytype='会员卡' ";
             dr = sqlh.RQuery(sql, null, CommandType.Text);
             dr.Read();
             decimal n = 0;
@@ -936,8 +936,8 @@ end
                 "  join evnotra_KC_OpenBills ob on ob.obId=opt.obID" +
                 " where opt.PTTime " +
                 " between " +
-                " (select min(AccountStart) from T_ACCOUNT_DATE where AccountDay='" + dt.ToString() + "') and " +
-                " (select min(AccEnd) from T_ACCOUNT_DATE where AccountDay='" + dt.ToString() + "') and ob. opDeleteFlag='0' and opt.PTPaytype='积分' ";
+                " (select min(AccountStart) from T_ACCOUNT_DATE where AccountDay='" + dt.ToString("yyMMdd") + "') and " +
+                " (select min(AccEnd) from T_ACCOUNT_DATE where AccountDay='" + dt.ToString("yyMMdd") + "') and ob. opDeleteFlag='0' and opt.PTPaytype='积分' ";
             dr = sqlh.RQuery(sql, null, CommandType.Text);
             dr.Read();
             decimal n = 0;
@@ -1022,13 +1022,13 @@ end
         public decimal GetAllRealPayAcountHistory(DateTime dt)
         {
             // Accounting-day cash total from '现金' payment rows, with bounds from min() over the
-            // rows whose AccountDay equals dt.ToString() text.
+            // rows whose AccountDay equals dt as yyMMdd.
             sql = " select SUM(opt.PTMoney) from evnotra_KC_OpPayType opt" +
                 "  join evnotra_KC_OpenBills ob on ob.obId=opt.obID" +
                 " where opt.PTTime " +
                 " between " +
-                " (select min(AccountStart) from T_ACCOUNT_DATE where AccountDay='" + dt.ToString() + "') and " +
-                " (select min(AccEnd) from T_ACCOUNT_DATE where AccountDay='" + dt.ToString() + "') and ob. opDeleteFlag='0' and opt.PTPaytype='现金' ";
+                " (select min(AccountStart) from T_ACCOUNT_DATE where AccountDay='" + dt.ToString("yyMMdd") + "') and " +
+                " (select min(AccEnd) from T_ACCOUNT_DATE where AccountDay='" + dt.ToString("yyMMdd") + "') and ob. opDeleteFlag='0' and opt.PTPaytype='现金' ";
             dr = sqlh.RQuery(sql, null, CommandType.Text);
             dr.Read();
             decimal n1 = 0;
@@ -1082,11 +1082,11 @@ end
         public int GetAllTakeOutHistory(DateTime dt)
         {
             // Accounting-day form of GetAllTakeOut: joined bill-and-item rows of tName '吧台外卖'
-            // between the min(AccountStart) and min(AccEnd) for AccountDay equal to dt.ToString()
-            // text.
+            // between the min(AccountStart) and min(AccEnd) for AccountDay equal to dt as
+            // yyMMdd.
             sql = "select count(tName) as 'allTakeOut' from evnotra_KC_OpenBills join evnotra_KC_Front on obId=tId " +
-                " where msTime between (select min(AccountStart) from T_ACCOUNT_DATE where AccountDay='" + dt.ToString() + "') " +
-                " and (select min(AccEnd) from T_ACCOUNT_DATE where AccountDay='" + dt.ToString() + "') " +
+                " where msTime between (select min(AccountStart) from T_ACCOUNT_DATE where AccountDay='" + dt.ToString("yyMMdd") + "') " +
+                " and (select min(AccEnd) from T_ACCOUNT_DATE where AccountDay='" + dt.ToString("yyMMdd") + "') " +
                 " and opDeleteFlag='0' and tName='吧台外卖' ";
             dr = sqlh.RQuery(sql, null, CommandType.Text);
             dr.Read();
@@ -1116,7 +1116,7 @@ end
             sql = "select SUM(opMoney) as SumMoney from evnotra_KC_OpenBills " +
                 " where convert(datetime,subString(subString(obId,3,8),1,4)+'-'+subString(subString(obId,3,8),5,2)+'-'+subString(subString(obId,3,8),7,2))" +
                 ">='" + dt.ToString("yyMMdd") + "' and convert(datetime,subString(subString(obId,3,8),1,4)+'-'+subString(subString(obId,3,8),5,2)+'-'+" +
-                "subString(subString(obId,3,8),7,2))<='" + dt.ToString("yyMMdd") + "' and tName='吧台堂食' ";
+                "subString(subString(obId,3,8),7,2))<='" + dt.ToString("yyMMdd") + "' and tName='吧台堂食' and opDeleteFlag='0' ";
             dr = sqlh.RQuery(sql, null, CommandType.Text);
             dr.Read();
             decimal n = 0;
@@ -1144,7 +1144,7 @@ end
             sql = "select count(tName) as 'CountName' from evnotra_KC_OpenBills " +
                 " where convert(datetime,subString(subString(obId,3,8),1,4)+'-'+subString(subString(obId,3,8),5,2)+'-'+subString(subString(obId,3,8),7,2))" +
                 ">='" + dt.ToString("yyMMdd") + "' and convert(datetime,subString(subString(obId,3,8),1,4)+'-'+subString(subString(obId,3,8),5,2)+'-'+" +
-                "subString(subString(obId,3,8),7,2))<='" + dt.ToString("yyMMdd") + "' and tName='吧台堂食' ";
+                "subString(subString(obId,3,8),7,2))<='" + dt.ToString("yyMMdd") + "' and tName='吧台堂食' and opDeleteFlag='0' ";
             dr = sqlh.RQuery(sql, null, CommandType.Text);
             dr.Read();
             decimal n = 0;
@@ -1222,12 +1222,12 @@ end
         public decimal DBOpenBilTypeBaTaiAcountHistory(DateTime dt)
         {
             // Accounting-day total of payment rows on '吧台堂食' bills, bounded by min(AccountStart)
-            // and min(AccEnd) for AccountDay equal to dt.ToString() text.
+            // and min(AccEnd) for AccountDay equal to dt as yyMMdd.
             sql = "select SUM(PTMoney) from evnotra_KC_OpPayType as op join evnotra_KC_OpenBills " +
                 " as o on op.obID=o.obID" +
                 "    where PTTime between " +
-                "(select min(AccountStart)  from T_ACCOUNT_DATE where AccountDay= '" + dt.ToString() + "' ) " +
-                "       and (select min(AccEnd)  from T_ACCOUNT_DATE where AccountDay=  '" + dt.ToString() + "'  )" +
+                "(select min(AccountStart)  from T_ACCOUNT_DATE where AccountDay= '" + dt.ToString("yyMMdd") + "' ) " +
+                "       and (select min(AccEnd)  from T_ACCOUNT_DATE where AccountDay=  '" + dt.ToString("yyMMdd") + "'  )" +
                 "            and tName='吧台堂食'   and o.opDeleteFlag='0' ";
             dr = sqlh.RQuery(sql, null, CommandType.Text);
             dr.Read();
@@ -1255,8 +1255,8 @@ end
             sql = "select SUM(PTMoney) from evnotra_KC_OpPayType as op join evnotra_KC_OpenBills " +
                 " as o on op.obID=o.obID" +
                 "    where PTTime between " +
-                "(select min(AccountStart)  from T_ACCOUNT_DATE where AccountDay= '" + dt.ToString() + "' ) " +
-                "       and (select min(AccEnd)  from T_ACCOUNT_DATE where AccountDay=  '" + dt.ToString() + "'  )" +
+                "(select min(AccountStart)  from T_ACCOUNT_DATE where AccountDay= '" + dt.ToString("yyMMdd") + "' ) " +
+                "       and (select min(AccEnd)  from T_ACCOUNT_DATE where AccountDay=  '" + dt.ToString("yyMMdd") + "'  )" +
                 "            and tName='外带'   and o.opDeleteFlag='0' ";
             dr = sqlh.RQuery(sql, null, CommandType.Text);
             dr.Read();
@@ -1347,12 +1347,12 @@ end
         public decimal DBOpenBilCountBaTaiAcountHistory(DateTime dt)
         {
             // Counts bills from the inner distinct over tId and tName, using the accounting-day
-            // bounds looked up by AccountDay equal to dt.ToString() text.
+            // bounds looked up by AccountDay equal to dt as yyMMdd.
             sql = "select count(tName) as 'tName'  from ( select distinct f.tId , ob.tName  from evnotra_KC_OpenBills ob" +
                 "  join evnotra_KC_Front f " +
                 " on f.tId=ob.obId where f.msTime between" +
-                " (select min(AccountStart) from T_ACCOUNT_DATE where AccountDay='" + dt.ToString() + "') " +
-                " and (select min(AccEnd) from T_ACCOUNT_DATE where AccountDay='" + dt.ToString() + "' " +
+                " (select min(AccountStart) from T_ACCOUNT_DATE where AccountDay='" + dt.ToString("yyMMdd") + "') " +
+                " and (select min(AccEnd) from T_ACCOUNT_DATE where AccountDay='" + dt.ToString("yyMMdd") + "' " +
                 "  and tName='吧台堂食' and ob.opDeleteFlag='0' )) as " +
                 " newtable group by tName";
             dr = sqlh.RQuery(sql, null, CommandType.Text);
@@ -1382,8 +1382,8 @@ end
             sql = "select count(tName) as 'tName'  from ( select distinct f.tId , ob.tName  from evnotra_KC_OpenBills ob" +
                 "  join evnotra_KC_Front f  " +
                 "on f.tId=ob.obId where f.msTime between " +
-                "(select min(AccountStart) from T_ACCOUNT_DATE where AccountDay='" + dt.ToString() + "') " +
-                " and (select min(AccEnd) from T_ACCOUNT_DATE where AccountDay='" + dt.ToString() + "' " +
+                "(select min(AccountStart) from T_ACCOUNT_DATE where AccountDay='" + dt.ToString("yyMMdd") + "') " +
+                " and (select min(AccEnd) from T_ACCOUNT_DATE where AccountDay='" + dt.ToString("yyMMdd") + "' " +
                 "  and tName='外带' and ob.opDeleteFlag='0' )) as " +
                 " newtable group by tName";
             dr = sqlh.RQuery(sql, null, CommandType.Text);
@@ -1436,12 +1436,12 @@ end
         public decimal DBOpenBilTypeWaiMaiAcountHistory(DateTime dt)
         {
             // Accounting-day total of payment rows on '吧台外卖' bills, with bounds from min() over
-            // rows whose AccountDay equals dt.ToString() text.
+            // rows whose AccountDay equals dt as yyMMdd.
             sql = "select SUM(PTMoney) from evnotra_KC_OpPayType as op join evnotra_KC_OpenBills " +
                 " as o on op.obID=o.obID" +
                 "    where PTTime between " +
-                "(select min(AccountStart)  from T_ACCOUNT_DATE where AccountDay= '" + dt.ToString() + "' ) " +
-                "       and (select min(AccEnd)  from T_ACCOUNT_DATE where AccountDay=  '" + dt.ToString() + "'  )" +
+                "(select min(AccountStart)  from T_ACCOUNT_DATE where AccountDay= '" + dt.ToString("yyMMdd") + "' ) " +
+                "       and (select min(AccEnd)  from T_ACCOUNT_DATE where AccountDay=  '" + dt.ToString("yyMMdd") + "'  )" +
                 "            and tName='吧台外卖'   and o.opDeleteFlag='0' ";
             dr = sqlh.RQuery(sql, null, CommandType.Text);
 
@@ -1468,12 +1468,12 @@ end
         public decimal DBOpenBilCountWaiMaiAcountHistory(DateTime dt)
         {
             // Bill count from the inner distinct over tId and tName, with the '吧台外卖' literal and
-            // accounting-day bounds looked up by dt.ToString() text.
+            // accounting-day bounds looked up by dt as yyMMdd.
             sql = "select count(tName) as 'tName'  from ( select distinct f.tId , ob.tName  from evnotra_KC_OpenBills ob" +
                 "  join evnotra_KC_Front f  " +
                 "on f.tId=ob.obId where f.msTime between " +
-                "(select min(AccountStart) from T_ACCOUNT_DATE where AccountDay='" + dt.ToString() + "') " +
-                " and (select min(AccEnd) from T_ACCOUNT_DATE where AccountDay='" + dt.ToString() + "' " +
+                "(select min(AccountStart) from T_ACCOUNT_DATE where AccountDay='" + dt.ToString("yyMMdd") + "') " +
+                " and (select min(AccEnd) from T_ACCOUNT_DATE where AccountDay='" + dt.ToString("yyMMdd") + "' " +
                 "  and tName='吧台外卖' and ob.opDeleteFlag='0' )) as " +
                 " newtable group by tName";
             dr = sqlh.RQuery(sql, null, CommandType.Text);
@@ -1536,7 +1536,7 @@ end
             sql = "select count(tName) as SumCount from evnotra_KC_OpenBills " +
                 " where convert(datetime,subString(subString(obId,3,8),1,4)+'-'+subString(subString(obId,3,8),5,2)+'-'+subString(subString(obId,3,8),7,2))" +
                 ">='" + dt.ToString("yyMMdd") + "' and convert(datetime,subString(subString(obId,3,8),1,4)+'-'+subString(subString(obId,3,8),5,2)+'-'+" +
-                "subString(subString(obId,3,8),7,2))<='" + dt.ToString("yyMMdd") + "' and tName='吧台堂食' ";
+                "subString(subString(obId,3,8),7,2))<='" + dt.ToString("yyMMdd") + "' and tName='吧台堂食' and opDeleteFlag='0' ";
             dr = sqlh.RQuery(sql, null, CommandType.Text);
             dr.Read();
             decimal n = 0;
@@ -1566,7 +1566,7 @@ end
             // text for both bounds.
             sql = "select SUM(opMoney) as SumMoney from evnotra_KC_OpenBills where convert(datetime,subString(subString(obId,3,8),1,4)+'-'+subString(subString(obId,3,8),5,2)+'-'+" +
                 "subString(subString(obId,3,8),7,2))>='" + dt.ToString("yyMMdd") + "' and convert(datetime,subString(subString(obId,3,8),1,4)+'-'+" +
-                "subString(subString(obId,3,8),5,2)+'-'+subString(subString(obId,3,8),7,2))<='" + dt.ToString("yyMMdd") + "' and  tName='吧台外卖' ";
+                "subString(subString(obId,3,8),5,2)+'-'+subString(subString(obId,3,8),7,2))<='" + dt.ToString("yyMMdd") + "' and  tName='吧台外卖' and opDeleteFlag='0' ";
             dr = sqlh.RQuery(sql, null, CommandType.Text);
 
             dr.Read();
@@ -1595,7 +1595,7 @@ end
             // involved.
             sql = "select count(tName) as SumCount from evnotra_KC_OpenBills where convert(datetime,subString(subString(obId,3,8),1,4)+'-'+subString(subString(obId,3,8),5,2)+'-'+" +
                 "subString(subString(obId,3,8),7,2))>='" + dt.ToString("yyMMdd") + "' and convert(datetime,subString(subString(obId,3,8),1,4)+'-'+" +
-                "subString(subString(obId,3,8),5,2)+'-'+subString(subString(obId,3,8),7,2))<='" + dt.ToString("yyMMdd") + "' and  tName='吧台外卖' ";
+                "subString(subString(obId,3,8),5,2)+'-'+subString(subString(obId,3,8),7,2))<='" + dt.ToString("yyMMdd") + "' and  tName='吧台外卖' and opDeleteFlag='0' ";
             dr = sqlh.RQuery(sql, null, CommandType.Text);
 
             dr.Read();
@@ -1653,15 +1653,15 @@ end
         public DataSet DBFrontSumMoneyHistoryPeople(DateTime dt)
         {
             // Accounting-day form of DBFrontSumMoneyPeople, bounded by min(AccountStart) and
-            // min(AccEnd) for AccountDay equal to dt.ToString() text.
+            // min(AccEnd) for AccountDay equal to dt as yyMMdd.
             sql = " select SUM(SumPerson) as 'SumPerson',interval   from (      select distinct ob.obId,ob.opperson as 'SumPerson' ," +
         "            substring(CONVERT(varchar, f.mstime, 120 ),12,2)+'--'+" +
         "             substring(CONVERT(varchar, dateadd(hour,1,f.mstime), 120 ),12,2)  as 'interval'" +
         "              from evnotra_KC_OpenBills ob " +
         " join evnotra_KC_Front f on f.tId=ob.obId " +
         "              where f.msTime" +
-        "       between (select min(AccountStart) from T_ACCOUNT_DATE where AccountDay= '" + dt.ToString() + "'  ) " +
-        "                and (select min(AccEnd) from T_ACCOUNT_DATE where  AccountDay= '" + dt.ToString() + "'   ) and ob.opDeleteFlag=0    " +
+        "       between (select min(AccountStart) from T_ACCOUNT_DATE where AccountDay= '" + dt.ToString("yyMMdd") + "'  ) " +
+        "                and (select min(AccEnd) from T_ACCOUNT_DATE where  AccountDay= '" + dt.ToString("yyMMdd") + "'   ) and ob.opDeleteFlag=0    " +
         "                group by ob.obId, f.msTime,ob.opperson,f.msMoney ) as newtable " +
         " group by interval order by interval  " +
         "  ";
@@ -1681,8 +1681,8 @@ end
            "     substring(CONVERT(varchar, dateadd(hour,1,f.mstime), 120 ),12,2) as 'interval' ,SUM(f.msMoney) as 'SumMoney'   from evnotra_KC_Front f" +
             " join evnotra_KC_OpenBills ob on ob.obId=f.tId " +
                 "   where f.msTime" +
-           "       between (select min(AccountStart) from T_ACCOUNT_DATE where AccountDay= '" + dt.ToString() + "'  ) " +
-                 "               and (select min(AccEnd) from T_ACCOUNT_DATE where  AccountDay= '" + dt.ToString() + "'   ) and ob.opDeleteFlag=0   group by f.msTime) as newtable group by interval" +
+           "       between (select min(AccountStart) from T_ACCOUNT_DATE where AccountDay= '" + dt.ToString("yyMMdd") + "'  ) " +
+                 "               and (select min(AccEnd) from T_ACCOUNT_DATE where  AccountDay= '" + dt.ToString("yyMMdd") + "'   ) and ob.opDeleteFlag=0   group by f.msTime) as newtable group by interval" +
             "    order by interval   ";
             return sqlh.ExcuteSelect(sql, "NewTable", null);
         }
@@ -2008,7 +2008,7 @@ end
                 " m on m.msId=f.msId where convert(datetime,subString " +
                 "(subString(obId,3,8),1,4)+'-'+subString(subString(obId,3,8),5,2)+'-'+subString  " +
                 "(subString(obId,3,8),7,2))>='" + dt.ToString("yyMMdd") + "' and convert(datetime,subString(subString(obId,3,8),1,4)+'-'+  " +
-                "subString(subString(obId,3,8),5,2)+'-'+subString(subString(obId,3,8),7,2))<='" + dt.ToString("yyMMdd") + "'";
+                "subString(subString(obId,3,8),5,2)+'-'+subString(subString(obId,3,8),7,2))<='" + dt.ToString("yyMMdd") + "' and opDeleteFlag='0'";
             return sqlh.ExcuteSelect(sql, "F", null);
         }
         /// <summary>
@@ -2051,14 +2051,14 @@ end
         public DataSet DBBillAvgMsMoneyAcountHistory(DateTime dt)
         {
             // Accounting-day form of DBBillAvgMsMoneyAcount, bounded by min(AccountStart) and
-            // min(AccEnd) for AccountDay equal to dt.ToString() text.
+            // min(AccEnd) for AccountDay equal to dt as yyMMdd.
             sql = "select  sum(SumMoney) as 'SumPrice'" +
             "  from  (  select f.msMoney as 'SumMoney'" +
             " from evnotra_KC_OpenBills ob join evnotra_KC_Front f on f.tId=ob.obId  " +
             " join evnotra_KC_OpPayType o on o.obID=ob.obId" +
             "        where f.msTime" +
-            "       between (select min(AccountStart) from T_ACCOUNT_DATE where AccountDay= '" + dt.ToString() + "'  ) " +
-            "                and (select min(AccEnd) from T_ACCOUNT_DATE where  AccountDay= '" + dt.ToString() + "'   ) " +
+            "       between (select min(AccountStart) from T_ACCOUNT_DATE where AccountDay= '" + dt.ToString("yyMMdd") + "'  ) " +
+            "                and (select min(AccEnd) from T_ACCOUNT_DATE where  AccountDay= '" + dt.ToString("yyMMdd") + "'   ) " +
             " and ob.opDeleteFlag=0   " +
             "group by ob.obId, ob.opperson ,f.msMoney,f.msTime ) as newtable     ";
             return sqlh.ExcuteSelect(sql, "F", null);
@@ -2071,8 +2071,8 @@ end
             sql = "select SUM( SumPerson) as 'SumPerson' from  (     select distinct ob.obId ,ob.opperson as 'SumPerson'" +
                 "        from evnotra_KC_OpenBills ob join evnotra_KC_Front f on f.tId=ob.obId  join evnotra_KC_OpPayType o on o.obID=ob.obId" +
                 "            where f.msTime" +
-                "       between (select min(AccountStart) from T_ACCOUNT_DATE where AccountDay= '" + dt.ToString() + "'  ) " +
-                "                and (select min(AccEnd) from T_ACCOUNT_DATE where  AccountDay= '" + dt.ToString() + "'   ) " +
+                "       between (select min(AccountStart) from T_ACCOUNT_DATE where AccountDay= '" + dt.ToString("yyMMdd") + "'  ) " +
+                "                and (select min(AccEnd) from T_ACCOUNT_DATE where  AccountDay= '" + dt.ToString("yyMMdd") + "'   ) " +
                 "  and ob.opDeleteFlag=0            " +
                 " group by ob.obId, ob.opperson ,f.msMoney,f.msTime ) as newtable            " +
                 " ";
@@ -2202,11 +2202,11 @@ end
         public int GetOrderQuantityHistory(DateTime dt)
         {
             // Distinct bill count over the accounting-day window, with bounds from min() over rows
-            // whose AccountDay equals dt.ToString() text.
+            // whose AccountDay equals dt as yyMMdd.
             string query = "select COUNT( distinct obid) from evnotra_KC_OpenBills o join " +
                 " evnotra_KC_Front f on o.obId=f.tId " +
-                "  where f.msTime  between (select min(AccountStart) from T_ACCOUNT_DATE where AccountDay='" + dt.ToString() + "') " +
-                " and (select min(AccEnd) from T_ACCOUNT_DATE where AccountDay='" + dt.ToString() + "' )";
+                "  where f.msTime  between (select min(AccountStart) from T_ACCOUNT_DATE where AccountDay='" + dt.ToString("yyMMdd") + "') " +
+                " and (select min(AccEnd) from T_ACCOUNT_DATE where AccountDay='" + dt.ToString("yyMMdd") + "' ) and o.opDeleteFlag='0'";
             dr = sqlh.RQuery(query, null, CommandType.Text);
             dr.Read();
             int n = 0;

@@ -160,6 +160,7 @@ namespace DA.Tests
 
                 Assert.True(bills.DBOpenBillsFlagDelete(Today + "0002"));
                 Assert.Single(bills.DBOpenBillsDateTable(DateTime.Today, DateTime.Today).Rows);
+                Assert.Equal(160m, bills.DBOpenBillsDate(DateTime.Today, DateTime.Today).Sum(b => b.CopMoney1));
                 Assert.Equal(2, bills.DBOpenBillsQuery().Count);
                 Assert.Equal("1", bills.GetById(Today + "0002").Tables[0].Rows[0]["opDeleteFlag"]);
                 Assert.True(bills.DBOpenBillsDelete(Today + "0002"));

@@ -69,6 +69,8 @@ namespace DA.Tests
                 Assert.Equal(34m, bills.GetAllBankPay(D1));
                 Assert.Equal(30m, bills.GetAllBankPayAcount(now));
                 Assert.Equal(20m, bills.GetAllBankPayAcountHistory(D0));
+                // A day picked with the time of day still finds its accounting day.
+                Assert.Equal(20m, bills.GetAllBankPayAcountHistory(D0.AddHours(15)));
                 Assert.Equal(4m, bills.GetAlltuangou(now));
                 Assert.Equal(5m, bills.GetAlltuangouHistory(D0));
                 Assert.Equal(8m, bills.GetAllcanjuan(now));
@@ -110,13 +112,13 @@ namespace DA.Tests
                 Assert.Equal(10m, Cell(eat, "tName", "吧台堂食", "会员卡"));
                 Assert.Equal(20m, Cell(bills.DBOpenBillQueryEatAcount(now), "tName", "吧台堂食", "CardPay"));
                 Assert.Equal(32m, Cell(bills.DBOpenBillQueryEatAcountHistory(D0), "OpPayType", "会员卡", "CardPay"));
-                Assert.Equal(114m, bills.DBOpenBillDateAcount(D0).Sum(b => b.CopMoney1));
-                Assert.Equal(128m, bills.DBOpenBillDateAcountHistory(now).Sum(b => b.CopMoney1));
+                Assert.Equal(114m, bills.DBOpenBillDateAcountHistory(D0).Sum(b => b.CopMoney1));
+                Assert.Equal(128m, bills.DBOpenBillDateAcount(now).Sum(b => b.CopMoney1));
 
                 DataSet types = bills.DBOpenBillPayType(D0, D1);
                 Assert.Equal(100m, Cell(types, "tName", "吧台堂食", "Money"));
                 Assert.Equal("26.00", types.Tables[0].Select("tName='吧台外卖'")[0]["pinjun"]);
-                Assert.Equal(116m, Cell(bills.DBOpenBillPayTypeAcount(now), "tName", "吧台堂食", "Money"));
+                Assert.Equal(88m, Cell(bills.DBOpenBillPayTypeAcount(now), "tName", "吧台堂食", "Money"));
                 Assert.Equal(2, Cell(bills.DBOpenBillPayTypeAcountHistory(D0), "tName", "吧台外卖", "Cmoney"));
             }
         }
@@ -127,10 +129,10 @@ namespace DA.Tests
             DateTime now = DateTime.Now.AddMinutes(1);
             using (DBOpenBills bills = new DBOpenBills())
             {
-                Assert.Equal(72m, bills.DBOpenBilTypeBaTai(D1));
+                Assert.Equal(44m, bills.DBOpenBilTypeBaTai(D1));
                 Assert.Equal(56m, bills.DBOpenBilTypeBaTai(D0));
-                Assert.Equal(2m, bills.DBOpenBilCountBaTai(D1));
-                Assert.Equal(2m, bills.DBOpenBillCountBaTai(D1));
+                Assert.Equal(1m, bills.DBOpenBilCountBaTai(D1));
+                Assert.Equal(1m, bills.DBOpenBillCountBaTai(D1));
                 Assert.Equal(44m, bills.DBOpenBilTypeBaTaiAcount(now));
                 Assert.Equal(56m, bills.DBOpenBilTypeBaTaiAcountHistory(D0));
                 Assert.Equal(1m, bills.DBOpenBilCountBaTaiAcount(now));
@@ -167,9 +169,9 @@ namespace DA.Tests
                 Assert.Equal(112m, Convert.ToDecimal(bills.DBPeriodSum(D1, DateTime.Today).Tables[0].Rows[0]["总金额"]));
 
                 DataRow average = bills.DBBillAvgMsMoney(D1).Tables["F"].Rows[0];
-                Assert.Equal("11.20", average["AvgMoney"]);
-                Assert.Equal("112.00", average["SumPrice"]);
-                Assert.Equal(10, Convert.ToInt32(average["SumPerson"]));
+                Assert.Equal("10.50", average["AvgMoney"]);
+                Assert.Equal("84.00", average["SumPrice"]);
+                Assert.Equal(8, Convert.ToInt32(average["SumPerson"]));
                 Assert.Equal(84m, Convert.ToDecimal(bills.DBBillAvgMsMoneyAcount(now).Tables["F"].Rows[0]["SumPrice"]));
                 Assert.Equal(5, Convert.ToInt32(bills.DBBillAvgMsMoneyAcountPeople(now).Tables["F"].Rows[0]["SumPerson"]));
                 Assert.Equal(90m, Convert.ToDecimal(bills.DBBillAvgMsMoneyAcountHistory(D0).Tables["F"].Rows[0]["SumPrice"]));
