@@ -69,7 +69,7 @@ namespace DA
         {
             List<SqlParameter> paras = new List<SqlParameter>();
             paras.Add(new SqlParameter("@dt", SqlDbType.VarChar, 50));
-            paras[0].Value = dt.ToString();
+            paras[0].Value = dt.ToString("s");
             sql = "select sum(mp.Money) as 'TotalMoney'  from MemberPayBills mp where mp.CreateTime  between (select max(AccEnd) from T_ACCOUNT_DATE)  and  @dt";
             dr = sqlh.RQuery(sql, paras, CommandType.Text);
             dr.Read();

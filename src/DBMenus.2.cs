@@ -314,7 +314,7 @@ namespace DA
             lis.Add(new SqlParameter("@mtid", SqlDbType.Int));
             lis[0].Value = mtid;
             lis.Add(new SqlParameter("@dt", SqlDbType.VarChar, 50));
-            lis[1].Value = dt.ToString();
+            lis[1].Value = dt.ToString("s");
             sql = "select m.mtId,m.msName,SUM(f.msAmount) as SumAmount,sum(f.msMoney)  as Money from Menus " +
                   " as m join Front as f on m.msId=f.msId where mtId=@mtid and  msTime between (select MAX(updatetime) from T_ACCOUNT_DATE) and @dt group by m.mtId,m.msName";
             return sqlh.ExcuteSelect(sql, "Menus", lis);

@@ -378,7 +378,7 @@ and convert(datetime,subString(subString(f.tid,3,8),1,4)+'-'
             sqlp[0].Value = mtid;
             sql = @"select m.mtId,m.msName,SUM(f.msAmount) as SumAmount,sum(f.msMoney)  as Money 
                   from tkf_KC_Menus  as m join tkf_KC_Front as f on m.msId=f.msId
-                  where mtId=@mtid and  msTime between (select MAX(updatetime) from T_ACCOUNT_DATE) and '" + dt.ToString() + @"' 
+                  where mtId=@mtid and  msTime between (select MAX(updatetime) from T_ACCOUNT_DATE) and '" + dt.ToString("s") + @"' 
                   group by m.mtId,m.msName";
             return sqlh.ExcuteSelect(sql, "tkf_KC_Menus", sqlp);
         }

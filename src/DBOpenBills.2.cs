@@ -219,7 +219,7 @@ namespace DA
 
             // The window runs from the newest updatetime in T_ACCOUNT_DATE up to dt. Bills join to
             // Front by id, so a bill with several item rows in the window appears once per row.
-            sql = "select obId,tName,opMoney,opSaveMoney,opClientPay,opRemark,opAddress,opCardPay from OpenBills as o join Front as  f  on f.tId=o.obId where f.msTime between  (select MAX(updatetime) from T_ACCOUNT_DATE)  and '" + dt + "' and opDeleteFlag='0'";
+            sql = "select obId,tName,opMoney,opSaveMoney,opClientPay,opRemark,opAddress,opCardPay from OpenBills as o join Front as  f  on f.tId=o.obId where f.msTime between  (select MAX(updatetime) from T_ACCOUNT_DATE)  and '" + dt.ToString("s") + "' and opDeleteFlag='0'";
             dr = sqlh.RQuery(sql, p);
             while (dr.Read())
             {
@@ -253,7 +253,7 @@ namespace DA
 
         public DataSet DBOpenBillQueryEatAcount(DateTime dt)
         {
-            sql = "select tName,Sum(opMoney) as 'Money',Sum(opClientPay) as 'ClientPay', Sum(opCardPay) as 'CardPay',opPaytype from OpenBills as o join Front as f on o.obId=f.tId where msTime between (select MAX(updatetime) From T_ACCOUNT_DATE) and '" + dt + "' and opDeleteFlag='0' group by tName,opPaytype";
+            sql = "select tName,Sum(opMoney) as 'Money',Sum(opClientPay) as 'ClientPay', Sum(opCardPay) as 'CardPay',opPaytype from OpenBills as o join Front as f on o.obId=f.tId where msTime between (select MAX(updatetime) From T_ACCOUNT_DATE) and '" + dt.ToString("s") + "' and opDeleteFlag='0' group by tName,opPaytype";
 
             return sqlh.ExcuteSelect(sql, "OpenBill", null);
 
@@ -297,7 +297,7 @@ namespace DA
 
         public DataSet DBOpenBillPayTypeAcount(DateTime dt)
         {
-            sql = "select Sum(opMoney) as 'Money',tName,SUBSTRING(CONVERT(varchar,avg(opMoney)),1,6) as pinjun,Count(opMoney) as Cmoney  from OpenBills  as o join Front as f on o.obId=f.tId  where msTime between (select max(updatetime) from T_ACCOUNT_DATE)  and '" + dt + "' and opDeleteFlag='0'   group by tName";
+            sql = "select Sum(opMoney) as 'Money',tName,SUBSTRING(CONVERT(varchar,avg(opMoney)),1,6) as pinjun,Count(opMoney) as Cmoney  from OpenBills  as o join Front as f on o.obId=f.tId  where msTime between (select max(updatetime) from T_ACCOUNT_DATE)  and '" + dt.ToString("s") + "' and opDeleteFlag='0'   group by tName";
             return sqlh.ExcuteSelect(sql, "M");
 
         }
@@ -322,7 +322,7 @@ namespace DA
 
         public DataSet DBOpenBillPayType1Acount(DateTime dt)
         {
-            sql = "select  Sum(opMoney) as 'Money',SUBSTRING(CONVERT(varchar,avg(opMoney)),1,6) as pinjun,Count(opMoney) as Cmoney,opPaytype from OpenBills as o join Front as f on f.tId= o.obId where msTime between (select MAX( updatetime) from T_ACCOUNT_DATE) and '" + dt + "' and opDeleteFlag='0' group by opPaytype";
+            sql = "select  Sum(opMoney) as 'Money',SUBSTRING(CONVERT(varchar,avg(opMoney)),1,6) as pinjun,Count(opMoney) as Cmoney,opPaytype from OpenBills as o join Front as f on f.tId= o.obId where msTime between (select MAX( updatetime) from T_ACCOUNT_DATE) and '" + dt.ToString("s") + "' and opDeleteFlag='0' group by opPaytype";
             return sqlh.ExcuteSelect(sql, "OpenBill", null);
         }
 
@@ -361,7 +361,7 @@ namespace DA
         {
             // The open window starts at the latest AccEnd, meaning after the last closed
             // accounting day. Payments are matched on opPayType rows by type name.
-            sql = "select SUM(opt.PTMoney) from opPayType opt  join OpenBills ob on ob.obId=opt.obID  where opt.PTTime  between (select max(AccEnd) from T_ACCOUNT_DATE)   and '" + dt + "' and ob.opDeleteFlag='0' and opt.PTPaytype='银行卡'";
+            sql = "select SUM(opt.PTMoney) from opPayType opt  join OpenBills ob on ob.obId=opt.obID  where opt.PTTime  between (select max(AccEnd) from T_ACCOUNT_DATE)   and '" + dt.ToString("s") + "' and ob.opDeleteFlag='0' and opt.PTPaytype='银行卡'";
             dr = sqlh.RQuery(sql);
             dr.Read();
             decimal j = 0;
@@ -401,7 +401,7 @@ namespace DA
         /// <returns></returns>
         public decimal GetAlltuangou(DateTime dt)
         {
-            sql = "select SUM(opt.PTMoney) from opPayType opt  join OpenBills ob on ob.obId=opt.obID where opt.PTTime  between (select MAX(AccEnd) from T_ACCOUNT_DATE)   and  '" + dt + "'  and ob. opDeleteFlag='0' and opt.PTPaytype='团购' ";
+            sql = "select SUM(opt.PTMoney) from opPayType opt  join OpenBills ob on ob.obId=opt.obID where opt.PTTime  between (select MAX(AccEnd) from T_ACCOUNT_DATE)   and  '" + dt.ToString("s") + "'  and ob. opDeleteFlag='0' and opt.PTPaytype='团购' ";
             dr = sqlh.RQuery(sql);
             dr.Read();
             decimal j = 0;
@@ -438,7 +438,7 @@ namespace DA
         /// <returns></returns>
         public decimal GetAllcanjuan(DateTime dt)
         {
-            sql = "select SUM(opt.PTMoney) from opPayType opt  join OpenBills ob on ob.obId=opt.obID where opt.PTTime  between (select MAX(AccEnd) from T_ACCOUNT_DATE)   and  '" + dt + "'  and ob. opDeleteFlag='0' and opt.PTPaytype='餐券' ";
+            sql = "select SUM(opt.PTMoney) from opPayType opt  join OpenBills ob on ob.obId=opt.obID where opt.PTTime  between (select MAX(AccEnd) from T_ACCOUNT_DATE)   and  '" + dt.ToString("s") + "'  and ob. opDeleteFlag='0' and opt.PTPaytype='餐券' ";
             dr = sqlh.RQuery(sql);
             dr.Read();
             decimal j = 0;
@@ -493,7 +493,7 @@ namespace DA
 
         public decimal GetAllCardPayAcount(DateTime dt)
         {
-            sql = "select SUM(opt.PTMoney) from opPayType opt  join OpenBills ob on ob.obId=opt.obID  where opt.PTTime  between (select max(AccEnd) from T_ACCOUNT_DATE)   and  '" + dt + "'  and ob.opDeleteFlag='0' and opt.PTPaytype='会员卡' ";
+            sql = "select SUM(opt.PTMoney) from opPayType opt  join OpenBills ob on ob.obId=opt.obID  where opt.PTTime  between (select max(AccEnd) from T_ACCOUNT_DATE)   and  '" + dt.ToString("s") + "'  and ob.opDeleteFlag='0' and opt.PTPaytype='会员卡' ";
             dr = sqlh.RQuery(sql);
             dr.Read();
             decimal j = 0;
@@ -510,7 +510,7 @@ namespace DA
 
         public decimal GetPointPayAccount(DateTime dt)
         {
-            sql = "select SUM(opt.PTMoney) from opPayType opt  join OpenBills ob on ob.obId=opt.obID  where opt.PTTime  between (select max(AccEnd) from T_ACCOUNT_DATE)   and  '" + dt + "'  and ob.opDeleteFlag='0' and opt.PTPaytype='积分' ";
+            sql = "select SUM(opt.PTMoney) from opPayType opt  join OpenBills ob on ob.obId=opt.obID  where opt.PTTime  between (select max(AccEnd) from T_ACCOUNT_DATE)   and  '" + dt.ToString("s") + "'  and ob.opDeleteFlag='0' and opt.PTPaytype='积分' ";
             dr = sqlh.RQuery(sql);
             dr.Read();
             decimal j = 0;
@@ -582,7 +582,7 @@ namespace DA
 
         public decimal GetAllRealPayAcount(DateTime dt)
         {
-            sql = "select SUM(opt.PTMoney) from opPayType opt  join OpenBills ob on ob.obId=opt.obID where opt.PTTime  between (select MAX(AccEnd) from T_ACCOUNT_DATE)   and  '" + dt + "'  and ob. opDeleteFlag='0' and opt.PTPaytype='现金' ";
+            sql = "select SUM(opt.PTMoney) from opPayType opt  join OpenBills ob on ob.obId=opt.obID where opt.PTTime  between (select MAX(AccEnd) from T_ACCOUNT_DATE)   and  '" + dt.ToString("s") + "'  and ob. opDeleteFlag='0' and opt.PTPaytype='现金' ";
             dr = sqlh.RQuery(sql);
             dr.Read();
             decimal j = 0;
@@ -621,7 +621,7 @@ namespace DA
         {
             // count(tName) counts joined Front rows, so a takeaway bill with three item rows
             // counts three.
-            sql = "select count(tName) as 'allTakeOut' from OpenBills as o join Front as f on f.tId=o.obId  where msTime between (select MAX(AccEnd) from T_ACCOUNT_DATE) and '" + dt + "' and opDeleteFlag='0' and tName='吧台外卖'";
+            sql = "select count(tName) as 'allTakeOut' from OpenBills as o join Front as f on f.tId=o.obId  where msTime between (select MAX(AccEnd) from T_ACCOUNT_DATE) and '" + dt.ToString("s") + "' and opDeleteFlag='0' and tName='吧台外卖'";
             dr = sqlh.RQuery(sql);
             dr.Read();
             int k = 0;
@@ -694,7 +694,7 @@ namespace DA
         public decimal DBOpenBilTypeBaTaiAcount(DateTime dt)
         {
             sql = "select SUM(PTMoney) from opPayType as op join OpenBills as o on op.obID=o.obID " +
-               " where PTTime between   (select MAX(AccEnd) from T_ACCOUNT_DATE)      and '" + dt + "'      " +
+               " where PTTime between   (select MAX(AccEnd) from T_ACCOUNT_DATE)      and '" + dt.ToString("s") + "'      " +
                "    and tName='吧台堂食' and o.opDeleteFlag='0'   ";
 
             dr = sqlh.RQuery(sql);
@@ -715,7 +715,7 @@ namespace DA
         public decimal DBOpenBilTypeWaiDaiAcount(DateTime dt)
         {
             sql = "select SUM(PTMoney) from opPayType as op join OpenBills as o on op.obID=o.obID " +
-               " where PTTime between   (select MAX(AccEnd) from T_ACCOUNT_DATE)      and '" + dt + "'      " +
+               " where PTTime between   (select MAX(AccEnd) from T_ACCOUNT_DATE)      and '" + dt.ToString("s") + "'      " +
                "    and tName='外带' and o.opDeleteFlag='0'   ";
 
             dr = sqlh.RQuery(sql);
@@ -772,7 +772,7 @@ namespace DA
             // The inner distinct on (tId, tName) counts each bill once however many item rows it
             // has, e.g. 2 bills with 5 items give 2. With no match, group by returns no row, dr[0]
             // throws inside the try, and 0 is returned.
-            sql = " select count(tName) as 'tName'  from ( select distinct f.tId , ob.tName  from OpenBills ob  join Front f  on f.tId=ob.obId where f.msTime between   (select MAX(AccEnd) from T_ACCOUNT_DATE)     and   '" + dt + "'    and tName='吧台堂食' and ob.opDeleteFlag='0' ) as  newtable group by tName   ";
+            sql = " select count(tName) as 'tName'  from ( select distinct f.tId , ob.tName  from OpenBills ob  join Front f  on f.tId=ob.obId where f.msTime between   (select MAX(AccEnd) from T_ACCOUNT_DATE)     and   '" + dt.ToString("s") + "'    and tName='吧台堂食' and ob.opDeleteFlag='0' ) as  newtable group by tName   ";
             dr = sqlh.RQuery(sql);
             dr.Read();
             decimal j = 0;
@@ -789,7 +789,7 @@ namespace DA
         //外带桌数
         public decimal DBOpenBilCountWaidaiAcount(DateTime dt)
         {
-            sql = " select count(tName) as 'tName'  from ( select distinct f.tId , ob.tName  from OpenBills ob  join Front f  on f.tId=ob.obId where f.msTime between   (select MAX(AccEnd) from T_ACCOUNT_DATE)     and   '" + dt + "'    and tName='外带' and ob.opDeleteFlag='0' ) as  newtable group by tName   ";
+            sql = " select count(tName) as 'tName'  from ( select distinct f.tId , ob.tName  from OpenBills ob  join Front f  on f.tId=ob.obId where f.msTime between   (select MAX(AccEnd) from T_ACCOUNT_DATE)     and   '" + dt.ToString("s") + "'    and tName='外带' and ob.opDeleteFlag='0' ) as  newtable group by tName   ";
             
 
             dr = sqlh.RQuery(sql);
@@ -853,7 +853,7 @@ namespace DA
         public decimal DBOpenBilTypeWaiMaiAcount(DateTime dt)
         {
             sql = "select SUM(PTMoney) from opPayType as op join OpenBills as o on op.obID=o.obID " +
-               " where PTTime between   (select MAX(AccEnd) from T_ACCOUNT_DATE)      and '" + dt + "'      " +
+               " where PTTime between   (select MAX(AccEnd) from T_ACCOUNT_DATE)      and '" + dt.ToString("s") + "'      " +
                "    and tName='吧台外卖' and o.opDeleteFlag='0'   ";
 
             dr = sqlh.RQuery(sql);
@@ -906,7 +906,7 @@ namespace DA
         //外卖桌数
         public decimal DBOpenBillCountWaiMaiAcount(DateTime dt)
         {
-            sql = " select count(tName) as 'tName'  from ( select distinct f.tId , ob.tName  from OpenBills ob  join Front f  on f.tId=ob.obId where f.msTime between   (select MAX(AccEnd) from T_ACCOUNT_DATE)     and   '" + dt + "'    and tName='吧台外卖' and ob.opDeleteFlag='0' ) as  newtable group by tName   ";
+            sql = " select count(tName) as 'tName'  from ( select distinct f.tId , ob.tName  from OpenBills ob  join Front f  on f.tId=ob.obId where f.msTime between   (select MAX(AccEnd) from T_ACCOUNT_DATE)     and   '" + dt.ToString("s") + "'    and tName='吧台外卖' and ob.opDeleteFlag='0' ) as  newtable group by tName   ";
             dr = sqlh.RQuery(sql);
             dr.Read();
             decimal j = 0;
@@ -1001,7 +1001,7 @@ namespace DA
         {
             // distinct (obId, guests, interval) counts a bill's guests once per hour. A bill whose
             // items fall in two different hours adds its guests to both hours.
-            sql = "select SUM(SumPerson) as 'SumPerson',interval   from (      select distinct ob.obId,ob.opperson as 'SumPerson' ,            substring(CONVERT(varchar, f.mstime, 120 ),12,2)+'--'+             substring(CONVERT(varchar, dateadd(hour,1,f.mstime), 120 ),12,2)  as 'interval'              from OpenBills ob  join Front f on f.tId=ob.obId     where f.msTime                 between (select max(AccEnd) from T_ACCOUNT_DATE) and                '" + dt + "'     and ob.opDeleteFlag='0'             group by ob.obId, f.msTime,ob.opperson,f.msMoney ) as newtable  group by interval order by interval  ";
+            sql = "select SUM(SumPerson) as 'SumPerson',interval   from (      select distinct ob.obId,ob.opperson as 'SumPerson' ,            substring(CONVERT(varchar, f.mstime, 120 ),12,2)+'--'+             substring(CONVERT(varchar, dateadd(hour,1,f.mstime), 120 ),12,2)  as 'interval'              from OpenBills ob  join Front f on f.tId=ob.obId     where f.msTime                 between (select max(AccEnd) from T_ACCOUNT_DATE) and                '" + dt.ToString("s") + "'     and ob.opDeleteFlag='0'             group by ob.obId, f.msTime,ob.opperson,f.msMoney ) as newtable  group by interval order by interval  ";
             return sqlh.ExcuteSelect(sql, "NewTable");
 
 
@@ -1312,7 +1312,7 @@ namespace DA
             // opPayType join. Without it, a bill paid two ways would count its items twice.
             sql = "select  sum(SumMoney) as 'SumPrice'  from  (  select f.msMoney as 'SumMoney' from OpenBills ob join Front f on f.tId=ob.obId "+
                   "  join opPayType o on o.obID=ob.obId "+
-              "      where f.msTime  between (select max(AccEnd) from T_ACCOUNT_DATE ) and    '" + dt + "'  and ob.opDeleteFlag='0'    group by ob.obId, ob.opperson ,f.msMoney,f.msTime ) as newtable     ";
+              "      where f.msTime  between (select max(AccEnd) from T_ACCOUNT_DATE ) and    '" + dt.ToString("s") + "'  and ob.opDeleteFlag='0'    group by ob.obId, ob.opperson ,f.msMoney,f.msTime ) as newtable     ";
             return sqlh.ExcuteSelect(sql, "F");
         }
 
@@ -1324,7 +1324,7 @@ namespace DA
             sql = "select SUM( SumPerson) as 'SumPerson' from  (     select distinct ob.obId ,ob.opperson as 'SumPerson' "+
                  " from OpenBills ob join Front f on f.tId=ob.obId" +
                  "  join opPayType o on o.obID=ob.obId " +
-                 "  where f.msTime  between (select max(AccEnd) from T_ACCOUNT_DATE ) and    '" + dt + "' "+
+                 "  where f.msTime  between (select max(AccEnd) from T_ACCOUNT_DATE ) and    '" + dt.ToString("s") + "' "+
                  "  and ob.opDeleteFlag='0' " +
                  "      group by ob.obId, ob.opperson ,f.msMoney,f.msTime ) as newtable   ";
             return sqlh.ExcuteSelect(sql, "F");
@@ -1439,7 +1439,7 @@ namespace DA
         {
             // distinct obid counts each open bill once despite its many Front rows. A count always
             // returns one row, so the catch only covers an unreadable value.
-            string sql1 = "select COUNT( distinct obid) from OpenBills o join  Front f on o.obId=f.tId   where f.msTime  between (select MAX(AccEnd) from T_ACCOUNT_DATE)   and  '" + dt + "' and o.opDeleteFlag='0' ";
+            string sql1 = "select COUNT( distinct obid) from OpenBills o join  Front f on o.obId=f.tId   where f.msTime  between (select MAX(AccEnd) from T_ACCOUNT_DATE)   and  '" + dt.ToString("s") + "' and o.opDeleteFlag='0' ";
 
             dr = sqlh.RQuery(sql1);
             dr.Read();

@@ -363,10 +363,10 @@ end
 
             // Each bill is joined to its item lines in evnotra_KC_Front, so a bill with three
             // items in the window yields three list entries. The window runs from the latest
-            // updatetime in T_ACCOUNT_DATE to dt, written into the SQL as dt's ToString() text;
+            // updatetime in T_ACCOUNT_DATE to dt, written into the SQL in the ISO 8601 form;
             // BETWEEN makes both ends inclusive, and an empty T_ACCOUNT_DATE gives a NULL start
             // and no rows.
-            sql = "select obId,tName,opMoney,opSaveMoney,opClientPay,opRemark,opAddress,opCardPay from evnotra_KC_OpenBills as o join evnotra_KC_Front as  f  on f.tId=o.obId where  f.msTime between  (select MAX(updatetime) from T_ACCOUNT_DATE)  and '" + dt.ToString() + "' and opDeleteFlag='0'";
+            sql = "select obId,tName,opMoney,opSaveMoney,opClientPay,opRemark,opAddress,opCardPay from evnotra_KC_OpenBills as o join evnotra_KC_Front as  f  on f.tId=o.obId where  f.msTime between  (select MAX(updatetime) from T_ACCOUNT_DATE)  and '" + dt.ToString("s") + "' and opDeleteFlag='0'";
             dr = sqlh.RQuery(sql, pl, CommandType.Text);
             // As in the other join queries, a bill appears once per item line that falls inside
             // the window.
@@ -430,7 +430,7 @@ end
             sql = "select tName,Sum(opMoney) as 'Money',Sum(opClientPay) as 'ClientPay', Sum(opCardPay) as 'CardPay',OpPayType from evnotra_KC_OpenBills as o join" +
                 " evnotra_KC_Front as f on o.obId=f.tId where msTime " +
                 "between " +
-                "(select MAX(updatetime) From T_ACCOUNT_DATE) and '" + dt.ToString() + "'" +
+                "(select MAX(updatetime) From T_ACCOUNT_DATE) and '" + dt.ToString("s") + "'" +
                 " and opDeleteFlag='0' group by tName,OpPayType";
             return sqlh.ExcuteSelect(sql, "OpenBill", null);
         }
@@ -504,7 +504,7 @@ end
             // counts as one row in the sum, average and count.
             sql = "select Sum(opMoney) as 'Money',tName,SUBSTRING(CONVERT(varchar,avg(opMoney)),1,6) as pinjun,Count(opMoney) as Cmoney  from " +
                 "evnotra_KC_OpenBills  as o join evnotra_KC_Front as f on o.obId=f.tId  where msTime between " +
-                "(select max(updatetime) from T_ACCOUNT_DATE)  and '" + dt.ToString() + "' and opDeleteFlag='0'  " +
+                "(select max(updatetime) from T_ACCOUNT_DATE)  and '" + dt.ToString("s") + "' and opDeleteFlag='0'  " +
                 " group by tName";
             return sqlh.ExcuteSelect(sql, "M", null);
         }
@@ -552,7 +552,7 @@ end
                 " evnotra_KC_OpenBills as o" +
                 " join evnotra_KC_Front as f on f.tId= o.obId" +
                 " where msTime between " +
-                "(select MAX( updatetime) from T_ACCOUNT_DATE) and '" + dt.ToString() + "' and opDeleteFlag='0' group by OpPayType";
+                "(select MAX( updatetime) from T_ACCOUNT_DATE) and '" + dt.ToString("s") + "' and opDeleteFlag='0' group by OpPayType";
             return sqlh.ExcuteSelect(sql, "OpenBill", null);
 
 
@@ -623,7 +623,7 @@ end
                 "  where opt.PTTime " +
                 " between " +
                 "(select max(AccEnd) from T_ACCOUNT_DATE)  " +
-                " and '" + dt.ToString() + "' and ob.opDeleteFlag='0' and opt.PTPaytype='银行卡'";
+                " and '" + dt.ToString("s") + "' and ob.opDeleteFlag='0' and opt.PTPaytype='银行卡'";
             dr = sqlh.RQuery(sql, null, CommandType.Text);
 
             dr.Read();
@@ -685,7 +685,7 @@ end
                 " where opt.PTTime " +
                 " between " +
                 "(select MAX(AccEnd) from T_ACCOUNT_DATE)  " +
-                " and  '" + dt.ToString() + "'  and ob. opDeleteFlag='0' and opt.PTPaytype='团购' ";
+                " and  '" + dt.ToString("s") + "'  and ob. opDeleteFlag='0' and opt.PTPaytype='团购' ";
             dr = sqlh.RQuery(sql, null, CommandType.Text);
 
             dr.Read();
@@ -747,7 +747,7 @@ end
                 " where opt.PTTime " +
                 " between " +
                 "(select MAX(AccEnd) from T_ACCOUNT_DATE)  " +
-                " and  '" + dt.ToString() + "'  and ob. opDeleteFlag='0' and opt.PTPaytype='餐券' ";
+                " and  '" + dt.ToString("s") + "'  and ob. opDeleteFlag='0' and opt.PTPaytype='餐券' ";
             dr = sqlh.RQuery(sql, null, CommandType.Text);
 
             dr.Read();
@@ -841,7 +841,7 @@ end
                 "  where opt.PTTime " +
                 " between " +
                 "(select max(AccEnd) from T_ACCOUNT_DATE)  " +
-                " and  '" + dt.ToString() + "'  and ob.opDeleteFlag='0' and opt.PTPaytype='会员卡' ";
+                " and  '" + dt.ToString("s") + "'  and ob.opDeleteFlag='0' and opt.PTPaytype='会员卡' ";
             dr = sqlh.RQuery(sql, null, CommandType.Text);
 
             dr.Read();
@@ -873,7 +873,7 @@ end
                 "  where opt.PTTime " +
                 " between " +
                 "(select max(AccEnd) from T_ACCOUNT_DATE)  " +
-                " and  '" + dt.ToString() + "'  and ob.opDeleteFlag='0' and opt.PTPaytype='积分' ";
+                " and  '" + dt.ToString("s") + "'  and ob.opDeleteFlag='0' and opt.PTPaytype='积分' ";
             dr = sqlh.RQuery(sql, null, CommandType.Text);
 
             dr.Read();
@@ -996,7 +996,7 @@ end
                 " where opt.PTTime " +
                 " between " +
                 "(select MAX(AccEnd) from T_ACCOUNT_DATE)  " +
-                " and  '" + dt.ToString() + "'  and ob. opDeleteFlag='0' and opt.PTPaytype='现金' ";
+                " and  '" + dt.ToString("s") + "'  and ob. opDeleteFlag='0' and opt.PTPaytype='现金' ";
             dr = sqlh.RQuery(sql, null, CommandType.Text);
 
             dr.Read();
@@ -1056,7 +1056,7 @@ end
             // AccEnd, so two bills with 2 and 3 item lines in the window give 5.
             sql = "select count(tName) as 'allTakeOut' from evnotra_KC_OpenBills as o join evnotra_KC_Front as f on f.tId=o.obId " +
                 " where msTime between (select MAX(AccEnd) from T_ACCOUNT_DATE)" +
-                " and '" + dt.ToString() + "' and opDeleteFlag='0' and tName='吧台外卖'";
+                " and '" + dt.ToString("s") + "' and opDeleteFlag='0' and tName='吧台外卖'";
             dr = sqlh.RQuery(sql, null, CommandType.Text);
             dr.Read();
             int n = 0;
@@ -1172,7 +1172,7 @@ end
             sql = "select SUM(PTMoney) from evnotra_KC_OpPayType as op join evnotra_KC_OpenBills as o on op.obID=o.obID " +
                 " where PTTime between " +
                 "  (select MAX(AccEnd) from T_ACCOUNT_DATE) " +
-                "     and '" + dt.ToString() + "' " +
+                "     and '" + dt.ToString("s") + "' " +
                 "         and tName='吧台堂食' and o.opDeleteFlag='0'  " +
                 " ";
             dr = sqlh.RQuery(sql, null, CommandType.Text);
@@ -1197,7 +1197,7 @@ end
             sql = "select SUM(PTMoney) from evnotra_KC_OpPayType as op join evnotra_KC_OpenBills as o on op.obID=o.obID" +
                 "  where PTTime between" +
                 "   (select MAX(AccEnd) from T_ACCOUNT_DATE)" +
-                "      and '" + dt.ToString() + "'" +
+                "      and '" + dt.ToString("s") + "'" +
                 "          and tName='外带' and o.opDeleteFlag='0'  " +
                 " ";
             dr = sqlh.RQuery(sql, null, CommandType.Text);
@@ -1288,7 +1288,7 @@ end
                 " join evnotra_KC_Front f  " +
                 "on f.tId=ob.obId where f.msTime between " +
                 "  (select MAX(AccEnd) from T_ACCOUNT_DATE) " +
-                "    and   '" + dt.ToString() + "' " +
+                "    and   '" + dt.ToString("s") + "' " +
                 "   and tName='吧台堂食' and ob.opDeleteFlag='0' ) as " +
                 " newtable group by tName   ";
             dr = sqlh.RQuery(sql, null, CommandType.Text);
@@ -1320,7 +1320,7 @@ end
                 "  join evnotra_KC_Front f  " +
                 "on f.tId=ob.obId where f.msTime between " +
                 "  (select MAX(AccEnd) from T_ACCOUNT_DATE) " +
-                "    and   '" + dt.ToString() + "' " +
+                "    and   '" + dt.ToString("s") + "' " +
                 "   and tName='外带' and ob.opDeleteFlag='0' ) as " +
                 " newtable group by tName   ";
             dr = sqlh.RQuery(sql, null, CommandType.Text);
@@ -1414,7 +1414,7 @@ end
             sql = "select SUM(PTMoney) from evnotra_KC_OpPayType as op join evnotra_KC_OpenBills as o on op.obID=o.obID" +
                 "  where PTTime between" +
                 "   (select MAX(AccEnd) from T_ACCOUNT_DATE)" +
-                "      and '" + dt.ToString() + "'" +
+                "      and '" + dt.ToString("s") + "'" +
                 "          and tName='吧台外卖' and o.opDeleteFlag='0'  " +
                 " ";
             dr = sqlh.RQuery(sql, null, CommandType.Text);
@@ -1506,7 +1506,7 @@ end
              "  join evnotra_KC_Front f  " +
              "on f.tId=ob.obId where f.msTime between " +
              "  (select MAX(AccEnd) from T_ACCOUNT_DATE) " +
-             "    and   '" + dt.ToString() + "' " +
+             "    and   '" + dt.ToString("s") + "' " +
              "   and tName='吧台外卖' and ob.opDeleteFlag='0' ) as " +
              " newtable group by tName   ";
             dr = sqlh.RQuery(sql, null, CommandType.Text);
@@ -1643,7 +1643,7 @@ end
                 " join evnotra_KC_Front f on f.tId=ob.obId " +
                 "    where f.msTime " +
                 "                between (select max(AccEnd) from T_ACCOUNT_DATE) and " +
-                "               '" + dt.ToString() + "' " +
+                "               '" + dt.ToString("s") + "' " +
                 "    and ob.opDeleteFlag='0' " +
                 "            group by ob.obId, f.msTime,ob.opperson,f.msMoney ) as newtable " +
                 " group by interval order by interval " +
@@ -2025,7 +2025,7 @@ end
           "  from  (  select f.msMoney as 'SumMoney'" +
           " from evnotra_KC_OpenBills ob join evnotra_KC_Front f on f.tId=ob.obId  " +
           " join evnotra_KC_OpPayType o on o.obID=ob.obId     where" +
-          "  f.msTime  between (select max(AccEnd) from T_ACCOUNT_DATE ) and    '" + dt.ToString() + "'  and ob.opDeleteFlag='0'   " +
+          "  f.msTime  between (select max(AccEnd) from T_ACCOUNT_DATE ) and    '" + dt.ToString("s") + "'  and ob.opDeleteFlag='0'   " +
           " group by ob.obId, ob.opperson ,f.msMoney,f.msTime ) as newtable     ";
             return sqlh.ExcuteSelect(sql, "F", null);
         }
@@ -2037,7 +2037,7 @@ end
             sql = "select SUM( SumPerson) as 'SumPerson' from  (     select distinct ob.obId ,ob.opperson as 'SumPerson'" +
                 "      from evnotra_KC_OpenBills ob join evnotra_KC_Front f on f.tId=ob.obId  join evnotra_KC_OpPayType o on o.obID=ob.obId" +
                 "         where f.msTime  between (select max(AccEnd) from T_ACCOUNT_DATE ) and " +
-                "   '" + dt.ToString() + "' " +
+                "   '" + dt.ToString("s") + "' " +
                 "  and ob.opDeleteFlag='0'" +
                 "       group by ob.obId, ob.opperson ,f.msMoney,f.msTime ) as newtable" +
                 "   ";
@@ -2177,7 +2177,7 @@ end
             // per item line, for items timed since the latest AccEnd.
             string query = "select COUNT( distinct obid) from evnotra_KC_OpenBills o join " +
                 " evnotra_KC_Front f on o.obId=f.tId " +
-                "  where f.msTime  between (select MAX(AccEnd) from T_ACCOUNT_DATE)   and  '" + dt.ToString() + "' and o.opDeleteFlag='0' ";
+                "  where f.msTime  between (select MAX(AccEnd) from T_ACCOUNT_DATE)   and  '" + dt.ToString("s") + "' and o.opDeleteFlag='0' ";
             dr = sqlh.RQuery(query, null, CommandType.Text);
             dr.Read();
             int n = 0;

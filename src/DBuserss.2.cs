@@ -89,7 +89,7 @@ namespace DA
             List<SqlParameter> lsp = new List<SqlParameter>();
             lsp.Add(new SqlParameter("@uName", SqlDbType.VarChar, 20)); lsp[0].Value = u.CuName1;
             lsp.Add(new SqlParameter("@uPwd", SqlDbType.VarChar, 30)); lsp[1].Value = u.CuPwd1;
-            lsp.Add(new SqlParameter("@rId", SqlDbType.Int)); lsp[2].Value = u.CuId1;
+            lsp.Add(new SqlParameter("@rId", SqlDbType.Int)); lsp[2].Value = u.CrId1;
             //拼SQL语句
             sql = "insert into Users values(@uName,@uPwd,@rId)";
             //调用SQLhelper，进行增加

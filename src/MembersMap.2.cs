@@ -33,9 +33,9 @@ namespace DA
             {
 
                 // mgId is left unquoted and must be a number. mPoint, mBirthday and mStartDate are
-                // quoted without SafeValue, so their text comes from the current culture's
-                // ToString.
-                string strSql = @"insert into {0} (mgId,mCardNum, mName, mSex, mLinkphone, mPoint, mBirthday,mStartDate,mState,mRemark,mId,mSpell)  values({1},'{2}','{3}','{4}','{5}','{6}','{7}','{8}','{9}','{10}','{11}','{12}');";
+                // quoted without SafeValue; the dates are written in the ISO 8601 form ("s"),
+                // which the server reads alike whatever the culture.
+                string strSql = @"insert into {0} (mgId,mCardNum, mName, mSex, mLinkphone, mPoint, mBirthday,mStartDate,mState,mRemark,mId,mSpell)  values({1},'{2}','{3}','{4}','{5}','{6}','{7:s}','{8:s}','{9}','{10}','{11}','{12}');";
                 string insertSql = string.Format(strSql, table_name, members.mgId, SafeValue(members.mCardNum), SafeValue(members.mName), SafeValue(members.mSex), SafeValue(members.mLinkphone), members.mPoint, members.mBirthday, members.mStartDate, SafeValue(members.mState), SafeValue(members.mRemark), SafeValue(members.mId), SafeValue(members.mSpell));
                 bool result = SqlExecution.ExecuteSqlNoReturnedData(insertSql);
                 if(!result) 
@@ -115,7 +115,7 @@ namespace DA
             try
             {
 
-                string strSql = @"update {0} set mgId={1},mName='{2}',mSex='{3}',mLinkphone='{4}',mPoint={5},mBirthday='{6}',mStartDate='{7}',mState='{8}',mRemark='{9}' where mId = '{10}'";
+                string strSql = @"update {0} set mgId={1},mName='{2}',mSex='{3}',mLinkphone='{4}',mPoint={5},mBirthday='{6:s}',mStartDate='{7:s}',mState='{8}',mRemark='{9}' where mId = '{10}'";
                 string updateSql = string.Format(strSql, table_name, members.mgId, SafeValue(members.mName), SafeValue(members.mSex), SafeValue(members.mLinkphone), members.mPoint, members.mBirthday, members.mStartDate, SafeValue(members.mState), SafeValue(members.mRemark), SafeValue(members.mId));
                 bool result = SqlExecution.ExecuteSqlNoReturnedData(updateSql);
                 if (result)

@@ -2,7 +2,7 @@
  * Maps rows of evnotra_KC_Members to Members objects: it adds, updates and deletes members, lists
  * all members or those of one grade, fetches one by mId and searches a chosen column by substring.
  * Statements are formatted strings built from table_name. Text values are escaped by EscapeSql,
- * column names are bracketed by QuoteIdentifier, and numbers and dates go in as they format;
+ * column names are bracketed by QuoteIdentifier, numbers go in as they format and dates in ISO 8601;
  * SqlExecution runs the result. The two GetMembersNameFromTable overloads turn a result DataSet
  * into objects for the list reads and the single-row reads. Failures are caught and returned as
  * -1, false, null or an empty result.
@@ -40,9 +40,9 @@ namespace DA
             try
             {
                 // Twelve columns are set. mgId and mPoint go in bare, the two dates are written
-                // inside quotes using the current culture's default DateTime text, and mId comes
-                // from the caller.
-                string sqlTemp = "insert into {0} (mgId,mCardNum, mName, mSex, mLinkphone, mPoint, mBirthday,mStartDate,mState,mRemark,mId,mSpell)  values({1},'{2}','{3}','{4}','{5}',{6},'{7}','{8}','{9}','{10}','{11}','{12}');";
+                // inside quotes in the ISO 8601 form ("s"), which the server reads alike whatever
+                // the culture, and mId comes from the caller.
+                string sqlTemp = "insert into {0} (mgId,mCardNum, mName, mSex, mLinkphone, mPoint, mBirthday,mStartDate,mState,mRemark,mId,mSpell)  values({1},'{2}','{3}','{4}','{5}',{6},'{7:s}','{8:s}','{9}','{10}','{11}','{12}');";
                 string sql = string.Format(sqlTemp, table_name, evnotra_KC_Members.mgId, EscapeSql(evnotra_KC_Members.mCardNum),
                     EscapeSql(evnotra_KC_Members.mName), EscapeSql(evnotra_KC_Members.mSex), EscapeSql(evnotra_KC_Members.mLinkphone), evnotra_KC_Members.mPoint, evnotra_KC_Members.mBirthday,evnotra_KC_Members.mStartDate,EscapeSql(evnotra_KC_Members.mState),
                     EscapeSql(evnotra_KC_Members.mRemark),EscapeSql(evnotra_KC_Members.mId),EscapeSql(evnotra_KC_Members.mSpell));
@@ -138,7 +138,7 @@ namespace DA
             {
                 // Updates grade, name, sex, phone, points, both dates, state and remark for the
                 // row with this mId; mCardNum, mSpell and mId itself stay unchanged.
-                string sqlTemp = "update {0} set mgId={1},mName='{2}',mSex='{3}',mLinkphone='{4}',mPoint={5},mBirthday='{6}',mStartDate='{7}',mState='{8}',mRemark='{9}' where mId = '{10}'";
+                string sqlTemp = "update {0} set mgId={1},mName='{2}',mSex='{3}',mLinkphone='{4}',mPoint={5},mBirthday='{6:s}',mStartDate='{7:s}',mState='{8}',mRemark='{9}' where mId = '{10}'";
                 string sql = string.Format(sqlTemp, table_name, evnotra_KC_Members.mgId, EscapeSql(evnotra_KC_Members.mName), EscapeSql(evnotra_KC_Members.mSex), EscapeSql(evnotra_KC_Members.mLinkphone), evnotra_KC_Members.mPoint,
                     evnotra_KC_Members.mBirthday,evnotra_KC_Members.mStartDate,EscapeSql(evnotra_KC_Members.mState),EscapeSql(evnotra_KC_Members.mRemark), EscapeSql(evnotra_KC_Members.mId));
                 bool result = SqlExecution.ExecuteSqlNoReturnedData(sql);

@@ -36,12 +36,12 @@ namespace System.Data.SqlClient
 
         /// <summary>
         /// T-SQL's conversion in a comparison: text compared with a date (a value in the stored
-        /// date form) is read as a date, when it is one.
+        /// date form) is read as a date, and text that is no date fails the statement.
         /// </summary>
         private static object As(object other, object value)
         {
-            if (other is string o && value is string v && Stored.IsMatch(o) && !Stored.IsMatch(v) && TryDate(v, out DateTime d))
-                return d.ToString(DateFormat, Inv);
+            if (other is string o && value is string v && Stored.IsMatch(o) && !Stored.IsMatch(v))
+                return Date(v).ToString(DateFormat, Inv);
             return value;
         }
 

@@ -1,5 +1,6 @@
 using System;
 using System.Data.SqlClient;
+using System.Globalization;
 using System.IO;
 using Xunit;
 
@@ -35,6 +36,21 @@ namespace DA.Tests
         {
             using (DBAccountday days = new DBAccountday())
                 days.T_Account_date_Insert(new CashRegister.Common.CTaccount_date { AccountDay = day, AccountStart = start, AccountEnd = end, createtime = end, updatetime = end });
+        }
+
+        /// <summary>Runs a step with the register's culture set to the one named, then restores it.</summary>
+        protected static void InCulture(string name, Action step)
+        {
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo(name);
+            try
+            {
+                step();
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
 
         protected static void Exec(string sql)

@@ -252,5 +252,14 @@ namespace DA.Tests
             Assert.True(map.DeleteSomeLines("HY2,HY3"));
             Assert.Empty(map.GetAllColumns());
         }
+
+        [Fact]
+        public void MembersMapStoresDatesUnderADayFirstCulture()
+        {
+            MembersMap map = new MembersMap();
+            DateTime birthday = new DateTime(1990, 5, 1);
+            InCulture("en-GB", () => Assert.Equal(1, map.InsertOneline(new Members { mId = "HY1", mgId = 1, mName = "张三", mBirthday = birthday, mStartDate = DateTime.Today })));
+            Assert.Equal(birthday, map.GetDataByID("HY1").mBirthday);
+        }
     }
 }

@@ -68,6 +68,7 @@ namespace DA.Tests
             {
                 Assert.Equal(34m, bills.GetAllBankPay(D1));
                 Assert.Equal(30m, bills.GetAllBankPayAcount(now));
+                InCulture("en-GB", () => Assert.Equal(30m, bills.GetAllBankPayAcount(now)));
                 Assert.Equal(20m, bills.GetAllBankPayAcountHistory(D0));
                 // A day picked with the time of day still finds its accounting day.
                 Assert.Equal(20m, bills.GetAllBankPayAcountHistory(D0.AddHours(15)));
