@@ -9,8 +9,8 @@ using Common;
 namespace DA
 {
     /// <summary>
-    /// copenbills is one instance-level object, so text appended to CopPayType1 carries over
-    /// between calls on the same instance.
+    /// copenbills is one instance-level object; JudgeOrdersConsumption starts its CopPayType1
+    /// afresh for each order.
     /// </summary>
     public class CheckoutMethodDal
     {
@@ -143,10 +143,11 @@ namespace DA
 
        public void JudgeOrderType()//结帐判断订单类型
          {
-             sql = "update OpenBills set opPayType=@0 where @obid=@0";
+             sql = "update OpenBills set opPayType=@0 where obId=@obid";
                  List<SqlParameter> param = new List<SqlParameter>();
                  param.Add(new SqlParameter("@0", copenbills.CopPayType1));
-                 param.Add(new SqlParameter("@0", copenbills.CobId1));
+                 param.Add(new SqlParameter("@obid", copenbills.CobId1));
+                 sqlh.ExcuteInsertUpdateDelete(sql, param);
              
          }
 
@@ -157,7 +158,8 @@ namespace DA
              sql = "select CashPayment,MSCardPayment,BankCardPayment,VoucherPayment,GroupPurchasePayment from  CheckoutMethod  where OrderID=@0";
              List<SqlParameter> param = new List<SqlParameter>();
              param.Add(new SqlParameter("@0", checkmethod.OrderID));
-            
+             copenbills.CobId1 = checkmethod.OrderID;
+             copenbills.CopPayType1 = "";
              DataSet ds = sqlh.ExcuteSelect(sql, "CheckoutMethod", param);
              checkmethod.CashPayment = Convert.ToDecimal(ds.Tables[0].Rows[0]["CashPayment"]);
              checkmethod.MSCardPayment = Convert.ToDecimal(ds.Tables[0].Rows[0]["MSCardPayment"]);
@@ -166,9 +168,8 @@ namespace DA
              checkmethod.GroupPurchasePayment = Convert.ToDecimal(ds.Tables[0].Rows[0]["GroupPurchasePayment"]);//我们查找之后，把订单编号对应的结算方式获取。
 
              // The first positive method, checked in the order cash, member card, bank card,
-             // voucher, starts the label. Later methods are appended only while each one in the
-             // chain is positive, so the chain stops at the first zero. For example, cash 50,
-             // member card 0, bank card 20 gives only "现金".
+             // voucher, starts the label. Each other positive method is then appended in turn. For
+             // example, cash 50, member card 0, bank card 20 gives "现金银行卡".
              if (checkmethod.CashPayment > 0)
              {
                  copenbills.CopPayType1 += "现金";
@@ -177,21 +178,21 @@ namespace DA
                  {
                      copenbills.CopPayType1 += "会员卡";
                      JudgeOrderType();
-                     if (checkmethod.BankCardPayment > 0)
-                     {
-                         copenbills.CopPayType1 += "银行卡";
-                         JudgeOrderType();
-                         if (checkmethod.VoucherPayment > 0)
-                         {
-                             copenbills.CopPayType1 += "餐卷";
-                             JudgeOrderType();
-                             if (checkmethod.GroupPurchasePayment > 0)
-                             {
-                                 copenbills.CopPayType1 += "团购";
-                                 JudgeOrderType();
-                             }
-                         }
-                     }
+                 }
+                 if (checkmethod.BankCardPayment > 0)
+                 {
+                     copenbills.CopPayType1 += "银行卡";
+                     JudgeOrderType();
+                 }
+                 if (checkmethod.VoucherPayment > 0)
+                 {
+                     copenbills.CopPayType1 += "餐卷";
+                     JudgeOrderType();
+                 }
+                 if (checkmethod.GroupPurchasePayment > 0)
+                 {
+                     copenbills.CopPayType1 += "团购";
+                     JudgeOrderType();
                  }
 
              }
@@ -202,26 +203,26 @@ namespace DA
                      copenbills.CopPayType1 += "会员卡";
                      JudgeOrderType();
                      // This branch is reached only when CashPayment is not positive, so this check
-                     // is never true and nothing after it is appended.
+                     // is never true.
                      if (checkmethod.CashPayment > 0)
                      {
                          copenbills.CopPayType1 += "现金";
                          JudgeOrderType();
-                         if (checkmethod.BankCardPayment > 0)
-                         {
-                             copenbills.CopPayType1 += "银行卡";
-                             JudgeOrderType();
-                             if (checkmethod.VoucherPayment > 0)
-                             {
-                                 copenbills.CopPayType1 += "餐卷";
-                                 JudgeOrderType();
-                                 if (checkmethod.GroupPurchasePayment > 0)
-                                 {
-                                     copenbills.CopPayType1 += "团购";
-                                     JudgeOrderType();
-                                 }
-                             }
-                         }
+                     }
+                     if (checkmethod.BankCardPayment > 0)
+                     {
+                         copenbills.CopPayType1 += "银行卡";
+                         JudgeOrderType();
+                     }
+                     if (checkmethod.VoucherPayment > 0)
+                     {
+                         copenbills.CopPayType1 += "餐卷";
+                         JudgeOrderType();
+                     }
+                     if (checkmethod.GroupPurchasePayment > 0)
+                     {
+                         copenbills.CopPayType1 += "团购";
+                         JudgeOrderType();
                      }
 
                  }
@@ -235,50 +236,48 @@ namespace DA
                          {
                              copenbills.CopPayType1 += "现金";
                              JudgeOrderType();
-                             if (checkmethod.MSCardPayment > 0)
-                             {
-                                 copenbills.CopPayType1 += "会员卡";
-                                 JudgeOrderType();
-                                 if (checkmethod.VoucherPayment > 0)
-                                 {
-                                     copenbills.CopPayType1 += "餐卷";
-                                     JudgeOrderType();
-                                     if (checkmethod.GroupPurchasePayment > 0)
-                                     {
-                                         copenbills.CopPayType1 += "团购";
-                                         JudgeOrderType();
-                                     }
-                                 }
-                             }
+                         }
+                         if (checkmethod.MSCardPayment > 0)
+                         {
+                             copenbills.CopPayType1 += "会员卡";
+                             JudgeOrderType();
+                         }
+                         if (checkmethod.VoucherPayment > 0)
+                         {
+                             copenbills.CopPayType1 += "餐卷";
+                             JudgeOrderType();
+                         }
+                         if (checkmethod.GroupPurchasePayment > 0)
+                         {
+                             copenbills.CopPayType1 += "团购";
+                             JudgeOrderType();
                          }
                      }
                      else
                      {
                          if (checkmethod.VoucherPayment > 0)
                          {
-                             // This uses = rather than +=, so any text left from an earlier call
-                             // is replaced here, unlike in the branches above.
                              copenbills.CopPayType1 = "餐卷";
                              JudgeOrderType();
                              if (checkmethod.CashPayment > 0)
                              {
                                  copenbills.CopPayType1 += "现金";
                                  JudgeOrderType();
-                                 if (checkmethod.MSCardPayment > 0)
-                                 {
-                                     copenbills.CopPayType1 += "会员卡";
-                                     JudgeOrderType();
-                                     if (checkmethod.BankCardPayment > 0)
-                                     {
-                                         copenbills.CopPayType1 += "银行卡";
-                                         JudgeOrderType();
-                                         if (checkmethod.GroupPurchasePayment > 0)
-                                         {
-                                             copenbills.CopPayType1 += "团购";
-                                             JudgeOrderType();
-                                         }
-                                     }
-                                 }
+                             }
+                             if (checkmethod.MSCardPayment > 0)
+                             {
+                                 copenbills.CopPayType1 += "会员卡";
+                                 JudgeOrderType();
+                             }
+                             if (checkmethod.BankCardPayment > 0)
+                             {
+                                 copenbills.CopPayType1 += "银行卡";
+                                 JudgeOrderType();
+                             }
+                             if (checkmethod.GroupPurchasePayment > 0)
+                             {
+                                 copenbills.CopPayType1 += "团购";
+                                 JudgeOrderType();
                              }
                          }
                          else
@@ -292,21 +291,21 @@ namespace DA
                              {
                                  copenbills.CopPayType1 += "现金";
                                  JudgeOrderType();
-                                 if (checkmethod.MSCardPayment > 0)
-                                 {
-                                     copenbills.CopPayType1 += "会员卡";
-                                     JudgeOrderType();
-                                     if (checkmethod.BankCardPayment > 0)
-                                     {
-                                         copenbills.CopPayType1 += "银行卡";
-                                         JudgeOrderType();
-                                         if (checkmethod.VoucherPayment > 0)
-                                         {
-                                             copenbills.CopPayType1 += "餐卷";
-                                             JudgeOrderType();
-                                         }
-                                     }
-                                 }
+                             }
+                             if (checkmethod.MSCardPayment > 0)
+                             {
+                                 copenbills.CopPayType1 += "会员卡";
+                                 JudgeOrderType();
+                             }
+                             if (checkmethod.BankCardPayment > 0)
+                             {
+                                 copenbills.CopPayType1 += "银行卡";
+                                 JudgeOrderType();
+                             }
+                             if (checkmethod.VoucherPayment > 0)
+                             {
+                                 copenbills.CopPayType1 += "餐卷";
+                                 JudgeOrderType();
                              }
 
                          }
@@ -317,8 +316,7 @@ namespace DA
 
                      
              }
-             // The result holds whatever CopPayType1 has built up on this instance, including text
-             // from earlier calls that used +=.
+             // The result is the label built for this order.
              return   copenbills.CopPayType1;
         }
         

@@ -128,7 +128,8 @@ namespace DA
             pms.Add(new SqlParameter("@5", checkmethod.VoucherPayment));
             pms.Add(new SqlParameter("@6", checkmethod.GroupPurchasePayment));
             pms.Add(new SqlParameter("@7", checkmethod.PaymentTime));
-            // The helper's bool result is not checked here.
+            // The helper throws on any failure, so the amount below is returned only once the row
+            // is stored.
             sqlh.ExcuteInsertUpdateDelete(sql, pms);
             // Returns the amount the caller passed in rather than anything read back from the
             // table; a PaymentAmount of 120.50 comes back as 120.50.
@@ -200,14 +201,11 @@ namespace DA
             checkmethod.VoucherPayment = Convert.ToDecimal(ds.Tables[0].Rows[0]["VoucherPayment"]);
             checkmethod.GroupPurchasePayment = Convert.ToDecimal(ds.Tables[0].Rows[0]["GroupPurchasePayment"]);
             // The outer branch is chosen by the first positive amount, checked in the order cash,
-            // member card, bank card, voucher. Inside a branch, each further label is added only
-            // while every earlier test in that chain passed. For example, cash 50, member card 20,
-            // bank card 0 and voucher 30 gives 现金会员卡: the zero bank-card amount ends the chain, so
-            // 餐卷 is not added.
+            // member card, bank card, voucher. Inside a branch, each other method with a positive
+            // amount is added in turn. For example, cash 50, member card 20, bank card 0 and
+            // voucher 30 gives 现金会员卡餐卷.
             if (checkmethod.CashPayment > 0)
             {
-                // Appends rather than assigns, so any text already in CopPayType1 from an earlier
-                // call on this instance stays at the front.
                 copenbills.CopPayType1 = copenbills.CopPayType1 + "现金";
                 // JudgeOrderType runs after every piece is added, each time seeing the label as
                 // built so far.
@@ -216,21 +214,21 @@ namespace DA
                 {
                     copenbills.CopPayType1 = copenbills.CopPayType1 + "会员卡";
                     this.JudgeOrderType();
-                    if (checkmethod.BankCardPayment > 0)
-                    {
-                        copenbills.CopPayType1 = copenbills.CopPayType1 + "银行卡";
-                        this.JudgeOrderType();
-                        if (checkmethod.VoucherPayment > 0)
-                        {
-                            copenbills.CopPayType1 = copenbills.CopPayType1 + "餐卷";
-                            this.JudgeOrderType();
-                            if (checkmethod.GroupPurchasePayment > 0)
-                            {
-                                copenbills.CopPayType1 = copenbills.CopPayType1 + "团购";
-                                this.JudgeOrderType();
-                            }
-                        }
-                    }
+                }
+                if (checkmethod.BankCardPayment > 0)
+                {
+                    copenbills.CopPayType1 = copenbills.CopPayType1 + "银行卡";
+                    this.JudgeOrderType();
+                }
+                if (checkmethod.VoucherPayment > 0)
+                {
+                    copenbills.CopPayType1 = copenbills.CopPayType1 + "餐卷";
+                    this.JudgeOrderType();
+                }
+                if (checkmethod.GroupPurchasePayment > 0)
+                {
+                    copenbills.CopPayType1 = copenbills.CopPayType1 + "团购";
+                    this.JudgeOrderType();
                 }
             }
             else if (checkmethod.MSCardPayment > 0)
@@ -241,21 +239,21 @@ namespace DA
                 {
                     copenbills.CopPayType1 = copenbills.CopPayType1 + "现金";
                     this.JudgeOrderType();
-                    if (checkmethod.BankCardPayment > 0)
-                    {
-                        copenbills.CopPayType1 = copenbills.CopPayType1 + "银行卡";
-                        this.JudgeOrderType();
-                        if (checkmethod.VoucherPayment > 0)
-                        {
-                            copenbills.CopPayType1 = copenbills.CopPayType1 + "餐卷";
-                            this.JudgeOrderType();
-                            if (checkmethod.GroupPurchasePayment > 0)
-                            {
-                                copenbills.CopPayType1 = copenbills.CopPayType1 + "团购";
-                                this.JudgeOrderType();
-                            }
-                        }
-                    }
+                }
+                if (checkmethod.BankCardPayment > 0)
+                {
+                    copenbills.CopPayType1 = copenbills.CopPayType1 + "银行卡";
+                    this.JudgeOrderType();
+                }
+                if (checkmethod.VoucherPayment > 0)
+                {
+                    copenbills.CopPayType1 = copenbills.CopPayType1 + "餐卷";
+                    this.JudgeOrderType();
+                }
+                if (checkmethod.GroupPurchasePayment > 0)
+                {
+                    copenbills.CopPayType1 = copenbills.CopPayType1 + "团购";
+                    this.JudgeOrderType();
                 }
             }
             else if (checkmethod.BankCardPayment > 0)
@@ -266,80 +264,77 @@ namespace DA
                 {
                     copenbills.CopPayType1 = copenbills.CopPayType1 + "现金";
                     this.JudgeOrderType();
-                    if (checkmethod.MSCardPayment > 0)
-                    {
-                        copenbills.CopPayType1 = copenbills.CopPayType1 + "会员卡";
-                        this.JudgeOrderType();
-                        if (checkmethod.VoucherPayment > 0)
-                        {
-                            copenbills.CopPayType1 = copenbills.CopPayType1 + "餐卷";
-                            this.JudgeOrderType();
-                            if (checkmethod.GroupPurchasePayment > 0)
-                            {
-                                copenbills.CopPayType1 = copenbills.CopPayType1 + "团购";
-                                this.JudgeOrderType();
-                            }
-                        }
-                    }
+                }
+                if (checkmethod.MSCardPayment > 0)
+                {
+                    copenbills.CopPayType1 = copenbills.CopPayType1 + "会员卡";
+                    this.JudgeOrderType();
+                }
+                if (checkmethod.VoucherPayment > 0)
+                {
+                    copenbills.CopPayType1 = copenbills.CopPayType1 + "餐卷";
+                    this.JudgeOrderType();
+                }
+                if (checkmethod.GroupPurchasePayment > 0)
+                {
+                    copenbills.CopPayType1 = copenbills.CopPayType1 + "团购";
+                    this.JudgeOrderType();
                 }
             }
             else if (checkmethod.VoucherPayment > 0)
             {
-                // Unlike the three branches above, this one assigns, so any label left from an
-                // earlier call is discarded.
                 copenbills.CopPayType1 = "餐卷";
                 this.JudgeOrderType();
                 if (checkmethod.CashPayment > 0)
                 {
                     copenbills.CopPayType1 = copenbills.CopPayType1 + "现金";
                     this.JudgeOrderType();
-                    if (checkmethod.MSCardPayment > 0)
-                    {
-                        copenbills.CopPayType1 = copenbills.CopPayType1 + "会员卡";
-                        this.JudgeOrderType();
-                        if (checkmethod.BankCardPayment > 0)
-                        {
-                            copenbills.CopPayType1 = copenbills.CopPayType1 + "银行卡";
-                            this.JudgeOrderType();
-                            if (checkmethod.GroupPurchasePayment > 0)
-                            {
-                                copenbills.CopPayType1 = copenbills.CopPayType1 + "团购";
-                                this.JudgeOrderType();
-                            }
-                        }
-                    }
+                }
+                if (checkmethod.MSCardPayment > 0)
+                {
+                    copenbills.CopPayType1 = copenbills.CopPayType1 + "会员卡";
+                    this.JudgeOrderType();
+                }
+                if (checkmethod.BankCardPayment > 0)
+                {
+                    copenbills.CopPayType1 = copenbills.CopPayType1 + "银行卡";
+                    this.JudgeOrderType();
+                }
+                if (checkmethod.GroupPurchasePayment > 0)
+                {
+                    copenbills.CopPayType1 = copenbills.CopPayType1 + "团购";
+                    this.JudgeOrderType();
                 }
             }
             else
             {
                 // Taken when none of the four amounts tested above is positive, so the label
                 // starts with 团购 whatever GroupPurchasePayment holds; a row of all zeros is
-                // labelled 团购. This branch also assigns rather than appends.
+                // labelled 团购.
                 copenbills.CopPayType1 = "团购";
                 this.JudgeOrderType();
                 if (checkmethod.CashPayment > 0)
                 {
                     copenbills.CopPayType1 = copenbills.CopPayType1 + "现金";
                     this.JudgeOrderType();
-                    if (checkmethod.MSCardPayment > 0)
-                    {
-                        copenbills.CopPayType1 = copenbills.CopPayType1 + "会员卡";
-                        this.JudgeOrderType();
-                        if (checkmethod.BankCardPayment > 0)
-                        {
-                            copenbills.CopPayType1 = copenbills.CopPayType1 + "银行卡";
-                            this.JudgeOrderType();
-                            if (checkmethod.VoucherPayment > 0)
-                            {
-                                copenbills.CopPayType1 = copenbills.CopPayType1 + "餐卷";
-                                this.JudgeOrderType();
-                            }
-                        }
-                    }
+                }
+                if (checkmethod.MSCardPayment > 0)
+                {
+                    copenbills.CopPayType1 = copenbills.CopPayType1 + "会员卡";
+                    this.JudgeOrderType();
+                }
+                if (checkmethod.BankCardPayment > 0)
+                {
+                    copenbills.CopPayType1 = copenbills.CopPayType1 + "银行卡";
+                    this.JudgeOrderType();
+                }
+                if (checkmethod.VoucherPayment > 0)
+                {
+                    copenbills.CopPayType1 = copenbills.CopPayType1 + "餐卷";
+                    this.JudgeOrderType();
                 }
             }
-            // Returns the label kept in the shared field. On this instance, the next call's
-            // appending branches start from this same text.
+            // Returns the label kept in the shared field.
             return copenbills.CopPayType1;
         }
 

@@ -2,9 +2,8 @@
  * Records how each order was paid and reads it back. DBopPayTypeInsert sends one batch that
  * inserts a payment row for an order ID when none exists and otherwise updates it. The batch
  * stamps the current time and the token and machine IDs from PageBase. DBSelectOpPayType lists the
- * pay types stored for an order. The SQL text and the helper are static, so every instance shares
- * them: constructing any instance replaces the helper for all, and disposing one disposes the
- * shared helper.
+ * pay types stored for an order. Each instance keeps its own SQL text and helper, so disposing one
+ * leaves the others working.
  */
 using System;
 using System.Collections.Generic;
@@ -17,8 +16,8 @@ namespace DA
 {
     public class DBopPayType:IDisposable
     {
-        public static string sql;
-        public static SqlHelpers sqlh;
+        public string sql;
+        public SqlHelpers sqlh;
         private DataSet ds;
         private SqlDataReader dr;
 

@@ -1,4 +1,6 @@
 using System;
+using System.Data.SqlClient;
+using System.IO;
 using System.Data;
 using CashRegister.Common;
 using Xunit;
@@ -49,6 +51,18 @@ namespace DA.Tests
                 Assert.Equal("银行卡", pay.DBSelectOpPayType("ZD1").Tables[0].Rows[0][0]);
                 Assert.Equal(2, Convert.ToInt32(Scalar("select count(*) from tkf_KC_OpPayType")));
             }
+        }
+
+        [Fact]
+        public void PayTypeObjectKeepsTheHelperItWasGiven()
+        {
+            const string secondShop = "Data Source=localhost;Initial Catalog=da_tests_second";
+            TSqlEngine.CreateDatabase(secondShop, Path.Combine(AppContext.BaseDirectory, "db", "schema.sql"));
+            DBopPayType second = new DBopPayType(new SqlHelpers(secondShop));
+            using (DBopPayType first = new DBopPayType())
+                first.DBopPayTypeInsert(new CopPayType { ObID = "ZD1", PTPayType = "现金", PTMoney = 10m });
+            second.DBopPayTypeInsert(new CopPayType { ObID = "ZD2", PTPayType = "现金", PTMoney = 20m });
+            Assert.Equal(1, Convert.ToInt32(Scalar("select count(*) from tkf_KC_OpPayType")));
         }
 
         [Fact]

@@ -248,6 +248,11 @@ namespace DA.Tests
             Assert.Equal(40m, checkout.BankCardPayment(null).Tables[0].Select().Max(r => Convert.ToDecimal(r[1])));
             Assert.True(checkout.Singlestep(new CheckoutMethod { OrderID = Yesterday + "0001" }));
             Assert.Single(checkout.CashPayment(null).Tables[0].Rows);
+
+            checkout.CheckOut(new CheckoutMethod { OrderID = Today + "0003", PaymentAmount = 50m, CashPayment = 30m, BankCardPayment = 20m, PaymentTime = at });
+            checkout.CheckOut(new CheckoutMethod { OrderID = Today + "0004", PaymentAmount = 50m, MSCardPayment = 30m, BankCardPayment = 20m, PaymentTime = at });
+            Assert.Equal("现金银行卡", checkout.JudgeOrdersConsumption(new CheckoutMethod { OrderID = Today + "0003" }));
+            Assert.Equal("会员卡银行卡", checkout.JudgeOrdersConsumption(new CheckoutMethod { OrderID = Today + "0004" }));
         }
 
         [Fact]
