@@ -107,7 +107,7 @@ namespace DA
         public void DBProductTypeInsert1(string ProductTypeName, string Comments, int StoreID, string CreateUserID, DateTime CreateDateTime)
         {
             List<SqlParameter> ps = new List<SqlParameter>();
-            ps.Add(new SqlParameter("@ProductTypeName", System.Data.SqlDbType.VarChar, 10));
+            ps.Add(new SqlParameter("@ProductTypeName", System.Data.SqlDbType.VarChar, 20));
             ps[0].Value = ProductTypeName;
             ps.Add(new SqlParameter("@Comments", System.Data.SqlDbType.VarChar, 10));
             ps[1].Value = Comments;

@@ -135,7 +135,7 @@ namespace DA
             // Uses explicit column names and returns nothing. It ignores its StoreID and
             // CreateDateTime arguments, so the row gets 0 and the current time.
             List<SqlParameter> list = new List<SqlParameter>();
-            list.Add(new SqlParameter("@ProductTypeName", SqlDbType.VarChar, 10));
+            list.Add(new SqlParameter("@ProductTypeName", SqlDbType.VarChar, 20));
             list[0].Value = ProductTypeName;
 
             list.Add(new SqlParameter("@Comments", SqlDbType.VarChar, 10));

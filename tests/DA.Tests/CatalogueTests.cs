@@ -149,7 +149,7 @@ namespace DA.Tests
             using (DBProduct products = new DBProduct())
             {
                 Assert.Equal(1, types.DBProductTypeInsert(new CProductType { ProductTypeName1 = "肉类", CreateUserID1 = "1" }));
-                types.DBProductTypeInsert1("蔬菜", "", 0, "1", DateTime.Now);
+                types.DBProductTypeInsert1("新鲜蔬菜和时令水果及菌菇类", "", 0, "1", DateTime.Now);
                 Assert.Equal(2, types.DBProductTypeQuery().Count);
                 products.DBProductInsert(new CProduct { ProductTypeID1 = 1, ProductName1 = "猪肉", Unit1 = "斤", Price1 = 15m, RetailPrice1 = 18m, CreateUserID = "1" });
                 products.DBProductInsert(new CProduct { ProductTypeID1 = 2, ProductName1 = "黄瓜", Unit1 = "斤", Price1 = 3m, RetailPrice1 = 4m, CreateUserID = "1" });
@@ -158,7 +158,7 @@ namespace DA.Tests
                 Assert.False(products.DBProductNameQuery("牛肉"));
                 Assert.Equal("黄瓜", products.DBProductNameQuery(2));
                 Assert.Equal("", products.DBProductNameQuery(9));
-                Assert.Equal("蔬菜", products.DBProductTypeNameQuery(2));
+                Assert.Equal("新鲜蔬菜和时令水果及菌菇类", products.DBProductTypeNameQuery(2));
                 Assert.Equal(1, types.DBProductTypeSelect(1));
 
                 products.DBProductUpdate(new CProduct { ProductID1 = 2, ProductTypeID1 = 1, ProductName1 = "黄瓜", Unit1 = "斤", Price1 = 3.5m, RetailPrice1 = 5m });
