@@ -227,13 +227,12 @@ namespace System.Data.SqlClient
                 default:
                     string sql = TSqlRenderer.Render(Synonyms, st, out var names);
                     if (st is InsertStatement ins && ins.InsertSpecification.Columns.Count == 0 && ins.InsertSpecification.Target is NamedTableReference target)
-                        sql = new Regex(@"\bvalues\b", RegexOptions.IgnoreCase).Replace(sql, "(" + string.Join(",", Columns(Synonyms.TryGetValue(target.SchemaObject.BaseIdentifier.Value, out string real) ? real : target.SchemaObject.BaseIdentifier.Value)) + ") values", 1);
+                        sql = new Regex(@"\bvalues\b", RegexOptions.IgnoreCase).Replace(sql, "(" + string.Join(",", Columns(Table(target.SchemaObject.BaseIdentifier.Value))) + ") values", 1);
                     if (st is UpdateStatement upd && upd.UpdateSpecification.Target is NamedTableReference ut)
                         foreach (var set in upd.UpdateSpecification.SetClauses.OfType<AssignmentSetClause>().Where(a => a.Column != null))
                         {
-                            string c = set.Column.MultiPartIdentifier.Identifiers.Last().Value, t = ut.SchemaObject.BaseIdentifier.Value;
-                            if (Query("select 1 from pragma_table_info(@t) where name = @c collate nocase and pk = 1 and type = 'INTEGER'",
-                                new Dictionary<string, object> { { "@t", Synonyms.TryGetValue(t, out string r) ? r : t }, { "@c", c } }).Rows.Count > 0)
+                            string c = set.Column.MultiPartIdentifier.Identifiers.Last().Value;
+                            if (IsIdentity(Table(ut.SchemaObject.BaseIdentifier.Value), c))
                                 throw new SqlException("Cannot update identity column '" + c + "'.");
                         }
                     var table = Query(sql, Bind(names), out int changed);
@@ -263,6 +262,19 @@ namespace System.Data.SqlClient
                     Query("create trigger [__" + t + "_" + c + "_" + on.Split(' ')[0] + "] after " + on + " on [" + t + "] when typeof(new.[" + c + "]) = 'text' and new.[" + c + "] not glob '[0-9][0-9][0-9][0-9]-[0-9][0-9]-[0-9][0-9] [0-9][0-9]:[0-9][0-9]:[0-9][0-9].[0-9][0-9][0-9]' "
                         + "begin update [" + t + "] set [" + c + "] = tsql_convert('" + type + "', new.[" + c + "], null) where rowid = new.rowid; end", new Dictionary<string, object>());
             }
+        }
+
+        /// <summary>The table a name stands for: the target of a synonym, or the name itself.</summary>
+        private string Table(string name)
+        {
+            return Synonyms.TryGetValue(name, out string real) ? real : name;
+        }
+
+        /// <summary>Whether the column is the table's identity, the INTEGER primary key it was made as.</summary>
+        private bool IsIdentity(string table, string column)
+        {
+            return Query("select 1 from pragma_table_info(@t) where name = @c collate nocase and pk = 1 and type = 'INTEGER'",
+                new Dictionary<string, object> { { "@t", table }, { "@c", column } }).Rows.Count > 0;
         }
 
         /// <summary>A table's columns but its identity, which a T-SQL insert without a column list skips.</summary>
@@ -364,7 +376,6 @@ namespace System.Data.SqlClient
             return table;
         }
 
-        /// <summary>A parameter's value as SQLite stores it.</summary>
         /// <summary>A parameter's value as SQLite stores it, converted to the parameter's type as the
         /// client converts it; text longer than a char parameter's Size is cut to that size.</summary>
         private static object ToDb(SqlParameter p)
