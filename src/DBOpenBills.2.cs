@@ -1422,11 +1422,11 @@ namespace DA
             List<SqlParameter> p = new List<SqlParameter>();
             p.Add(new SqlParameter("@tid", SqlDbType.VarChar, 50));
             p[0].Value = tId;
-            // Each ingredient's use is portions times the BOM quantity, e.g. 3 portions at 0.2
-            // each deduct 0.6. The result is clamped at 0, so stock of 0.5 becomes 0 rather than
-            // -0.1. The bill id matches @tId although the parameter is named @tid, which works
+            // Each ingredient's use is portions times the BOM quantity, summed over the bill's
+            // lines, e.g. 3 portions at 0.2 each deduct 0.6. The result is clamped at 0, so stock
+            // of 0.5 becomes 0 rather than -0.1. The bill id matches @tId although the parameter is named @tid, which works
             // because SQL Server parameter names follow the database's case rules.
-            sql = "update  p set p.Qty= (case when p.Qty-m.GrossQty <0 then 0 else p.Qty-m.GrossQty  end)from productStock p inner join(select f.tId ,b.BomName,f.msAmount,b.menuName,d.productID,d.Qty,f.msAmount*d.Qty GrossQty from Front f join Bom b on f.msId=b.menuID join BomDetail d on b.BomID=d.BomID where f.tId=@tId) M on p.ProductID =M.productID";
+            sql = "update  p set p.Qty= (case when p.Qty-m.GrossQty <0 then 0 else p.Qty-m.GrossQty  end)from productStock p inner join(select d.productID,sum(f.msAmount*d.Qty) GrossQty from Front f join Bom b on f.msId=b.menuID join BomDetail d on b.BomID=d.BomID where f.tId=@tId group by d.productID) M on p.ProductID =M.productID";
             sqlh.NonQuery(sql, p);
         }
 

@@ -2151,14 +2151,14 @@ end
             System.Collections.Generic.List<SqlParameter> pl = new System.Collections.Generic.List<SqlParameter>();
             pl.Add(new SqlParameter("@tid", SqlDbType.VarChar, 50));
             pl[0].Value = tId;
-            // For each item line of bill tId, its menu's Bom and BomDetail give GrossQty as
-            // msAmount times the recipe Qty, and that amount is taken off productStock, floored at
-            // 0; ordering 2 of a dish needing 0.3 takes stock 5 to 4.4 and stock 0.4 to 0. Lines
-            // without a Bom row change nothing.
+            // For each item line of bill tId, its menu's Bom and BomDetail give msAmount times the
+            // recipe Qty; GrossQty sums these per product over the bill's lines and is taken off
+            // productStock, floored at 0; ordering 2 of a dish needing 0.3 takes stock 5 to 4.4 and
+            // stock 0.4 to 0. Lines without a Bom row change nothing.
             sql = "update  p set p.Qty= (case when p.Qty-m.GrossQty <0 then 0 else p.Qty-m.GrossQty  end)" +
                         "from productStock p inner join" +
-                         "(select f.tId ,b.BomName,f.msAmount,b.menuName,d.productID,d.Qty,f.msAmount*d.Qty GrossQty" +
-                            " from evnotra_KC_Front f join Bom b on f.msId=b.menuID join BomDetail d on b.BomID=d.BomID where f.tId=@tId) M" +
+                         "(select d.productID,sum(f.msAmount*d.Qty) GrossQty" +
+                            " from evnotra_KC_Front f join Bom b on f.msId=b.menuID join BomDetail d on b.BomID=d.BomID where f.tId=@tId group by d.productID) M" +
                              " on p.ProductID =M.productID";
 
             // No row count is returned.

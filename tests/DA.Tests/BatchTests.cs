@@ -73,10 +73,13 @@ namespace DA.Tests
             Exec("insert into BomDetail(BomID, productID, Qty) values(1, 2, 3)");
             Exec("insert into productStock(productID, Qty) values(1, 10)");
             Exec("insert into productStock(productID, Qty) values(2, 4)");
+            Exec("insert into Bom(BomName, menuID) values('宫保鸡丁', 6)");
+            Exec("insert into BomDetail(BomID, productID, Qty) values(2, 1, 1)");
             Exec("insert into evnotra_KC_Front(tId, msId, msAmount) values('ZD1', 5, 2)");
+            Exec("insert into evnotra_KC_Front(tId, msId, msAmount) values('ZD1', 6, 1)");
             using (DBOpenBills bills = new DBOpenBills())
                 bills.DBProductStockUp("ZD1");
-            Assert.Equal(6m, Convert.ToDecimal(Scalar("select Qty from productStock where productID=1")));
+            Assert.Equal(5m, Convert.ToDecimal(Scalar("select Qty from productStock where productID=1")));
             Assert.Equal(0m, Convert.ToDecimal(Scalar("select Qty from productStock where productID=2")));
         }
 
