@@ -20,9 +20,11 @@ namespace DA
         private static string connectionString = ConfigurationManager.ConnectionStrings["TeaManageConnectionString"].ConnectionString;
         
         //*************声明并初始化数据库连接对象*************//
+        [System.ThreadStatic]
         private static SqlConnection connection = null;
        
         //*************声明并初始化数据库命令对象*************//
+        [System.ThreadStatic]
         private static SqlCommand cmd = null;
 
         /****************************************************

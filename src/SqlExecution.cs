@@ -7,8 +7,10 @@ namespace DA
     public class SqlExecution
     {
         //执行sql语句方法
+        [System.ThreadStatic]
         private static SqlConnection connection;     //数据库连接
 
+        [System.ThreadStatic]
         private static SqlCommand cmd;                     //语句执行对象
 
         /// <summary>

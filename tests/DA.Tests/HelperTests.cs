@@ -88,6 +88,9 @@ namespace DA.Tests
             Assert.ThrowsAny<Exception>(() => SqlExecution.ExecuteSqlReturnedData("select rName from NoTable"));
             Assert.ThrowsAny<Exception>(() => SqlExecution.SelectAllColumns("NoTable"));
             Assert.ThrowsAny<Exception>(() => SqlExecution.SelectNeedColumns("rName", "NoTable"));
+            bool[] stored = new bool[100];
+            System.Threading.Tasks.Parallel.For(0, stored.Length, i => stored[i] = SqlExecution.ExecuteSqlNoReturnedData("insert into Roles(rName) values('丁')"));
+            Assert.All(stored, Assert.True);
         }
 
         [Fact]
