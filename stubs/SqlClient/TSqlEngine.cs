@@ -229,12 +229,15 @@ namespace System.Data.SqlClient
                     if (st is InsertStatement ins && ins.InsertSpecification.Columns.Count == 0 && ins.InsertSpecification.Target is NamedTableReference target)
                         sql = new Regex(@"\bvalues\b", RegexOptions.IgnoreCase).Replace(sql, "(" + string.Join(",", Columns(Table(target.SchemaObject.BaseIdentifier.Value))) + ") values", 1);
                     if (st is UpdateStatement upd && upd.UpdateSpecification.Target is NamedTableReference ut)
+                    {
+                        string identity = Identity(Table(ut.SchemaObject.BaseIdentifier.Value));
                         foreach (var set in upd.UpdateSpecification.SetClauses.OfType<AssignmentSetClause>().Where(a => a.Column != null))
                         {
                             string c = set.Column.MultiPartIdentifier.Identifiers.Last().Value;
-                            if (IsIdentity(Table(ut.SchemaObject.BaseIdentifier.Value), c))
+                            if (string.Equals(c, identity, StringComparison.OrdinalIgnoreCase))
                                 throw new SqlException("Cannot update identity column '" + c + "'.");
                         }
+                    }
                     var table = Query(sql, Bind(names), out int changed);
                     if (st is CreateTableStatement create)
                         TypedColumns(create);
@@ -270,18 +273,19 @@ namespace System.Data.SqlClient
             return Synonyms.TryGetValue(name, out string real) ? real : name;
         }
 
-        /// <summary>Whether the column is the table's identity, the INTEGER primary key it was made as.</summary>
-        private bool IsIdentity(string table, string column)
+        /// <summary>The table's identity column, the INTEGER primary key it was made as, or null.</summary>
+        private string Identity(string table)
         {
-            return Query("select 1 from pragma_table_info(@t) where name = @c collate nocase and pk = 1 and type = 'INTEGER'",
-                new Dictionary<string, object> { { "@t", table }, { "@c", column } }).Rows.Count > 0;
+            var info = Query("select name from pragma_table_info(@t) where pk = 1 and type = 'INTEGER'", new Dictionary<string, object> { { "@t", table } });
+            return info.Rows.Count > 0 ? (string)info.Rows[0][0] : null;
         }
 
         /// <summary>A table's columns but its identity, which a T-SQL insert without a column list skips.</summary>
         private IEnumerable<string> Columns(string table)
         {
-            var info = Query("select name, type, pk from pragma_table_info(@t)", new Dictionary<string, object> { { "@t", table } });
-            return info.Rows.Cast<DataRow>().Where(r => !((long)r[2] == 1 && (string)r[1] == "INTEGER")).Select(r => "[" + r[0] + "]");
+            string identity = Identity(table);
+            var info = Query("select name from pragma_table_info(@t)", new Dictionary<string, object> { { "@t", table } });
+            return info.Rows.Cast<DataRow>().Select(r => (string)r[0]).Where(n => n != identity).Select(n => "[" + n + "]");
         }
 
         private Dictionary<string, object> Bind(IEnumerable<string> names)
