@@ -491,9 +491,7 @@ namespace DA
         {
             List<SqlParameter> list = new List<SqlParameter>();
 
-            // The id is bound as VarChar(10) here and in DBMembersUpAddress, but as VarChar(50)
-            // elsewhere, so an id longer than 10 characters may not match its row.
-            list.Add(new SqlParameter("@mId", SqlDbType.VarChar, 10));
+            list.Add(new SqlParameter("@mId", SqlDbType.VarChar, 50));
             list[0].Value = mId;
 
 
@@ -603,7 +601,7 @@ namespace DA
         {
             List<SqlParameter> list = new List<SqlParameter>();
 
-            list.Add(new SqlParameter("@mId", SqlDbType.VarChar, 10));
+            list.Add(new SqlParameter("@mId", SqlDbType.VarChar, 50));
             list[0].Value = mId;
 
 

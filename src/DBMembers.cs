@@ -460,7 +460,7 @@ namespace DA
         public void DBMembersUpPoint(string mId, int point)
         {
             List<SqlParameter> ls = new List<SqlParameter>();
-            ls.Add(new SqlParameter("@mId",SqlDbType.VarChar,10));
+            ls.Add(new SqlParameter("@mId",SqlDbType.VarChar,50));
             ls[0].Value = mId;
             ls.Add(new SqlParameter ("@mPoint",SqlDbType.Int));
             ls[1].Value = point;
@@ -552,7 +552,7 @@ namespace DA
         public void DBMembersUpAddress(string mId, string addr1, string addr2, string addr3)
         {
             List<SqlParameter> ls = new List<SqlParameter>();
-            ls.Add(new SqlParameter("@mId", SqlDbType.VarChar, 10));
+            ls.Add(new SqlParameter("@mId", SqlDbType.VarChar, 50));
             ls[0].Value = mId;
             ls.Add(new SqlParameter("@mAddress1", SqlDbType.VarChar, 50));
             ls[1].Value = addr1;

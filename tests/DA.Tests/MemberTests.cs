@@ -96,29 +96,31 @@ namespace DA.Tests
             Grades();
             using (DBMembers members = new DBMembers())
             {
-                members.DBMemberInsert(Member("HY1", "C001", "张三", "zs", 1, new DateTime(1990, 5, 1), "138"));
-                members.DBMemberInsert(Member("HY2", "C002", "李四", "ls", 1, new DateTime(1985, 12, 30), "139"));
+                string hy1 = members.DBGetNewHY();
+                members.DBMemberInsert(Member(hy1, "C001", "张三", "zs", 1, new DateTime(1990, 5, 1), "138"));
+                string hy2 = members.DBGetNewHY();
+                members.DBMemberInsert(Member(hy2, "C002", "李四", "ls", 1, new DateTime(1985, 12, 30), "139"));
 
-                members.DBMembersUpPoint("HY1", 100);
-                members.DBMembersUpPoint("HY1", -20);
-                members.DBMemBerPoint("HY1", 55.5);
+                members.DBMembersUpPoint(hy1, 100);
+                members.DBMembersUpPoint(hy1, -20);
+                members.DBMemBerPoint(hy1, 55.5);
                 Assert.Equal(30, members.PointReduce("C001", 30, "ZD1"));
-                Assert.Equal(105, members.DBMemberIDsQuery("HY1").Tables["MMG"].Rows[0]["mPoint"]);
-                Assert.Equal(0, members.DBMemberIDsQuery("HY2").Tables["MMG"].Rows[0]["mPoint"]);
+                Assert.Equal(105, members.DBMemberIDsQuery(hy1).Tables["MMG"].Rows[0]["mPoint"]);
+                Assert.Equal(0, members.DBMemberIDsQuery(hy2).Tables["MMG"].Rows[0]["mPoint"]);
 
-                Assert.True(members.DBMembersUpMoney("HY1", 200));
-                Assert.Equal(200m, decimal.Parse(members.DBMembersGetMoney("HY1")));
-                members.DBGiveMoney("HY1", 150m, "HY2", 50m);
-                Assert.Equal(150m, decimal.Parse(members.DBMembersGetMoney("HY1")));
-                Assert.Equal(50m, decimal.Parse(members.DBMembersGetMoney("HY2")));
+                Assert.True(members.DBMembersUpMoney(hy1, 200));
+                Assert.Equal(200m, decimal.Parse(members.DBMembersGetMoney(hy1)));
+                members.DBGiveMoney(hy1, 150m, hy2, 50m);
+                Assert.Equal(150m, decimal.Parse(members.DBMembersGetMoney(hy1)));
+                Assert.Equal(50m, decimal.Parse(members.DBMembersGetMoney(hy2)));
                 Assert.Equal("0", members.DBMembersGetMoney("HY9"));
 
-                Assert.True(members.DBMembersUpState("HY2", "停用"));
-                members.DBMembersUpAddress("HY2", "一路1号", "二路2号", null);
-                DataRow row = members.DBMemberIDsQuery("HY2").Tables["MMG"].Rows[0];
+                Assert.True(members.DBMembersUpState(hy2, "停用"));
+                members.DBMembersUpAddress(hy2, "一路1号", "二路2号", null);
+                DataRow row = members.DBMemberIDsQuery(hy2).Tables["MMG"].Rows[0];
                 Assert.Equal("停用", row["mState"]);
                 Assert.Equal("二路2号", row["mAddress2"]);
-                Assert.Equal("可用", members.DBMemberIDsQuery("HY1").Tables["MMG"].Rows[0]["mState"]);
+                Assert.Equal("可用", members.DBMemberIDsQuery(hy1).Tables["MMG"].Rows[0]["mState"]);
             }
         }
 
