@@ -282,8 +282,7 @@ namespace DA
             sqlh.NonQuery(sql, ls, CommandType.Text);
             // Takes the identity that this connection's insert just made as the id of the row just
             // inserted, so a Bom that another user inserts at the same time is not taken.
-            string sql3 = "select @@identity";
-            dr = sqlh.RQuery(sql3, null, CommandType.Text);
+            dr = sqlh.RQuery("select @@identity", null, CommandType.Text);
             // The select always returns one row, so this branch runs whenever the query succeeds.
             if (dr.Read())
             {
@@ -390,7 +389,7 @@ namespace DA
         {
             // Returns one CBomStandard per detail line of every Bom tied to this menu id; only
             // BomID, ProductId and Qty are filled, and the rest keep their defaults.
-            List<CBomStandard> lubs = new List<CBomStandard>();
+            List<CBomStandard> bomList = new List<CBomStandard>();
             List<SqlParameter> ls = new List<SqlParameter>();
             ls.Add(new SqlParameter("@p", SqlDbType.Int));
             ls[0].Value = msId;
@@ -405,10 +404,10 @@ namespace DA
                 cbs.ProductId = dr["productID"].ToString();
                 // A NULL Qty throws InvalidCastException here.
                 cbs.Qty = Convert.ToInt32(dr["Qty"]);
-                lubs.Add(cbs);
+                bomList.Add(cbs);
             }
             dr.Close();
-            return lubs;
+            return bomList;
         }
 
         /// <summary>

@@ -117,7 +117,7 @@ namespace DA
             CDepotStandard cspq = new CDepotStandard();
             List<SqlParameter> lsp = new List<SqlParameter>();
             lsp.Add(new SqlParameter("@orderid", SqlDbType.Int));
-            lsp[0].Value = Convert.ToInt32(orderid);
+            lsp[0].Value = orderid;
             sql = "select a.orderID,a.orderNO,a.storeID,a.createUserID,a.userName,a.createDateTime,b.detailID,b.productID,b.Qty as Qty11 from productReceiveOrder as a,productReceiveOrderDetail as b where a.orderID=@orderid and b.orderID=@orderid";
             dr = sqlh.RQuery(sql, lsp, CommandType.Text);
             if (dr.Read())
@@ -140,19 +140,19 @@ namespace DA
         public int DBQty22Query(int productid)
         {
             // Returns productStock.Qty (aliased Qty22) of the product's stock row. Without one, no
-            // row is read and the default Qty22 of a new CDepotStandard is returned.
-            CDepotStandard cspq = new CDepotStandard();
+            // row is read and 0 is returned.
+            int qty22 = 0;
             List<SqlParameter> lsp = new List<SqlParameter>();
             lsp.Add(new SqlParameter("@pid", SqlDbType.Int));
-            lsp[0].Value = Convert.ToInt32(productid);
+            lsp[0].Value = productid;
             sql = "select c.Qty as Qty22 from productStock as c where c.productID=@pid";
             dr = sqlh.RQuery(sql, lsp, CommandType.Text);
             if (dr.Read())
             {
-                cspq.Qty22 = Convert.ToInt32(dr["Qty22"]);
+                qty22 = Convert.ToInt32(dr["Qty22"]);
             }
             dr.Close();
-            return cspq.Qty22;
+            return qty22;
         }
 
         public bool DBProductQuery(int productid)
@@ -165,7 +165,7 @@ namespace DA
             int a = 0;
             List<SqlParameter> lsp = new List<SqlParameter>();
             lsp.Add(new SqlParameter("@productid", SqlDbType.Int));
-            lsp[0].Value = Convert.ToInt32(productid);
+            lsp[0].Value = productid;
             sql = "select productID,Qty from productStock where productID=@productid";
             dr = sqlh.RQuery(sql, lsp, CommandType.Text);
             while (dr.Read())
@@ -215,10 +215,9 @@ namespace DA
             sqlh.NonQuery(sql, lsp, CommandType.Text);
 
             //查询最新的orderID
-            String S = "select @@identity as orderID";
             // Reads the identity that this connection's insert just made, so a header that another
             // register saves at the same time is not taken for this one.
-            dr = sqlh.RQuery(S, null, CommandType.Text);
+            dr = sqlh.RQuery("select @@identity as orderID", null, CommandType.Text);
             if (dr.Read())
             {
                 orderid1 = Convert.ToInt32(dr["orderID"]);
@@ -301,7 +300,7 @@ namespace DA
         {
             List<SqlParameter> lsp = new List<SqlParameter>();
             lsp.Add(new SqlParameter("@orderid", SqlDbType.Int));
-            lsp[0].Value = Convert.ToInt32(p);
+            lsp[0].Value = p;
             // The header is deleted first and its detail lines second, each in its own NonQuery
             // call.
             sql = "delete from productReceiveOrder where orderID=@orderid";
@@ -309,7 +308,7 @@ namespace DA
 
             List<SqlParameter> lsp2 = new List<SqlParameter>();
             lsp2.Add(new SqlParameter("@orderid2", SqlDbType.Int));
-            lsp2[0].Value = Convert.ToInt32(p);
+            lsp2[0].Value = p;
             sql1 = "delete from productReceiveOrderDetail where orderID=@orderid2";
             sqlh.NonQuery(sql1, lsp2, CommandType.Text);
 
@@ -344,7 +343,7 @@ namespace DA
         {
             List<SqlParameter> lsp5 = new List<SqlParameter>();
             lsp5.Add(new SqlParameter("@productid", SqlDbType.Int));
-            lsp5[0].Value = Convert.ToInt32(productId);
+            lsp5[0].Value = productId;
             // Removes every stock row for the product, whatever its store.
             sql1 = "delete from productStock where productID=@productId";
             sqlh.NonQuery(sql1, lsp5, CommandType.Text);
@@ -358,7 +357,7 @@ namespace DA
         {
             List<SqlParameter> lsp5 = new List<SqlParameter>();
             lsp5.Add(new SqlParameter("@productid", SqlDbType.Int));
-            lsp5[0].Value = Convert.ToInt32(productId);
+            lsp5[0].Value = productId;
             // Removes the product's detail lines across all orders and leaves their headers in
             // place.
             sql1 = "delete from productReceiveOrderDetail where productID=@productId";
@@ -372,7 +371,6 @@ namespace DA
             // whatever ExcuteInsertUpdateDelete reports.
             sql = "update productReceiveOrderDetail set Qty=@Qty where detailID=@detailID  and orderID=@orderID and productID=@productID";
             List<SqlParameter> lsp = new List<SqlParameter>();
-            lsp.Clear();
             lsp.Add(new SqlParameter("@Qty", SqlDbType.Int));
             lsp[0].Value = cd.Qty11;
             lsp.Add(new SqlParameter("@detailID", SqlDbType.Int));
@@ -391,7 +389,6 @@ namespace DA
             // calls with the same values add it twice.
             sql = "update productStock set Qty=(Qty+@Qty-@QtyOld) where   productID=@productID";
             List<SqlParameter> lsp = new List<SqlParameter>();
-            lsp.Clear();
             lsp.Add(new SqlParameter("@Qty", SqlDbType.Int));
             lsp[0].Value = cd.Qty11;
             lsp.Add(new SqlParameter("@productID", SqlDbType.Int));

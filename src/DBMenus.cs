@@ -158,8 +158,7 @@ namespace DA
             {
                 sql = "select msPrice from tkf_KC_Menus where msName=@msName";
             }
-            int i = sqlh.ExcuteInsert(sql, sqlp);
-            return i;
+            return sqlh.ExcuteInsert(sql, sqlp);
         }
 
         #endregion 根据名称查询id

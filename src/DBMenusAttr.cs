@@ -133,7 +133,6 @@ namespace DA
         {
             try
             {
-                sql = "";
                 sqlh.BeginTransaction();
                 for (int i = 0; i < attrs.Count; i++)
                 {

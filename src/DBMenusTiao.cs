@@ -33,8 +33,7 @@ namespace DA
         public DataSet DBMenusTiaoserch()
         {
             string s = "select * from menusTiao";
-            // The cast gives the null parameter list a type for the call.
-            ds = sqlh.ExcuteSelect(s, "menuTiao", (List<SqlParameter>)null);
+            ds = sqlh.ExcuteSelect(s, "menuTiao", null);
             return ds;
         }
     }

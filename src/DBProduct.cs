@@ -233,7 +233,6 @@ namespace DA
             list[7].Value = DateTime.Now.ToString();
 
 
-            list[6].Value = p.RetailPrice1;
             // ProductID only selects the row; it is index 8 because it is added last.
             list.Add(new SqlParameter("@ProductID", SqlDbType.Int));
             list[8].Value = p.ProductID1;
@@ -286,7 +285,6 @@ namespace DA
             // Returns an empty string when no product has that ID; only the first matching row is
             // read.
             string productName = "";
-            CProduct cp = new CProduct();
             List<SqlParameter> list = new List<SqlParameter>();
             list.Add(new SqlParameter("@productID", SqlDbType.Int));
             list[0].Value = productId;
@@ -314,7 +312,6 @@ namespace DA
             // Uses the same pattern on the ProductType table and gives an empty string when the
             // category ID is not found.
             string productTypeName = "";
-            CProduct cp = new CProduct();
             List<SqlParameter> list = new List<SqlParameter>();
             list.Add(new SqlParameter("@ProductTypeID", SqlDbType.Int));
             list[0].Value = productTypeID;

@@ -37,7 +37,7 @@ namespace DA
          dr = sqlh.RQuery(sql, null, CommandType.Text);
          while (dr.Read())
          {
-             CStorehouseType cst = new CStorehouseType(); ;
+             CStorehouseType cst = new CStorehouseType();
              cst.CstId1 = Convert.ToInt32(dr["stId"]);
              cst.CstName1 = dr["stName"].ToString();
              CSTS.Add(cst);

@@ -75,8 +75,7 @@ namespace DA
 
             // An object whose PId matches no row changes nothing.
             sql = "update tkf_kc_ParamSettings set printCheckYes=@printCheckYes,pointCheckYes=@pointCheckYes,pointTimes=@pointTimes where pId=@pId";
-            bool b = sqlh.ExcuteInsertUpdateDelete(sql, list);
-            return b;
+            return sqlh.ExcuteInsertUpdateDelete(sql, list);
         }
     }
 }
