@@ -32,8 +32,7 @@ namespace DA
         /// label afresh in CopPayType1 for each order and builds it, and JudgeOrderType reads
         /// CopPayType1 and CobId1.
         /// </summary>
-        private CashRegister.Common.COpenBills copenbills = new COpenBills();
-        private CheckoutMethod checkoutmethod = new CheckoutMethod();
+        private COpenBills copenbills = new COpenBills();
 
         #region 结账统计
         /// <summary>

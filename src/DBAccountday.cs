@@ -45,41 +45,39 @@ namespace DA
         }
         public int T_Account_date_Insert(CTaccount_date ctacc)
         { 
-            int _id = 0;
             List<SqlParameter> pmsList = new List<SqlParameter>();
             pmsList.Add(new SqlParameter("@AccountDay", System.Data.SqlDbType.DateTime));
-            ((SqlParameter)pmsList[0]).Value = ctacc.AccountDay;
+            pmsList[0].Value = ctacc.AccountDay;
             pmsList.Add(new SqlParameter("@AccountStart", System.Data.SqlDbType.DateTime));
-            ((SqlParameter)pmsList[1]).Value = ctacc.AccountStart;
+            pmsList[1].Value = ctacc.AccountStart;
             pmsList.Add(new SqlParameter("@AccountEnd", System.Data.SqlDbType.DateTime));
-            ((SqlParameter)pmsList[2]).Value = ctacc.AccountEnd;
+            pmsList[2].Value = ctacc.AccountEnd;
             pmsList.Add(new SqlParameter("@createby", System.Data.SqlDbType.NVarChar));
-            ((SqlParameter)pmsList[3]).Value = ctacc.createby;
+            pmsList[3].Value = ctacc.createby;
 
             pmsList.Add(new SqlParameter("@createtime", System.Data.SqlDbType.DateTime));
-            ((SqlParameter)pmsList[4]).Value = ctacc.createtime;
+            pmsList[4].Value = ctacc.createtime;
 
             pmsList.Add(new SqlParameter("@updateby", System.Data.SqlDbType.NVarChar));
-            ((SqlParameter)pmsList[5]).Value = ctacc.updateby;
+            pmsList[5].Value = ctacc.updateby;
 
             pmsList.Add(new SqlParameter("@updatetime", System.Data.SqlDbType.DateTime));
-            ((SqlParameter)pmsList[6]).Value = ctacc.updatetime;
+            pmsList[6].Value = ctacc.updatetime;
             pmsList.Add(new SqlParameter("@ShopID", System.Data.SqlDbType.NVarChar));
-            ((SqlParameter)pmsList[7]).Value = ctacc.ShopID;
+            pmsList[7].Value = ctacc.ShopID;
             pmsList.Add(new SqlParameter("@obj1", System.Data.SqlDbType.NVarChar));
-            ((SqlParameter)pmsList[8]).Value = ctacc.obj1;
+            pmsList[8].Value = ctacc.obj1;
             pmsList.Add(new SqlParameter("@obj2", System.Data.SqlDbType.NVarChar));
-            ((SqlParameter)pmsList[9]).Value = ctacc.obj2;
+            pmsList[9].Value = ctacc.obj2;
             // The token and machine IDs come from PageBase's static fields rather than from ctacc.
             pmsList.Add(new SqlParameter("@TokenId", System.Data.SqlDbType.NVarChar));
-            ((SqlParameter)pmsList[10]).Value = PageBase.baseTokenId;
+            pmsList[10].Value = PageBase.baseTokenId;
             pmsList.Add(new SqlParameter("@MachineId", System.Data.SqlDbType.NVarChar));
-            ((SqlParameter)pmsList[11]).Value = PageBase.baseMachineId;
+            pmsList[11].Value = PageBase.baseMachineId;
 
 
-            // _id starts at 0 and is replaced by whatever ExcuteInsert returns for this insert.
-            _id = sqlh.ExcuteInsert(sqlInsert,pmsList);
-            return _id;
+            // Returns whatever ExcuteInsert returns for this insert.
+            return sqlh.ExcuteInsert(sqlInsert,pmsList);
         }
         #endregion
 
@@ -100,21 +98,19 @@ namespace DA
         /// </summary>
         public System.Data.DataTable GetAccountByDate(DateTime startdate, DateTime enddate, out string message)
         {
-            System.Data.DataTable dt = new System.Data.DataTable();
             // message is always returned empty; this method puts no error text into it.
             message = string.Empty;
             List<SqlParameter> pmsList = new List<SqlParameter>();
             pmsList.Add(new SqlParameter("@startdate", System.Data.SqlDbType.DateTime));
-            ((SqlParameter)pmsList[0]).Value = startdate;
+            pmsList[0].Value = startdate;
             pmsList.Add(new SqlParameter("@enddate", System.Data.SqlDbType.DateTime));
-            ((SqlParameter)pmsList[1]).Value = enddate;
+            pmsList[1].Value = enddate;
             pmsList.Add(new SqlParameter("@TokenId", System.Data.SqlDbType.NVarChar));
-            ((SqlParameter)pmsList[2]).Value = PageBase.baseTokenId;
+            pmsList[2].Value = PageBase.baseTokenId;
             pmsList.Add(new SqlParameter("@MachineId", System.Data.SqlDbType.NVarChar));
-            ((SqlParameter)pmsList[3]).Value = PageBase.baseMachineId;
+            pmsList[3].Value = PageBase.baseMachineId;
             // Only the first table of the returned DataSet is handed back.
-            dt = sqlh.ExcuteSelect(sqlselectbyDate, "acco", pmsList).Tables[0];
-            return dt;
+            return sqlh.ExcuteSelect(sqlselectbyDate, "acco", pmsList).Tables[0];
             
         }
         #endregion
@@ -127,18 +123,15 @@ namespace DA
         /// <returns></returns>
         private string delsqlbyid="DELETE FROM T_ACCOUNT_DATE WHERE ID=@ID";
         /// <summary>
-        /// Deletes the row with this ID and returns the helper's result; ret starts false and is
-        /// replaced by that result.
+        /// Deletes the row with this ID and returns the helper's result.
         /// </summary>
         public bool DelAccountDayByID(int id)
         {
             
-            bool ret = false;
             List<SqlParameter> pmsList = new List<SqlParameter>();
             pmsList.Add(new SqlParameter("@ID", System.Data.SqlDbType.Int));
-            ((SqlParameter)pmsList[0]).Value = id;
-            ret = sqlh.ExcuteInsertUpdateDelete(delsqlbyid, pmsList);
-            return ret;
+            pmsList[0].Value = id;
+            return sqlh.ExcuteInsertUpdateDelete(delsqlbyid, pmsList);
         }
         #endregion
     }

@@ -158,13 +158,13 @@ namespace DA
         /// <returns></returns>
         public List<CDestines> DBDestinesNameQuery(string cName)
         {
-            List<CDestines> ls = new List<CDestines>();
-            List<SqlParameter> ldes = new List<SqlParameter>();
-            ldes.Add(new SqlParameter("@dcname", System.Data.SqlDbType.VarChar, 20));
-            ldes[0].Value = cName;
+            List<CDestines> ldes = new List<CDestines>();
+            List<SqlParameter> ls = new List<SqlParameter>();
+            ls.Add(new SqlParameter("@dcname", System.Data.SqlDbType.VarChar, 20));
+            ls[0].Value = cName;
             // Exact match on the name, so a partial name returns an empty list.
             sql = "select * from Destines where dCName=@dcname";
-            dr = sqlh.RQuery(sql, ldes, System.Data.CommandType.Text);
+            dr = sqlh.RQuery(sql, ls, System.Data.CommandType.Text);
             while (dr.Read())
             {
                 CDestines cd = new CDestines();
@@ -177,10 +177,10 @@ namespace DA
                 cd.CtName1 = dr["tName"].ToString();
                 cd.CdStartTime1 = Convert.ToDateTime(dr["dStartTime"]);
                 cd.CdRemark1 = dr["dRemark"].ToString();
-                ls.Add(cd);
+                ldes.Add(cd);
             }
             dr.Close();
-            return ls;
+            return ldes;
         }
 
         /// <summary>
@@ -189,14 +189,14 @@ namespace DA
         /// <param name="tName"></param>
         public List<CDestines> DBDestinesIDQuery(string tName)
         {
-            List<CDestines> ls = new List<CDestines>();
-            List<SqlParameter> ldes = new List<SqlParameter>();
-            ldes.Add(new SqlParameter("@tname", System.Data.SqlDbType.VarChar, 20));
-            ldes[0].Value = tName;
+            List<CDestines> ldes = new List<CDestines>();
+            List<SqlParameter> ls = new List<SqlParameter>();
+            ls.Add(new SqlParameter("@tname", System.Data.SqlDbType.VarChar, 20));
+            ls[0].Value = tName;
             // Every deposit on the seat is returned, and DBDestinesDelete with the same tName
             // would remove all of them.
             sql = "select * from Destines where tName=@tname";
-            dr = sqlh.RQuery(sql, ldes, System.Data.CommandType.Text);
+            dr = sqlh.RQuery(sql, ls, System.Data.CommandType.Text);
             while (dr.Read())
             {
                 CDestines cd = new CDestines();
@@ -207,10 +207,10 @@ namespace DA
                 cd.CtName1 = dr["tName"].ToString();
                 cd.CdStartTime1 = Convert.ToDateTime(dr["dStartTime"]);
                 cd.CdRemark1 = dr["dRemark"].ToString();
-                ls.Add(cd);
+                ldes.Add(cd);
             }
             dr.Close();
-            return ls;
+            return ldes;
         }
     }
 }

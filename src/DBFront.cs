@@ -28,14 +28,13 @@ namespace DA
         //获取新的 单据ID
         public string DBGetNewQT()
         {          
-            int affectedCount = 0;           
             SqlParameter[] prams = 
 			{  
 			   XDbHelper.MakeInParam("@title", SqlDbType.NVarChar, 0, ("machineid=" + PageBase.baseMachineId.ToString())),   
                 XDbHelper.MakeOutParam("@result", SqlDbType.Int, 4)
 			 };
-            affectedCount = TypeConverter.ObjectToInt32(EVNOTRA.DataAccess.CommonSql.RunProReturnString(SqlDB.ConnBrilatorCanyin,"GetContractOrderNo", 1, prams));                                 
-            return affectedCount.ToString();
+            int billNumber = TypeConverter.ObjectToInt32(EVNOTRA.DataAccess.CommonSql.RunProReturnString(SqlDB.ConnBrilatorCanyin,"GetContractOrderNo", 1, prams));                                 
+            return billNumber.ToString();
         } 
 
         public void DBFrontInsert(CFront f)

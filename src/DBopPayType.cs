@@ -21,7 +21,6 @@ namespace DA
         private DataSet ds;
         private SqlDataReader dr;
 
-        CPay cpay = new CPay();
 
 
 

@@ -90,7 +90,6 @@ values(@obid,@msId,@Number,@TotalMoney,@PayType,@DeleteTime,'',@TokenId,@Machine
         public DataSet SelectPayTypeById(CopPayType copPayType)
         {
             List<SqlParameter> ppars = new List<SqlParameter>();
-            ppars.Clear();
             sql = @"select  PTPaytype from tkf_KC_OpPayType where obID=@obID";
             ppars.Add(new SqlParameter("@obID", SqlDbType.VarChar, 50));
             ppars[0].Value = copPayType.ObID;
@@ -99,17 +98,17 @@ values(@obid,@msId,@Number,@TotalMoney,@PayType,@DeleteTime,'',@TokenId,@Machine
         /// <summary>
         /// 修改会员余额退款
         /// </summary>
-        /// <param name="tkf_KC_Members"></param>
+        /// <param name="member"></param>
         /// <param name="money"></param>
         /// <returns></returns>
-        public DataSet UpdateMMoneyById(Members tkf_KC_Members, decimal money)
+        public DataSet UpdateMMoneyById(Members member, decimal money)
         {
             sql = @"Update tkf_KC_Members set  mMoney=mMoney+@money where mId=@mId";
             pars.Clear();
             pars.Add(new SqlParameter("@money", SqlDbType.Money));
             pars[0].Value = money;
             pars.Add(new SqlParameter("@mId", SqlDbType.VarChar, 50));
-            pars[1].Value = tkf_KC_Members.mId;
+            pars[1].Value = member.mId;
             return sqlh.ExcuteSelect(sql, "tkf_KC_Members", pars);
         }
     }
