@@ -57,7 +57,7 @@ namespace DA
             // The fixed etId 5 is concatenated into the text. Only eid and eName are copied into
             // each CEmployees, so the other properties keep their defaults. A type with no
             // employees yields an empty list.
-            sql = "select * from Employees where etId="+5.ToString();
+            sql = "select * from Employees where etId=5";
             dr=sqlh.RQuery(sql,null,CommandType.Text);
             while (dr.Read())
             {
@@ -76,7 +76,7 @@ namespace DA
         {
             List<CEmployees> lce = new List<CEmployees>();
             // Same steps as the list above, with the fixed etId 3.
-            sql = "select * from Employees where etId=" + 3.ToString();
+            sql = "select * from Employees where etId=3";
             dr = sqlh.RQuery(sql, null, CommandType.Text);
             while (dr.Read())
             {
@@ -95,7 +95,7 @@ namespace DA
         {
             List<CEmployees> lce = new List<CEmployees>();
             // Same steps with the fixed etId 1.
-            sql = "select * from Employees where etId=" + 1.ToString();
+            sql = "select * from Employees where etId=1";
             dr = sqlh.RQuery(sql, null, CommandType.Text);
             while (dr.Read())
             {
@@ -114,7 +114,7 @@ namespace DA
         {
             List<CEmployees> lce = new List<CEmployees>();
             // Same steps with the fixed etId 6.
-            sql = "select * from Employees where etId=" + 6.ToString();
+            sql = "select * from Employees where etId=6";
             dr = sqlh.RQuery(sql, null, CommandType.Text);
             while (dr.Read())
             {

@@ -125,14 +125,14 @@ namespace DA
         public string DBMemberMgName(int mgId)
         {
             sql = "select mgName from MemberGrade where mgId="+mgId.ToString();
-            string mns = "";
+            string mgName = "";
             dr = sqlh.RQuery(sql,null,CommandType.Text);
             if (dr.Read())
             {
-                mns = dr["mgName"].ToString();
+                mgName = dr["mgName"].ToString();
             }
             dr.Close();           
-             return mns;
+             return mgName;
         }        
     }
 }

@@ -666,22 +666,22 @@ namespace DA
             {
                 // Activates a card that was created ahead of time, inside one transaction.
                 sqlh.BeginTransaction();
-                List<SqlParameter> paramters=new List<SqlParameter>();
-                paramters.Add(new SqlParameter ("@mCardNum",SqlDbType.VarChar,50));
-                paramters[0].Value = cardNum;
-                paramters.Add(new SqlParameter("@mName",SqlDbType.VarChar,20));
-                paramters[1].Value = name;
-                paramters.Add(new SqlParameter("@mSex",SqlDbType.Char,2));
-                paramters[2].Value = sex;
-                paramters.Add(new SqlParameter("@mLinkphone",SqlDbType.VarChar,30));
-                paramters[3].Value = telephone;
-                paramters.Add(new SqlParameter("@mSpell", SqlDbType.VarChar, 30));
-                paramters[4].Value = nameSpell;
+                List<SqlParameter> parameters=new List<SqlParameter>();
+                parameters.Add(new SqlParameter ("@mCardNum",SqlDbType.VarChar,50));
+                parameters[0].Value = cardNum;
+                parameters.Add(new SqlParameter("@mName",SqlDbType.VarChar,20));
+                parameters[1].Value = name;
+                parameters.Add(new SqlParameter("@mSex",SqlDbType.Char,2));
+                parameters[2].Value = sex;
+                parameters.Add(new SqlParameter("@mLinkphone",SqlDbType.VarChar,30));
+                parameters[3].Value = telephone;
+                parameters.Add(new SqlParameter("@mSpell", SqlDbType.VarChar, 30));
+                parameters[4].Value = nameSpell;
                 // Only a row with this card number whose state is '预充' is changed. Its state
                 // becomes '可用' and its name, sex, phone and spelling are filled in. A card in any
                 // other state is left as it is.
                 sql = "update tkf_KC_Members set mName=@mName,mSex=@mSex,mLinkphone=@mLinkphone,mState='可用',mSpell=@mSpell where mCardNum=@mCardNum and mState='预充'";
-                sqlh.ExcuteInsertUpdateDelete(sql, paramters);
+                sqlh.ExcuteInsertUpdateDelete(sql, parameters);
 
                 List<SqlParameter> parameters1 = new List<SqlParameter>(); 
                 parameters1.Add(new SqlParameter("@cardnum", SqlDbType.VarChar, 50));

@@ -91,15 +91,13 @@ namespace DA
         /// <param name="roles">角色实体；包含添加的角色真值</param>
         public DataSet DBAddRoles(CRoles roles)
         {
-            DataSet ds=null;
             string strSql="insert Roles values('"+Quote(roles.CrName1)+"')";
             string strSql2 = "select max(rId) rId from Roles";
             if (SqlDB.ExcuteSql(strSql))
             {
-                ds = SqlDB.Query(strSql2);
-                return ds;
+                return SqlDB.Query(strSql2);
             }
-            return ds;
+            return null;
         }
         /// <summary>
         /// 添加角色菜单表的信息

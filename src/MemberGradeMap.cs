@@ -54,12 +54,12 @@ namespace DA
                 // The new id is read back as the largest mgId after the insert, so with grades 1
                 // to 4 present the call returns 5. A NULL maximum fails the conversion, and a
                 // non-positive one is rejected; both return -1.
-                string GetMerberId = string.Format("SELECT max(mgId) from {0}", table_name);
-                DataSet ds = SqlExecution.ExecuteSqlReturnedData(GetMerberId);
-                int Newmid = Convert.ToInt32(ds.Tables[0].Rows[0][0].ToString());
-                if (Newmid > 0)
+                string maxIdSql = string.Format("SELECT max(mgId) from {0}", table_name);
+                DataSet ds = SqlExecution.ExecuteSqlReturnedData(maxIdSql);
+                int newMgId = Convert.ToInt32(ds.Tables[0].Rows[0][0].ToString());
+                if (newMgId > 0)
                 {
-                    return Newmid;
+                    return newMgId;
                 }
                 else
                 {
@@ -83,15 +83,10 @@ namespace DA
                 // ExecuteSqlNoReturnedData reports.
                 string sqlTemp = "delete from {0} where mgId = '{1}'";
                 string sql = string.Format(sqlTemp, table_name, EscapeSql(mgId));
-                bool result = SqlExecution.ExecuteSqlNoReturnedData(sql);
-                if (result == true)
-                    return true;
-                else
-                    return false;
+                return SqlExecution.ExecuteSqlNoReturnedData(sql);
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                string errorStr = ex.ToString();
                 return false;
             }
         }
@@ -107,15 +102,10 @@ namespace DA
                 // are changed.
                 string sqlTemp = "update {0} set mgName='{1}',mgStartPoint={2},mgDiscount={3} where mgId = {4}";
                 string sql = string.Format(sqlTemp, table_name, EscapeSql(memberGrade.mgName), memberGrade.mgStartPoint, memberGrade.mgDiscount, memberGrade.mgId);
-                bool result = SqlExecution.ExecuteSqlNoReturnedData(sql);
-                if (result == true)
-                    return true;
-                else
-                    return false;
+                return SqlExecution.ExecuteSqlNoReturnedData(sql);
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                string errorStr = ex.ToString();
                 return false;
             }
         }
@@ -135,9 +125,8 @@ namespace DA
                 ds = SqlExecution.SelectAllColumns(table_name);
                 resultList = GetClassesFromTable(ds);
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                string errorStr = ex.ToString();
                 return resultList;
             }
             return resultList;
@@ -153,9 +142,8 @@ namespace DA
             {
                 ds = SqlExecution.SelectAllColumns(table_name);
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                string errorStr = ex.ToString();
             }
             return ds;
         }
@@ -171,12 +159,10 @@ namespace DA
                 // The where clause is appended to the table name passed to SelectAllColumns. With
                 // no match, reading row 0 throws inside GetClassFromTable and null comes back.
                 ds = SqlExecution.SelectAllColumns(table_name + "  where mgId='" + EscapeSql(mgId) + "'");
-                CashRegister.Common.MemberGrade memberGrade = GetClassFromTable(ds, 0);
-                return memberGrade;
+                return GetClassFromTable(ds, 0);
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                string errorStr = ex.ToString();
                 return null;
             }
         }
@@ -238,9 +224,8 @@ namespace DA
                 DataSet ds = SqlExecution.ExecuteSqlReturnedData(t_sql);
                 clsList = GetClassesFromTable(ds);
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                string errorStr = ex.ToString();
                 return null;
             }
             return clsList;
@@ -267,15 +252,10 @@ namespace DA
 
                 string sqlTemp = "delete from {0} where mgId in({1})";
                 string sql = string.Format(sqlTemp, table_name, dealedIds);
-                bool result = SqlExecution.ExecuteSqlNoReturnedData(sql);
-                if (result == true)
-                    return true;
-                else
-                    return false;
+                return SqlExecution.ExecuteSqlNoReturnedData(sql);
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                string errorStr = ex.ToString();
                 return false;
             }
         }

@@ -35,7 +35,7 @@ namespace DA
         /// 新增一行会员信息
         /// </summary>
         /// <returns>-1新增失败，1表示插入成功</returns>
-        public int InsertOneline(Members evnotra_KC_Members)
+        public int InsertOneline(Members member)
         {
             try
             {
@@ -43,16 +43,16 @@ namespace DA
                 // inside quotes in the ISO 8601 form ("s"), which the server reads alike whatever
                 // the culture, and mId comes from the caller.
                 string sqlTemp = "insert into {0} (mgId,mCardNum, mName, mSex, mLinkphone, mPoint, mBirthday,mStartDate,mState,mRemark,mId,mSpell)  values({1},'{2}','{3}','{4}','{5}',{6},'{7:s}','{8:s}','{9}','{10}','{11}','{12}');";
-                string sql = string.Format(sqlTemp, table_name, evnotra_KC_Members.mgId, EscapeSql(evnotra_KC_Members.mCardNum),
-                    EscapeSql(evnotra_KC_Members.mName), EscapeSql(evnotra_KC_Members.mSex), EscapeSql(evnotra_KC_Members.mLinkphone), evnotra_KC_Members.mPoint, evnotra_KC_Members.mBirthday,evnotra_KC_Members.mStartDate,EscapeSql(evnotra_KC_Members.mState),
-                    EscapeSql(evnotra_KC_Members.mRemark),EscapeSql(evnotra_KC_Members.mId),EscapeSql(evnotra_KC_Members.mSpell));
+                string sql = string.Format(sqlTemp, table_name, member.mgId, EscapeSql(member.mCardNum),
+                    EscapeSql(member.mName), EscapeSql(member.mSex), EscapeSql(member.mLinkphone), member.mPoint, member.mBirthday,member.mStartDate,EscapeSql(member.mState),
+                    EscapeSql(member.mRemark),EscapeSql(member.mId),EscapeSql(member.mSpell));
                 bool result = SqlExecution.ExecuteSqlNoReturnedData(sql);
                 if (!result)
                     return -1;
                 // Success is judged by whether the table has any mId after the insert, not by the
                 // new row: any non-empty maximum gives 1, and the id itself is never returned.
-                string GetMerberId = string.Format("SELECT max(mId) from {0}", table_name);
-                DataSet ds = SqlExecution.ExecuteSqlReturnedData(GetMerberId);
+                string maxIdSql = string.Format("SELECT max(mId) from {0}", table_name);
+                DataSet ds = SqlExecution.ExecuteSqlReturnedData(maxIdSql);
                 string getmId = ds.Tables[0].Rows[0][0].ToString();
                 if (!string.IsNullOrEmpty(getmId))
                 {
@@ -80,15 +80,10 @@ namespace DA
                 // mId is text here and is matched as a quoted, escaped literal.
                 string sqlTemp = "delete from {0} where mId = '{1}'";
                 string sql = string.Format(sqlTemp, table_name, EscapeSql(mId));
-                bool result = SqlExecution.ExecuteSqlNoReturnedData(sql);
-                if (result == true)
-                    return true;
-                else
-                    return false;
+                return SqlExecution.ExecuteSqlNoReturnedData(sql);
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                string errorStr = ex.ToString();
                 return false;
             }
         }
@@ -116,15 +111,10 @@ namespace DA
 
                 string sqlTemp = "delete from {0} where mId in({1})";
                 string sql = string.Format(sqlTemp, table_name, dealedIds);
-                bool result = SqlExecution.ExecuteSqlNoReturnedData(sql);
-                if (result == true)
-                    return true;
-                else
-                    return false;
+                return SqlExecution.ExecuteSqlNoReturnedData(sql);
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                string errorStr = ex.ToString();
                 return false;
             }
         }
@@ -132,24 +122,19 @@ namespace DA
         /// <summary>
         /// 修改一行会员信息
         /// </summary>
-        public bool UpdateOneline(Members evnotra_KC_Members)
+        public bool UpdateOneline(Members member)
         {
             try
             {
                 // Updates grade, name, sex, phone, points, both dates, state and remark for the
                 // row with this mId; mCardNum, mSpell and mId itself stay unchanged.
                 string sqlTemp = "update {0} set mgId={1},mName='{2}',mSex='{3}',mLinkphone='{4}',mPoint={5},mBirthday='{6:s}',mStartDate='{7:s}',mState='{8}',mRemark='{9}' where mId = '{10}'";
-                string sql = string.Format(sqlTemp, table_name, evnotra_KC_Members.mgId, EscapeSql(evnotra_KC_Members.mName), EscapeSql(evnotra_KC_Members.mSex), EscapeSql(evnotra_KC_Members.mLinkphone), evnotra_KC_Members.mPoint,
-                    evnotra_KC_Members.mBirthday,evnotra_KC_Members.mStartDate,EscapeSql(evnotra_KC_Members.mState),EscapeSql(evnotra_KC_Members.mRemark), EscapeSql(evnotra_KC_Members.mId));
-                bool result = SqlExecution.ExecuteSqlNoReturnedData(sql);
-                if (result == true)
-                    return true;
-                else
-                    return false;
+                string sql = string.Format(sqlTemp, table_name, member.mgId, EscapeSql(member.mName), EscapeSql(member.mSex), EscapeSql(member.mLinkphone), member.mPoint,
+                    member.mBirthday,member.mStartDate,EscapeSql(member.mState),EscapeSql(member.mRemark), EscapeSql(member.mId));
+                return SqlExecution.ExecuteSqlNoReturnedData(sql);
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                string errorStr = ex.ToString();
                 return false;
             }
         }
@@ -168,9 +153,8 @@ namespace DA
                 ds = SqlExecution.SelectAllColumns(table_name);
                 resultList = GetMembersNameFromTable(ds);
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                string errorStr = ex.ToString();
                 return resultList;
             }
             return resultList;
@@ -187,12 +171,10 @@ namespace DA
                 // The where clause rides on the table name given to SelectAllColumns. When no
                 // member matches, the single-row reader throws on row 0 and null is returned.
                 ds = SqlExecution.SelectAllColumns(table_name + "  where mId='" + EscapeSql(mId) + "'");
-                Members evnotra_KC_Members = GetMembersNameFromTable(ds, 0);
-                return evnotra_KC_Members;
+                return GetMembersNameFromTable(ds, 0);
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                string errorStr = ex.ToString();
                 return null;
             }
         }
@@ -210,18 +192,18 @@ namespace DA
                 // mPoint or date in any row throws, which turns the whole result into null.
                 for (int i = 0; i < dataSet.Tables[0].Rows.Count; i++)
                 {
-                    Members evnotra_KC_Members = new Members();
-                    evnotra_KC_Members.mId = dataSet.Tables[0].Rows[i]["mId"].ToString();
-                    evnotra_KC_Members.mgId = Convert.ToInt32(dataSet.Tables[0].Rows[i]["mgId"].ToString());
-                    evnotra_KC_Members.mName = dataSet.Tables[0].Rows[i]["mName"].ToString();
-                    evnotra_KC_Members.mSex = dataSet.Tables[0].Rows[i]["mSex"].ToString();
-                    evnotra_KC_Members.mLinkphone = dataSet.Tables[0].Rows[i]["mLinkphone"].ToString();
-                    evnotra_KC_Members.mPoint = Convert.ToInt32(dataSet.Tables[0].Rows[i]["mPoint"].ToString());
-                    evnotra_KC_Members.mBirthday =Convert.ToDateTime(dataSet.Tables[0].Rows[i]["mBirthday"].ToString());
-                    evnotra_KC_Members.mStartDate =Convert.ToDateTime(dataSet.Tables[0].Rows[i]["mStartDate"].ToString());
-                    evnotra_KC_Members.mState =dataSet.Tables[0].Rows[i]["mState"].ToString();
-                    evnotra_KC_Members.mRemark = dataSet.Tables[0].Rows[i]["mRemark"].ToString();
-                    clsList.Add(evnotra_KC_Members);
+                    Members member = new Members();
+                    member.mId = dataSet.Tables[0].Rows[i]["mId"].ToString();
+                    member.mgId = Convert.ToInt32(dataSet.Tables[0].Rows[i]["mgId"].ToString());
+                    member.mName = dataSet.Tables[0].Rows[i]["mName"].ToString();
+                    member.mSex = dataSet.Tables[0].Rows[i]["mSex"].ToString();
+                    member.mLinkphone = dataSet.Tables[0].Rows[i]["mLinkphone"].ToString();
+                    member.mPoint = Convert.ToInt32(dataSet.Tables[0].Rows[i]["mPoint"].ToString());
+                    member.mBirthday =Convert.ToDateTime(dataSet.Tables[0].Rows[i]["mBirthday"].ToString());
+                    member.mStartDate =Convert.ToDateTime(dataSet.Tables[0].Rows[i]["mStartDate"].ToString());
+                    member.mState =dataSet.Tables[0].Rows[i]["mState"].ToString();
+                    member.mRemark = dataSet.Tables[0].Rows[i]["mRemark"].ToString();
+                    clsList.Add(member);
                 }
                 return clsList;
             }
@@ -237,18 +219,18 @@ namespace DA
             {
                 // Reads row lineNo of the first table, with the same conversions as the
                 // list version; any failure returns null.
-                Members evnotra_KC_Members = new Members();
-                evnotra_KC_Members.mId = dataSet.Tables[0].Rows[lineNo]["mId"].ToString();
-                evnotra_KC_Members.mgId = Convert.ToInt32(dataSet.Tables[0].Rows[lineNo]["mgId"].ToString());
-                evnotra_KC_Members.mName = dataSet.Tables[0].Rows[lineNo]["mName"].ToString();
-                evnotra_KC_Members.mSex = dataSet.Tables[0].Rows[lineNo]["mSex"].ToString();
-                evnotra_KC_Members.mLinkphone = dataSet.Tables[0].Rows[lineNo]["mLinkphone"].ToString();
-                evnotra_KC_Members.mPoint = Convert.ToInt32(dataSet.Tables[0].Rows[lineNo]["mPoint"].ToString());
-                evnotra_KC_Members.mBirthday = Convert.ToDateTime(dataSet.Tables[0].Rows[lineNo]["mBirthday"].ToString());
-                evnotra_KC_Members.mStartDate = Convert.ToDateTime(dataSet.Tables[0].Rows[lineNo]["mStartDate"].ToString());
-                evnotra_KC_Members.mState = dataSet.Tables[0].Rows[lineNo]["mState"].ToString();
-                evnotra_KC_Members.mRemark = dataSet.Tables[0].Rows[lineNo]["mRemark"].ToString();
-                return evnotra_KC_Members;
+                Members member = new Members();
+                member.mId = dataSet.Tables[0].Rows[lineNo]["mId"].ToString();
+                member.mgId = Convert.ToInt32(dataSet.Tables[0].Rows[lineNo]["mgId"].ToString());
+                member.mName = dataSet.Tables[0].Rows[lineNo]["mName"].ToString();
+                member.mSex = dataSet.Tables[0].Rows[lineNo]["mSex"].ToString();
+                member.mLinkphone = dataSet.Tables[0].Rows[lineNo]["mLinkphone"].ToString();
+                member.mPoint = Convert.ToInt32(dataSet.Tables[0].Rows[lineNo]["mPoint"].ToString());
+                member.mBirthday = Convert.ToDateTime(dataSet.Tables[0].Rows[lineNo]["mBirthday"].ToString());
+                member.mStartDate = Convert.ToDateTime(dataSet.Tables[0].Rows[lineNo]["mStartDate"].ToString());
+                member.mState = dataSet.Tables[0].Rows[lineNo]["mState"].ToString();
+                member.mRemark = dataSet.Tables[0].Rows[lineNo]["mRemark"].ToString();
+                return member;
             }
             catch { return null; }
         }
@@ -265,9 +247,8 @@ namespace DA
             {
                 ds = SqlExecution.SelectAllColumns(table_name);
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                string errorStr = ex.ToString();
             }
             return ds;
         }
@@ -285,9 +266,8 @@ namespace DA
                 string strsql = "select * from " + table_name + " where mgId='" + EscapeSql(mgId) + "'";
                 ds = SqlExecution.ExecuteSqlReturnedData(strsql);
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                string errorStr = ex.ToString();
             }
             return ds;
         }
@@ -305,9 +285,8 @@ namespace DA
                 DataSet ds = SqlExecution.ExecuteSqlReturnedData(t_sql);
                 clsList = GetMembersNameFromTable(ds);
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                string errorStr = ex.ToString();
                 return null;
             }
             return clsList;

@@ -51,8 +51,7 @@ namespace DA
         {
             get
             {
-                int subShopId = EVNOTRA.Common.ConfigHelper.GetConfigInt("SubShopId");
-                return subShopId;
+                return EVNOTRA.Common.ConfigHelper.GetConfigInt("SubShopId");
             }
         }
         /// <summary>

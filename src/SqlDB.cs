@@ -23,13 +23,11 @@ namespace DA
 
         public static SqlCommand sqlCom(string sql)
         {
-            SqlCommand com = new SqlCommand(sql, con);
-            return com;
+            return new SqlCommand(sql, con);
         }
         public static SqlDataAdapter sqlDa(string sql)
         {
-            SqlDataAdapter da = new SqlDataAdapter(sqlCom(sql));
-            return da;
+            return new SqlDataAdapter(sqlCom(sql));
         }
         /// <summary>
         /// 执行更新,插入,删除等操作
@@ -41,11 +39,10 @@ namespace DA
             SqlCommand cmd = new SqlCommand();
             cmd.Connection = mcn;
             cmd.CommandText = sql;
-            int result = -1;
             mcn.Open();
             try
             {
-                result = cmd.ExecuteNonQuery();
+                cmd.ExecuteNonQuery();
                 return true;
             }
             catch

@@ -32,9 +32,8 @@ namespace DA
                 connection.Close();
                 executeFlag = true;
             }
-            catch (System.Exception ex)
+            catch (System.Exception)
             {
-                string w = ex.ToString();
             }
             finally
             {
@@ -65,10 +64,8 @@ namespace DA
                 myda.Fill(dsResult);
                 connection.Close();
             }
-            catch (System.Exception ex)
+            catch (System.Exception)
             {
-
-                string w = ex.ToString();
                 throw;
             }
             finally
@@ -109,9 +106,8 @@ namespace DA
                 connection.Close();
                 executeFlag = true;
             }
-            catch (System.Exception ex)
+            catch (System.Exception)
             {
-                string w = ex.ToString();
             }
             finally
             {
@@ -143,10 +139,8 @@ namespace DA
                 myda.Fill(dsResult, tableName);
                 connection.Close();
             }
-            catch (System.Exception ex)
+            catch (System.Exception)
             {
-
-                string w = ex.ToString();
                 throw;
             }
             finally
@@ -180,9 +174,8 @@ namespace DA
                 myda.Fill(dsResult, tableName);
                 connection.Close();
             }
-            catch (System.Exception ex)
+            catch (System.Exception)
             {
-                string w = ex.ToString();
                 throw;
             }
             finally

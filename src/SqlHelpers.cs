@@ -28,8 +28,7 @@ namespace DA
         /// </summary>
         public SqlHelpers()
         {
-            string tIpp = ConfigurationManager.ConnectionStrings["TeaManageConnectionString"].ConnectionString;
-            _sCon = tIpp;
+            _sCon = ConfigurationManager.ConnectionStrings["TeaManageConnectionString"].ConnectionString;
         }
 
         public SqlHelpers(string sCon)
