@@ -100,8 +100,8 @@ namespace DA
             Pub.Common.XDbHelper.MakeInParam("@opTableMark",SqlDbType.NVarChar,0,EVNOTRA.Common.DataFormat.FormatString(op.CopTableRemark1)),//备注
             Pub.Common.XDbHelper.MakeInParam("@OpPayType",SqlDbType.NVarChar,0,EVNOTRA.Common.DataFormat.FormatString(op.CopPayType1)),//支付类型
             Pub.Common.XDbHelper.MakeInParam("@opPerson",SqlDbType.NVarChar,0,EVNOTRA.Common.DataFormat.FormatString(op.CopPerson1)),//人数
-            Pub.Common.XDbHelper.MakeInParam("@TokenId",SqlDbType.Int,0,(object)PageBase.baseTokenId),
-            Pub.Common.XDbHelper.MakeInParam("@MachineId",SqlDbType.Int,0,(object)PageBase.baseMachineId)
+            Pub.Common.XDbHelper.MakeInParam("@TokenId",SqlDbType.Int,0,PageBase.baseTokenId),
+            Pub.Common.XDbHelper.MakeInParam("@MachineId",SqlDbType.Int,0,PageBase.baseMachineId)
                 };
                 // One batch does an upsert keyed by obId. The existence check looks at obId alone,
                 // but the update also needs TokenId and MachineId to match; if a row with this
@@ -139,7 +139,7 @@ end
                 // sqlh. The count is the rows affected by the batch, so 1 after an insert or a
                 // matching update and 0 when the update finds no row.
                 int n = EVNOTRA.DataAccess.CommonSql.ExecuteSqlReturnRowsAffected(SqlDB.ConnBrilatorCanyin, Sql, param);
-                return n > 0 ? true : false;
+                return n > 0;
             }
             catch (Exception ex)
             {
@@ -212,8 +212,7 @@ end
             sql = "select obId as '账单号',tName as '账单类型',opMoney as '应收金额',opSaveMoney as '优惠金额',opClientPay as '实收金额'" +
                 "from evnotra_KC_OpenBills where convert(datetime,subString(subString(obId,3,8),1,4)+'-'+subString(subString(obId,3,8),5,2)+'-'+subString(subString(obId,3,8),7,2))>=@start and convert(datetime,subString(subString(obId,3,8),1,4)+'-'+subString(subString(obId,3,8),5,2)+'-'+subString(subString(obId,3,8),7,2))<=@end and opDeleteFlag='0'";
             // The only table in the returned DataSet is named evnotra_KC_OpenBills.
-            DataSet ds1 = sqlh.ExcuteSelect(sql, "evnotra_KC_OpenBills", d);
-            return ds1;
+            return sqlh.ExcuteSelect(sql, "evnotra_KC_OpenBills", d);
 
         }
         /// <summary>
@@ -296,7 +295,6 @@ end
         /// </summary>
         public DataSet DBOpenBillsDateDateSet(DateTime start, DateTime end)
         {
-            System.Collections.Generic.List<CashRegister.Common.COpenBills> op = new System.Collections.Generic.List<CashRegister.Common.COpenBills>();
             System.Collections.Generic.List<SqlParameter> pl = new System.Collections.Generic.List<SqlParameter>();
             pl.Add(new SqlParameter("@start", SqlDbType.DateTime));
             pl[0].Value = start;
@@ -321,7 +319,7 @@ end
             System.Collections.Generic.List<CashRegister.Common.COpenBills> op = new System.Collections.Generic.List<CashRegister.Common.COpenBills>();
             System.Collections.Generic.List<SqlParameter> pl = new System.Collections.Generic.List<SqlParameter>();
             pl.Add(new SqlParameter("@dt", SqlDbType.DateTime));
-            pl[0].Value = (dt);
+            pl[0].Value = dt;
 
             // The window is the AccountStart and AccEnd of the T_ACCOUNT_DATE row whose AccountDay
             // equals dt written as six-digit yyMMdd text. If no row has that AccountDay both
@@ -359,7 +357,7 @@ end
             System.Collections.Generic.List<CashRegister.Common.COpenBills> op = new System.Collections.Generic.List<CashRegister.Common.COpenBills>();
             System.Collections.Generic.List<SqlParameter> pl = new System.Collections.Generic.List<SqlParameter>();
             pl.Add(new SqlParameter("@dt", SqlDbType.DateTime));
-            pl[0].Value = (dt);
+            pl[0].Value = dt;
 
             // Each bill is joined to its item lines in evnotra_KC_Front, so a bill with three
             // items in the window yields three list entries. The window runs from the latest
@@ -1906,9 +1904,7 @@ end
             sql = "DELETE FROM evnotra_KC_OpenBills WHERE obId ='" + (rid ?? string.Empty).Replace("'", "''") + "'";
 
             // Goes through SqlExecution rather than sqlh; its boolean is passed back unchanged.
-            bool falg = SqlExecution.ExecuteSqlNoReturnedData(sql);
-
-            return falg;
+            return SqlExecution.ExecuteSqlNoReturnedData(sql);
         }
         /// <summary>
         /// 给账单添加删除标识
@@ -1920,8 +1916,7 @@ end
             // Soft delete: the flag hides the bill from the queries that require opDeleteFlag '0',
             // and SingleStep picks flagged bills up as refunds.
             sql = "update evnotra_KC_OpenBills set opDeleteFlag = '1' where obId='" + (rid ?? string.Empty).Replace("'", "''") + "';";
-            bool flag = SqlExecution.ExecuteSqlNoReturnedData(sql);
-            return flag;
+            return SqlExecution.ExecuteSqlNoReturnedData(sql);
 
         }
         #endregion
