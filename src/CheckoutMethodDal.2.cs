@@ -17,7 +17,6 @@ namespace DA
         string sql;
         SqlHelpers sqlh = new SqlHelpers();
         COpenBills copenbills = new COpenBills();
-        CheckoutMethod checkoutmethod = new CheckoutMethod();
         /// <summary>
         /// 现金结算
         /// </summary>

@@ -377,7 +377,7 @@ namespace DA
         /// <returns></returns>
         public List<CBom> DB_BM_NameLike(string s0, string s1, string s2,string a0, string a1, string a2)
         {
-            List<CBom> li = new List<CBom>(); ;
+            List<CBom> li = new List<CBom>();
             List<SqlParameter> li1 = new List<SqlParameter>();
             li1.Add(new SqlParameter("@s0",SqlDbType.VarChar ,50));
             li1[0].Value = s0;
@@ -418,7 +418,7 @@ namespace DA
 
         public List<CBom> DBBomNamebyMenuId(int menuid)
         {
-            List<CBom> li = new List<CBom>(); ;
+            List<CBom> li = new List<CBom>();
             List<SqlParameter> li1 = new List<SqlParameter>();
             li1.Add(new SqlParameter("@menuid",SqlDbType.Int ,50));
             li1[0].Value = menuid;

@@ -103,7 +103,7 @@ namespace DA
 
             //查询参数
             List<SqlParameter> lsp = new List<SqlParameter>();
-            lsp.Add(new SqlParameter("@orderid", SqlDbType.Int)); lsp[0].Value = Convert.ToInt32(orderid);
+            lsp.Add(new SqlParameter("@orderid", SqlDbType.Int)); lsp[0].Value = orderid;
 
             //拼SQL语句
             sql = "select a.orderID,a.orderNO,a.storeID,a.createUserID,a.userName,a.createDateTime,b.detailID,b.productID,b.Qty as Qty11 from productReceiveOrder as a,productReceiveOrderDetail as b where a.orderID=@orderid and b.orderID=@orderid";
@@ -136,7 +136,7 @@ namespace DA
             CDepotStandard cs = new CDepotStandard();
             
             List<SqlParameter> lsp = new List<SqlParameter>();
-            lsp.Add(new SqlParameter("@pid", SqlDbType.Int)); lsp[0].Value = Convert.ToInt32(productid);
+            lsp.Add(new SqlParameter("@pid", SqlDbType.Int)); lsp[0].Value = productid;
 
             sql = "select c.Qty as Qty22 from productStock as c where c.productID=@pid";
 
@@ -157,7 +157,7 @@ namespace DA
             bool review = true;
             int n = 0;
             List<SqlParameter> lsp = new List<SqlParameter>();
-            lsp.Add(new SqlParameter("@productid", SqlDbType.Int)); lsp[0].Value = Convert.ToInt32(productid);
+            lsp.Add(new SqlParameter("@productid", SqlDbType.Int)); lsp[0].Value = productid;
             sql = "select productID,Qty from productStock where productID=@productid";
             dr = sqlh.RQuery(sql, lsp, CommandType.Text);
             while (dr.Read())
@@ -276,7 +276,7 @@ namespace DA
         {
             //SQL语句参数化
             List<SqlParameter> lsp = new List<SqlParameter>();
-            lsp.Add(new SqlParameter("@orderid", SqlDbType.Int)); lsp[0].Value = Convert.ToInt32(p);
+            lsp.Add(new SqlParameter("@orderid", SqlDbType.Int)); lsp[0].Value = p;
             //拼SQL语句
             //------------删除通过orderid
             sql ="delete from productReceiveOrder where orderID=@orderid";
@@ -286,7 +286,7 @@ namespace DA
 
 
             List<SqlParameter> lspp = new List<SqlParameter>();
-            lspp.Add(new SqlParameter("@orderid2", SqlDbType.Int)); lspp[0].Value = Convert.ToInt32(p);
+            lspp.Add(new SqlParameter("@orderid2", SqlDbType.Int)); lspp[0].Value = p;
 
             //明细利用orderID去删除
             sql1 = "delete from productReceiveOrderDetail where orderID=@orderid2";
@@ -326,7 +326,7 @@ namespace DA
         {
             //SQL语句参数化
             List<SqlParameter> lspd = new List<SqlParameter>();
-            lspd.Add(new SqlParameter("@productid", SqlDbType.Int)); lspd[0].Value = Convert.ToInt32(productId);
+            lspd.Add(new SqlParameter("@productid", SqlDbType.Int)); lspd[0].Value = productId;
             //拼SQL语句----------------
             sql1 = "delete from productStock where productID=@productId";
 
@@ -341,7 +341,7 @@ namespace DA
         {
             //SQL语句参数化
             List<SqlParameter> lspd = new List<SqlParameter>();
-            lspd.Add(new SqlParameter("@productid", SqlDbType.Int)); lspd[0].Value = Convert.ToInt32(productId);
+            lspd.Add(new SqlParameter("@productid", SqlDbType.Int)); lspd[0].Value = productId;
             //拼SQL语句----------------
             sql1 = "delete from productReceiveOrderDetail where productID=@productId";
             //调用SQLhelper，进行删除
@@ -354,7 +354,6 @@ namespace DA
 
             sql = "update productReceiveOrderDetail set Qty=@Qty where detailID=@detailID  and orderID=@orderID and productID=@productID";
             List<SqlParameter> lsp = new List<SqlParameter>();
-            lsp.Clear();
             lsp.Add(new SqlParameter("@Qty", SqlDbType.Int));
             lsp[0].Value = cd.Qty11;
             lsp.Add(new SqlParameter("@detailID", SqlDbType.Int));
@@ -373,7 +372,6 @@ namespace DA
 
             sql = "update productStock set Qty=(Qty+@Qty-@QtyOld) where   productID=@productID";
             List<SqlParameter> lsp = new List<SqlParameter>();
-            lsp.Clear();
             lsp.Add(new SqlParameter("@Qty", SqlDbType.Int));
             lsp[0].Value = cd.Qty11;
             lsp.Add(new SqlParameter("@productID", SqlDbType.Int));

@@ -86,7 +86,7 @@ namespace DA
             sql = "select m.mId as '会员编号' ,m.mCardNum as '会员卡号' ,m.mName as '姓名' ,m.mSex as '性别' ,mg.mgName as '会员类型' ,m.mMoney as '会员余额' ,m.mPoint as '会员积分' ,m.mLinkphone as '电话' ,m.mStartDate as '开卡日期',m.mState as '会员状态' from Members m inner join MemberGrade mg on m.mgId=mg.mgId";
             // The column aliases give display titles for the result grid; code that reads this
             // DataSet must look columns up by those titles, not by the field names.
-            ds = sqlh.ExcuteSelect(sql, "MMG", (List<SqlParameter>)null);
+            ds = sqlh.ExcuteSelect(sql, "MMG", null);
 
             return ds;
         }
@@ -95,7 +95,7 @@ namespace DA
         public DataSet DBMembersQuery()
         {
             sql = "select m.mId,m.mCardNum,m.mName,m.mSex,mg.mgName,m.mMoney,m.mPoint,m.mBirthday,m.mLinkphone,m.mStartDate,m.mState,m.mRemark,m.mAddress1,m.mAddress2,m.mAddress3 from Members m inner join MemberGrade mg on m.mgId=mg.mgId";
-            ds = sqlh.ExcuteSelect(sql, "MMG", (List<SqlParameter>)null);
+            ds = sqlh.ExcuteSelect(sql, "MMG", null);
 
             return ds;
         }

@@ -29,7 +29,7 @@ namespace DA
         {
             String sql = "select * from menusTiao";
             // The result table in the DataSet is named menuTiao.
-            ds = sqlh.ExcuteSelect(sql, "menuTiao", (List<SqlParameter>)null);
+            ds = sqlh.ExcuteSelect(sql, "menuTiao", null);
             return ds;
         }
     }

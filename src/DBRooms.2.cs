@@ -269,9 +269,8 @@ namespace DA
         public DataSet DBRoomsSY()
         {
             sql = "select r.rId,r.rName,rt.rtName,r.rtState from Rooms r inner join RoomType rt on r.rtId=rt.rtId";
-            // The result table is named "TRT". The cast chooses which ExcuteSelect overload
-            // receives the null.
-            ds = sqlh.ExcuteSelect(sql, "TRT", (List<SqlParameter>)null);
+            // The result table is named "TRT".
+            ds = sqlh.ExcuteSelect(sql, "TRT", null);
             return ds;
         }
 

@@ -14,8 +14,7 @@ namespace DA
         public DataSet DBRolesSearch()
         {
             string sql = "select * from Roles";
-            DataSet ds = SqlDB.Query(sql);
-            return ds;
+            return SqlDB.Query(sql);
         }
 
 

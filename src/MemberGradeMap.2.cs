@@ -91,10 +91,7 @@ namespace DA
 
                 string sql_sel = string.Format(sql, table_name, mgId);
 
-                bool flag = SqlExecution.ExecuteSqlNoReturnedData(sql_sel);
-                if (flag) return true;
-
-                return false;
+                return SqlExecution.ExecuteSqlNoReturnedData(sql_sel);
 
             }
             catch
@@ -113,10 +110,7 @@ namespace DA
 
                 string sql_sel = string.Format(sql, table_name, EscapeText(memberGrade.mgName), memberGrade.mgStartPoint, memberGrade.mgDiscount, memberGrade.mgId);
 
-                bool flag = SqlExecution.ExecuteSqlNoReturnedData(sql_sel);
-                if (flag) return true;
-
-                return false;
+                return SqlExecution.ExecuteSqlNoReturnedData(sql_sel);
 
             }
             catch
@@ -169,8 +163,7 @@ namespace DA
                 ds = SqlExecution.SelectAllColumns(table_name + "  where mgId=" + mgId);
                 // Reads the first matching row. No match makes Rows[0] throw, which is caught, so
                 // the method returns null.
-                Common.MemberGrade memberGrade = GetClassFromTable(ds, 0);
-                return memberGrade;
+                return GetClassFromTable(ds, 0);
             }
             catch
             {
@@ -259,10 +252,7 @@ namespace DA
 
                 string sql_sel = string.Format(sql, table_name, mgIds);
 
-                bool flag = SqlExecution.ExecuteSqlNoReturnedData(sql_sel);
-                if (flag) return true;
-
-                return false;
+                return SqlExecution.ExecuteSqlNoReturnedData(sql_sel);
 
             }
             catch

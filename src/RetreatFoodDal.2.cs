@@ -101,7 +101,6 @@ namespace DA
             // Uses a local list instead of the shared field, so this lookup leaves the shared
             // parameters untouched.
             List<SqlParameter> pars = new List<SqlParameter>();
-            pars.Clear();
             sql = "select  PTPaytype from opPayType where obID=@obID";
             pars.Add(new SqlParameter("@obID", SqlDbType.VarChar, 50)); 
             pars[0].Value = copPayType.ObID;
